@@ -107,7 +107,7 @@ public class DIYUI : UIController
         {
             BoardEffect();
             done[0] = true;
-            CheckFinish("too1");
+            CheckFinish("tool1");
         };
         tool2 = getTool("tool2");
         tool2.OnFinished += delegate (BaseTool tool)

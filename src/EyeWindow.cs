@@ -50,7 +50,7 @@ public class EyeWindow : PopWindow
         paintCanvas.canvasAlpha = 0.8f;
         tempPaintCanvas.canvasAlpha = 0.8f;
         delete.onClick.AddListener(() => {
-            BackWindow but=Singleton<PopWindowMgr>.Instance.Open<BackWindow>("BackWindow");
+            BackWindow but=Singleton<PopWindowMgr>.Instance.Open<BackWindow>("BackWindow", WindowAnimationType.ScaleFromCenter);
             but.SetBgAndClick(BackType.ClearEye);
             but.SetEyeWindow(this);
         });

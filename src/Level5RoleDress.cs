@@ -312,6 +312,7 @@ public class Level5RoleDress : MonoBehaviour
         MouthColor.Add (new Vector3 (233, 1,1.27f));                                                
         MouthColor.Add (new Vector3 (186, 1.56f,1f));
         MouthColor.Add (new Vector3 (104, 1.72f,0.98f));
+        MouthColor.Add (new Vector3 (82, 1.24f, 1.1f));
         MouthColor.Add (new Vector3 (63, 0.9f,1.2f));
         MouthColor.Add (new Vector3 (48, 0.9f,1.21f));
         MouthColor.Add (new Vector3 (12, 1.27f,0.95f));
