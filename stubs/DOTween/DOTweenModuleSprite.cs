@@ -1,0 +1,24 @@
+// Stand-in for DOTween's sprite module (DOTweenModuleSprite, DG.Tweening): the alpha tween of a
+// SpriteRenderer.
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public static partial class DOTweenModuleSprite
+    {
+        /// <summary>
+        /// Tweens the renderer colour's alpha to endValue.
+        /// </summary>
+        public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
+        {
+            return Tweener.Create(target, () => target.color.a,
+                v =>
+                {
+                    Color c = target.color;
+                    c.a = v;
+                    target.color = c;
+                },
+                endValue, duration, ShortcutExtensions.LerpFloat);
+        }
+    }
+}
