@@ -303,7 +303,7 @@ namespace UnityEngine
             {
                 return true;
             }
-            return (type.Attributes & TypeAttributes.Serializable) != 0;
+            return type.IsDefined(typeof(SerializableAttribute), false);
         }
 
         private static IEnumerable<FieldInfo> AllFields(Type type)
