@@ -49,7 +49,8 @@ namespace UnityEngine
 
         /// <summary>
         /// A fresh world: every object dropped (without messages), prefabs, PlayerPrefs, time, input, log, URLs,
-        /// screen size, scene handlers and platform back to their defaults, Random seeded with 0; then OnReset.
+        /// exceptions, frameTime, screen size, scene handlers and platform back to their defaults, Random seeded
+        /// with 0; then OnReset. sceneNames and streamingAssetsPath (build settings) are kept.
         /// </summary>
         public static void Reset()
         {
@@ -67,10 +68,8 @@ namespace UnityEngine
             quitCalled = false;
             log.Clear();
             exceptions.Clear();
-            sceneNames = new List<string>();
             screenWidth = 1080;
             screenHeight = 1920;
-            streamingAssetsPath = DefaultStreamingAssetsPath;
             OnReset?.Invoke();
         }
 

@@ -4,7 +4,15 @@ namespace UnityEngine
     public partial class Renderer : Component
     {
         private Material m_SharedMaterial;
-        private bool m_MaterialInstanced;
+
+        // The instance id of the renderer whose own copy m_SharedMaterial is (an Instantiate copy starts sharing it).
+        private int m_MaterialInstancedFor;
+
+        private bool MaterialInstanced
+        {
+            get { return m_MaterialInstancedFor == GetInstanceID(); }
+            set { m_MaterialInstancedFor = value ? GetInstanceID() : 0; }
+        }
 
         /// <summary>Renderer's own switch (a Renderer is not a Behaviour).</summary>
         public bool enabled { get; set; } = true;
@@ -21,7 +29,7 @@ namespace UnityEngine
             set
             {
                 m_SharedMaterial = value;
-                m_MaterialInstanced = false;
+                MaterialInstanced = false;
             }
         }
 
@@ -30,18 +38,18 @@ namespace UnityEngine
         {
             get
             {
-                if (!m_MaterialInstanced)
+                if (!MaterialInstanced)
                 {
                     m_SharedMaterial = m_SharedMaterial != null ? new Material(m_SharedMaterial) : new Material("Default-Material");
                     m_SharedMaterial.name += " (Instance)";
-                    m_MaterialInstanced = true;
+                    MaterialInstanced = true;
                 }
                 return m_SharedMaterial;
             }
             set
             {
                 m_SharedMaterial = value;
-                m_MaterialInstanced = true;
+                MaterialInstanced = true;
             }
         }
 
