@@ -4,7 +4,7 @@ using System;
 
 namespace DG.Tweening
 {
-    internal static partial class EaseCurves
+    public static partial class EaseCurves
     {
         private const float BackOvershoot = 1.70158f;
 

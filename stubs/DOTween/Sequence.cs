@@ -12,7 +12,7 @@ namespace DG.Tweening
         /// <summary>
         /// One entry of the timeline: a tween, or an empty interval when tween is null.
         /// </summary>
-        private sealed partial class Item
+        public sealed partial class Item
         {
             internal Tween tween;
             internal float start;
@@ -25,7 +25,7 @@ namespace DG.Tweening
             }
         }
 
-        private readonly List<Item> m_Items = new List<Item>();
+        private List<Item> m_Items = new List<Item>();
         private float m_LastAppendStart;
         private int m_LastLoop = -1;
         private bool m_LastReversed;
