@@ -96,25 +96,45 @@ namespace DG.Tweening
                 {
                     continue;
                 }
-                if (t.HasDestroyedTarget())
+                try
                 {
-                    s_Tweens.Remove(t);
-                    Deactivate(t);
-                    continue;
+                    Advance(t, dt);
                 }
-                t.elapsed += dt;
-                float full = t.fullDuration;
-                if (t.elapsed >= full)
+                catch (System.Exception e)
                 {
-                    t.elapsed = full;
-                    s_Tweens.Remove(t);
+                    // A throwing callback is reported like a throwing script; the other tweens
+                    // still play.
+                    Messages.Report(e);
+                }
+            }
+        }
+
+        private static void Advance(Tween t, float dt)
+        {
+            if (t.HasDestroyedTarget())
+            {
+                s_Tweens.Remove(t);
+                Deactivate(t);
+                return;
+            }
+            t.elapsed += dt;
+            float full = t.fullDuration;
+            if (t.elapsed >= full)
+            {
+                t.elapsed = full;
+                s_Tweens.Remove(t);
+                try
+                {
                     t.CompleteNow();
+                }
+                finally
+                {
                     Deactivate(t);
                 }
-                else
-                {
-                    t.GotoTime(t.elapsed);
-                }
+            }
+            else
+            {
+                t.GotoTime(t.elapsed);
             }
         }
 

@@ -207,8 +207,16 @@ public partial class PluginManager
         manager.m_PendingRewardCallbacks.Clear();
         for (int i = 0; i < pending.Length; i++)
         {
-            manager.RaiseAdsFailed(AdType.Reward);
-            pending[i](false);
+            try
+            {
+                manager.RaiseAdsFailed(AdType.Reward);
+                pending[i](false);
+            }
+            catch (Exception e)
+            {
+                // Reported like a throwing script; the other callbacks still get their answer.
+                Messages.Report(e);
+            }
         }
     }
 
