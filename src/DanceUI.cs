@@ -1,5 +1,4 @@
 using DG.Tweening;
-using OurUtility;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DanielLochner.Assets.SimpleScrollSnap;
 /// <summary>
 /// Holds the player's choices and level progress for the whole run.
 /// </summary>

@@ -62,7 +62,7 @@ public class GlobalLoading : MonoBehaviour
     /// </summary>
     private void HideMask(AdType type)
     {
-        if (type == PluginManager.AdType.Interstitial)
+        if (type == AdType.Interstitial)
         {
             if (mask)
             {

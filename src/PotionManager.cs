@@ -1,4 +1,3 @@
-using DigitalRubyShared;
 using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;

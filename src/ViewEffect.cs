@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening.Plugins.Options;
 
 /// <summary>
 /// Popup panel effect: drops in from above with an optional dimming mask, shrinks away and destroys
