@@ -51,7 +51,7 @@ public class BaseTool : MonoBehaviour, IPointerClickHandler
     {
         if (tool_default_Image == null)
         {
-            tool_default_Image = GetComponentInChildren<Image>();
+            tool_default_Image = GetComponentInChildren<Image>(true);
         }
         if (tool_default_Image != null)
         {

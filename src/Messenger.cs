@@ -50,6 +50,13 @@ public static class Messenger
         Action[] snapshot = list.ToArray();
         foreach (Action handler in snapshot)
         {
+            // A listener whose object was destroyed without unregistering is dropped.
+            UnityEngine.Object owner = handler.Target as UnityEngine.Object;
+            if (handler.Target is UnityEngine.Object && owner == null)
+            {
+                list.Remove(handler);
+                continue;
+            }
             handler();
         }
     }

@@ -76,7 +76,7 @@ public class Plate : MonoBehaviour
             m_isShowEnd = true;
             if (m_showEndReceiver != null)
             {
-                m_showEndReceiver.SendMessage("OnShowEnd", null);
+                m_showEndReceiver.SendMessage("OnShowEnd");
             }
         });
     }
