@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 /// <summary>
@@ -8,7 +9,8 @@ using UnityEngine.EventSystems;
 /// trigger point overlaps to OnToolHover; on release, OnToolHover is told what lies under the
 /// release point (an empty array when nothing) unless the last move already reported it. A drag
 /// only begins while drag is enabled and the level lets the tool be used. While dragged, the
-/// targets show indicators.
+/// targets show indicators. A release over a target also raises OnDropEvent, which the scene wires
+/// to what the drop does (opening the paint window, pouring the glitter...).
 /// </summary>
 public class CollisionTriggerTool : BaseTool
 {
@@ -17,6 +19,9 @@ public class CollisionTriggerTool : BaseTool
     [SerializeField]
     [Tooltip("Parent of the target colliders")]
     private Transform m_collidersContainer;
+
+    [SerializeField]
+    private UnityEvent m_OnDropEvent = new UnityEvent();
 
     protected UGUIDrag m_drag;
 
@@ -28,6 +33,14 @@ public class CollisionTriggerTool : BaseTool
     private readonly List<KeyValuePair<string, GameObject>> m_indicators = new List<KeyValuePair<string, GameObject>>();
 
     private Collider2D[] m_lastHover = new Collider2D[0];
+
+    /// <summary>
+    /// Raised when the tool is released over a target.
+    /// </summary>
+    public UnityEvent OnDropEvent
+    {
+        get { return m_OnDropEvent; }
+    }
 
     protected Transform collidersContainer
     {
@@ -257,6 +270,10 @@ public class CollisionTriggerTool : BaseTool
             OnToolHover(hits);
         }
         m_lastHover = new Collider2D[0];
+        if (hits.Length > 0)
+        {
+            m_OnDropEvent.Invoke();
+        }
         OnDragToolEnd(drag, eventData);
     }
 
