@@ -133,6 +133,7 @@ namespace UnityEngine
                 }
             }
             Component c = CreateComponent(go, type);
+            Serialization.FillDefaults(c);
             if (c is MonoBehaviour mb)
             {
                 Refresh(mb);

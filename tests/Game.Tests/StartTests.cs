@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void LaunchReachesTheHomePageThroughTheGamesOwnCode()
+    {
+        TestHost.Reset();
+        Scenes.WireSceneLoads();
+        Scenes.Launch();
+
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfigs.HOME_SCENE, 10f));
+        HomePage home = Object.FindObjectOfType<HomePage>();
+        Assert.NotNull(home);
+        // The launch scene's managers are kept across the scene load.
+        Assert.NotNull(Object.FindObjectOfType<IapManager>());
+        Assert.NotNull(GameObject.Find("[GlobalLoading]"));
+        Host.Run(4.5f);
+        Assert.True(home.playBtn.gameObject.activeInHierarchy);
+        Assert.Empty(Host.exceptions);
+    }
+}
