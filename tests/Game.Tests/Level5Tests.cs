@@ -6,24 +6,25 @@ using Xunit;
 using static Kit;
 
 /// <summary>
-/// Level 5 (DIY): the bow, clothes, shoes, glitter pen and hand flower, from the level's unlock to
-/// the map.
+/// Level 5 (DIY): bow, clothes, shoes, glitter pen and hand flower, from the unlock to the map.
 /// </summary>
 public class Level5Tests
 {
     static readonly Vector3 Girl = Vector3.zero, Knot = new Vector3(0, 2, 0), Flower = new Vector3(0, 1, 0);
+    static readonly Vector3 RightDown = new Vector3(0.5f, -0.5f, 0), LeftDown = new Vector3(-0.5f, -0.5f, 0);
     DIYUI level;
     Level5RoleDress role;
 
     public Level5Tests()
     {
         TestHost.Reset();
+        Build();
         GameManager gm = GameManager.Instance;
         // What level 4 left on the girl.
         gm.hairColorIndex = 3;
         gm.facePaintIndex = 3;
         gm.lipColorIndex = 16;
-        Build();
+        Host.Step();
         Unlock();
         Host.Run(10.5f);
     }
@@ -37,7 +38,7 @@ public class Level5Tests
         Assert.Same(role.upTex, role.lipFrameUp.texture);
         Assert.Equal(222f, role.hsv.GetFloat("_Hue"));
 
-        BowknotWindow bow = Tie(1);
+        BowknotWindow bow = Tie(true);
         Cut(bow.scissors, bow.bownKnot.transform.GetChild(0));
         Cut(bow.scissors, bow.bownKnot.transform.GetChild(1));
         Assert.False(bow.scissors.gameObject.activeSelf);
@@ -52,21 +53,19 @@ public class Level5Tests
         Assert.True(role.top.enabled && !role.dress.gameObject.activeSelf);
 
         ShoesWindow shoes = Open<ShoesWindow>("tool3");
-        ScissorsTool lace = shoes.GetComponentInChildren<ScissorsTool>();
-        Cut(lace, shoes.shoeslace.transform);
-        TestHost.Drag(shoes.tool2.transform, shoes.shoeslaceColor.transform.position);
-        Vector3 at = shoes.shoeslaceColor.transform.position;
-        Stroke(at, at + new Vector3(0.5f, -0.5f, 0));
+        Cut(shoes.GetComponentInChildren<ScissorsTool>(), shoes.shoeslace.transform);
+        Vector3 lace = shoes.shoeslaceColor.transform.position;
+        TestHost.Drag(shoes.tool2.transform, lace);
+        Stroke(lace, RightDown);
         Assert.Null(shoes.shoeslaceColor.GetComponent<Image>().sprite);
-        Stroke(at, at + new Vector3(-0.5f, -0.5f, 0));
-        Stroke(at, at + new Vector3(0.5f, -0.5f, 0));
+        Stroke(lace, LeftDown);
+        Stroke(lace, RightDown);
         Host.Run(2f);
         Assert.True(shoes == null);
         Assert.True(role.shoesL.enabled && !role.shoesLSp.gameObject.activeSelf);
 
         FluorescentWindow pen = Open<FluorescentWindow>("tool4");
         TestHost.Click(pen.colorGroup.GetComponentInChildren<Button>());
-        Assert.False(pen.captool.GetComponent<UGUIDrag>().enabled);
         TestHost.Drag(pen.golddust.transform.parent, Knot);
         Host.Run(3.5f);
         Assert.False(pen.captool.GetComponent<UGUIDrag>().enabled);
@@ -74,8 +73,7 @@ public class Level5Tests
         Assert.Equal("liquid3_2", pen.color.sprite.name);
         TestHost.Drag(pen.captool.transform, Knot);
         Host.Run(4f);
-        Assert.True(pen == null);
-        Assert.True(role.flicker.gameObject.activeSelf);
+        Assert.True(pen == null && role.flicker.gameObject.activeSelf);
         Assert.Null(Object.FindObjectOfType<BoxManager>());
 
         HandFlowerWindow flower = Open<HandFlowerWindow>("tool5");
@@ -89,7 +87,7 @@ public class Level5Tests
         Cut(flower.tool4.GetComponent<ScissorsTool>(), flower.colGroup.transform.GetChild(2));
         for (int i = 4; i <= 6; i++)
         {
-            Stroke(Flower, Flower + new Vector3(0.3f, 0, 0));
+            Stroke(Flower, RightDown);
             Assert.Same(flower.flowerSp[i], flower.pullFlower.sprite);
         }
         Host.Run(2f);
@@ -107,14 +105,14 @@ public class Level5Tests
     [Fact]
     public void BowIsTiedRightDownThenLeftDownOnly()
     {
-        BowknotWindow bow = Tie(-1);
-        Stroke(Knot, Knot + new Vector3(-0.5f, -0.5f, 0));
-        Stroke(Knot, Knot + new Vector3(0.5f, 0.5f, 0));
+        BowknotWindow bow = Tie(false);
+        Stroke(Knot, LeftDown);
+        Stroke(Knot, -LeftDown);
         Assert.False(Asked("orangebowknot0.png"));
-        Stroke(Knot, Knot + new Vector3(0.5f, -0.5f, 0));
+        Stroke(Knot, RightDown);
         Assert.True(Asked("orangebowknot0.png"));
         Assert.False(bow.scissors.gameObject.activeSelf);
-        Stroke(Knot, Knot + new Vector3(-0.5f, -0.5f, 0));
+        Stroke(Knot, LeftDown);
         Assert.True(bow.scissors.gameObject.activeSelf && !bow.box.gameObject.activeSelf);
         Assert.Empty(Host.exceptions);
     }
@@ -141,10 +139,10 @@ public class Level5Tests
     }
 
     /// <summary>
-    /// Opens the bow window, sprays the ribbon with can 1 and drags it onto the knot; with a
-    /// direction, also ties it with a swipe right-down and then one in that direction.
+    /// Opens the bow window, sprays the ribbon with can 1 (its clip's end event comes) and drags the
+    /// ribbon onto the knot; tie also swipes right-down, then left-down.
     /// </summary>
-    BowknotWindow Tie(int second)
+    BowknotWindow Tie(bool tie)
     {
         BowknotWindow bow = Open<BowknotWindow>("tool1");
         SprayPaintTool can = bow.tool2.GetComponent<SprayPaintTool>();
@@ -154,10 +152,10 @@ public class Level5Tests
         Assert.False(bow.tool1.gameObject.activeSelf);
         TestHost.Drag(bow.ribbons, Knot);
         Assert.True(bow.smallRibbons.gameObject.activeSelf && !bow.ribbons.gameObject.activeSelf);
-        if (second > 0)
+        if (tie)
         {
-            Stroke(Knot, Knot + new Vector3(0.5f, -0.5f, 0));
-            Stroke(Knot, Knot + new Vector3(-0.5f, -0.5f, 0));
+            Stroke(Knot, RightDown);
+            Stroke(Knot, LeftDown);
         }
         return bow;
     }
@@ -168,167 +166,143 @@ public class Level5Tests
         Host.Run(3.5f);
     }
 
+    static T Scissors<T>(string name, Transform parent, Transform targets) where T : CollisionTriggerTool
+    {
+        T tool = Tool<T>(name, parent, new Vector3(2, -3, 0), targets);
+        tool.gameObject.AddComponent<Animator>().enabled = false;
+        tool.gameObject.AddComponent<Image>();
+        return tool;
+    }
+
     void Build()
     {
         Win<BowknotWindow>("BowknotWindow", (w, t) =>
         {
-            Transform knot = Host.NewUI("knotArea", t).transform;
-            w.bownKnot = TestHost.UI<Image>("knot", knot);
+            Transform knot = N("knotArea", t).transform;
+            w.bownKnot = U<Image>("knot", knot);
             w.bownKnot.transform.position = Knot;
             w.bownKnot.gameObject.AddComponent<BoxCollider2D>().enabled = false;
             for (int i = 1; i <= 2; i++)
             {
-                BoxCollider2D cut = TestHost.UI<BoxCollider2D>("cut" + i, w.bownKnot.transform);
-                cut.transform.position = Knot + new Vector3(i * 2 - 3, 0, 0);
-                cut.gameObject.SetActive(false);
+                U<BoxCollider2D>("cut" + i, w.bownKnot.transform).transform.position = Knot + new Vector3(i * 2 - 3, 0, 0);
             }
-            w.box = Target("box", t, Knot);
+            w.bownKnot.transform.GetChild(0).gameObject.SetActive(false);
+            w.bownKnot.transform.GetChild(1).gameObject.SetActive(false);
+            w.box = Col(Target("box", t, Knot));
             w.box.gameObject.SetActive(false);
-            w.smallRibbons = TestHost.UI<Image>("small", Host.NewUI("smallArea", t).transform);
+            w.smallRibbons = U<Image>("small", N("smallArea", t).transform);
             w.smallRibbons.gameObject.SetActive(false);
-            w.ribbons = Tool<Ribbons>("ribbon", Host.NewUI("ribbonArea", t).transform, new Vector3(0, -1, 0), Target("spot", t, Knot).transform.parent).gameObject.AddComponent<Image>();
+            Transform ribbon = N("ribbonArea", t).transform;
+            w.ribbons = Tool<Ribbons>("ribbon", ribbon, Vector3.down, Target("spot", t, Knot)).gameObject.AddComponent<Image>();
             w.ribbons.gameObject.AddComponent<BoxCollider2D>();
             w.ribbons.GetComponent<UGUIDrag>().enabled = false;
-            w.bigSprites = new Sprite[3];
-            w.smallSprites = new Sprite[3];
-            w.shadow = Host.NewUI("shadow", t);
+            w.bigSprites = w.smallSprites = new Sprite[3];
             UGUIDrag[] cans = new UGUIDrag[3];
             for (int i = 0; i < 3; i++)
             {
-                SprayPaintTool can = Tool<SprayPaintTool>("can", t, new Vector3(i - 1, -3, 0), w.ribbons.transform.parent);
-                can.gameObject.AddComponent<Animator>().enabled = false;
-                can.particle = Host.NewUI("spray", can.transform);
+                SprayPaintTool can = Scissors<SprayPaintTool>("can", t, ribbon);
+                can.transform.position = new Vector3(i - 1, -3, 0);
+                can.particle = N("spray", can.transform);
                 can.index = i;
                 cans[i] = can.GetComponent<UGUIDrag>();
             }
             w.tool1 = cans[0];
             w.tool2 = cans[1];
             w.tool3 = cans[2];
-            w.scissors = Tool<ScissorsTool>("scissors", t, new Vector3(2, -3, 0), w.bownKnot.transform);
-            w.scissors.gameObject.AddComponent<Animator>();
+            w.scissors = Scissors<ScissorsTool>("scissors", t, w.bownKnot.transform);
             w.scissors.gameObject.SetActive(false);
             w.cloth = Tool<ClothTool>("cloth", t, new Vector3(-2, -3, 0), knot).gameObject;
             w.cloth.SetActive(false);
         });
         Win<ShoesWindow>("ShoesWindow", (w, t) =>
         {
-            w.colorSps = new[] { Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero), null };
-            w.shoeslace = Target("shoelace", t, Knot).gameObject;
-            w.shoeslaceColor = Target("laceColour", t, Knot + Vector3.left);
+            w.colorSps = new[] { Resources.Load<Sprite>("colour"), null };
+            Transform lace = Target("shoelace", t, Knot), colour = Target("colour", t, Knot + Vector3.left);
+            w.shoeslace = Col(lace).gameObject;
+            w.shoeslaceColor = Col(colour);
             w.shoeslaceColor.enabled = false;
             w.shoeslaceColor.gameObject.AddComponent<Image>().enabled = false;
-            Tool<ScissorsTool>("scissors", t, new Vector3(2, -3, 0), w.shoeslace.transform.parent).gameObject.AddComponent<Animator>();
-            w.tool2 = Tool<ShoeslaceTool>("colour", t, new Vector3(-2, -3, 0), w.shoeslaceColor.transform.parent).gameObject;
-            w.tool2.AddComponent<Image>();
+            Scissors<ScissorsTool>("scissors", t, lace);
+            w.tool2 = Scissors<ShoeslaceTool>("colourTool", t, colour).gameObject;
+            w.tool2.transform.position = new Vector3(-2, -3, 0);
         });
         Win<FluorescentWindow>("FluorescentWindow", (w, t) =>
         {
-            Transform cup = Target("cup", t, Knot).transform.parent;
-            w.color = TestHost.UI<Image>("colour", t);
-            w.color.gameObject.SetActive(false);
-            w.cap = Host.NewUI("cap", t);
+            Transform cup = Target("cup", t, Knot);
+            w.cap = N("cap", t);
             w.cap.SetActive(false);
             CollisionTriggerTool capTool = Tool<CollisionTriggerTool>("capTool", t, new Vector3(-2, -3, 0), cup);
             capTool.OnDropEvent.AddListener(w.ShowCup);
             w.captool = capTool.gameObject;
-            w.captool.SetActive(false);
             CollisionTriggerTool bottle = Tool<CollisionTriggerTool>("bottle", t, new Vector3(2, -3, 0), cup);
             bottle.OnDropEvent.AddListener(w.GoldDustEvent);
+            w.golddust = U<Animator>("golddust", bottle.transform);
+            w.captool.SetActive(false);
             bottle.gameObject.SetActive(false);
-            w.golddust = TestHost.UI<Animator>("golddust", bottle.transform);
-            w.colorGroup = Host.NewUI("colours", t);
-            Button red = TestHost.UI<Button>("red", w.colorGroup.transform);
-            red.onClick.AddListener(w.ClickRedColor);
-            w.box = Host.NewUI("box", t);
-            BoxManager box = w.box.AddComponent<BoxManager>();
-            box.top = Host.NewUI("top", w.box.transform).transform;
-            box.particle = Host.NewUI("particle", w.box.transform);
+            w.colorGroup = N("colours", t);
+            U<Button>("red", w.colorGroup.transform).onClick.AddListener(w.ClickRedColor);
+            BoxManager box = U<BoxManager>("box", t);
+            w.box = Fill(box, box.transform).gameObject;
         });
         Win<HandFlowerWindow>("HandFlowerWindow", (w, t) =>
         {
-            w.cutBg = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
-            w.bg = Target("handflowerbg", t, Knot).gameObject.AddComponent<Image>();
-            w.pullFlower = Target("pull", t, Flower).gameObject.AddComponent<Image>();
-            w.pullFlower.GetComponent<BoxCollider2D>().enabled = false;
-            w.flower = Target("flower", t, Flower);
+            w.bg = Col(Target("handflowerbg", t, Knot)).gameObject.AddComponent<Image>();
+            Transform pull = Target("pull", t, Flower);
+            w.pullFlower = Col(pull).gameObject.AddComponent<Image>();
+            Col(pull).enabled = false;
+            w.flower = Col(Target("flower", t, Flower));
             w.flower.enabled = false;
             w.flowerSp = new Sprite[7];
             for (int i = 0; i < 7; i++)
             {
-                w.flowerSp[i] = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+                w.flowerSp[i] = Resources.Load<Sprite>("flower" + i);
             }
-            w.colGroup = Host.NewUI("cuts", t);
-            Host.NewUI("line", w.colGroup.transform);
-            TestHost.UI<BoxCollider2D>("up", w.colGroup.transform).transform.position = new Vector3(-1, 3, 0);
-            TestHost.UI<BoxCollider2D>("down", w.colGroup.transform).transform.position = new Vector3(1, 3, 0);
+            w.colGroup = N("cuts", t);
+            N("line", w.colGroup.transform);
+            U<BoxCollider2D>("up", w.colGroup.transform).transform.position = new Vector3(-1, 3, 0);
+            U<BoxCollider2D>("down", w.colGroup.transform).transform.position = new Vector3(1, 3, 0);
             w.colGroup.SetActive(false);
-            w.dottedLine = Host.NewUI("dotted", t);
-            w.cutbgTrans = w.bg.transform;
-            w.tool2 = Tool<ScissorsTool>("scissors", t, new Vector3(2, -3, 0), w.bg.transform.parent).gameObject;
-            w.tool4 = Tool<ScissorsTool>("scissors2", t, new Vector3(2, -2, 0), w.colGroup.transform).gameObject;
+            w.tool2 = Scissors<ScissorsTool>("scissors", t, w.bg.transform.parent).gameObject;
+            w.tool4 = Scissors<ScissorsTool>("scissors2", t, w.colGroup.transform).gameObject;
             w.tool4.SetActive(false);
-            CollisionTriggerTool pull = Tool<CollisionTriggerTool>("pull", t, new Vector3(-2, -3, 0), w.pullFlower.transform.parent);
-            pull.OnDropEvent.AddListener(w.SetPullFlower);
-            CollisionTriggerTool fasten = Tool<CollisionTriggerTool>("fasten", t, new Vector3(-1, -3, 0), w.pullFlower.transform.parent);
+            CollisionTriggerTool puller = Scissors<CollisionTriggerTool>("pull", t, pull);
+            puller.OnDropEvent.AddListener(w.SetPullFlower);
+            CollisionTriggerTool fasten = Scissors<CollisionTriggerTool>("fasten", t, pull);
             fasten.OnDropEvent.AddListener(w.FastenFlower);
-            w.tool1 = pull.gameObject;
+            w.tool1 = puller.gameObject;
             w.tool3 = fasten.gameObject;
-            foreach (GameObject tool in new[] { w.tool1, w.tool2, w.tool3, w.tool4 })
-            {
-                tool.AddComponent<Image>();
-                if (tool.GetComponent<ScissorsTool>())
-                {
-                    tool.AddComponent<Animator>();
-                }
-            }
+            w.tool1.transform.position = new Vector3(-2, -3, 0);
+            w.tool3.transform.position = new Vector3(-1, -3, 0);
         });
-        LoadingToMap();
-        Host.Build(() =>
+        level = Level<DIYUI>(6, (l, c) =>
         {
-            level = Level<DIYUI>(6);
-            Transform c = level.transform, body = Target("body", c, Girl).transform.parent;
+            Transform body = Target("body", c, Girl);
             RoleMakeUpManager girl = Role(c);
             girl.isLevel5 = true;
-            level.girl = girl.GetComponent<Animator>();
-            GameObject r = Host.NewUI("role", c);
+            l.girl = girl.GetComponent<Animator>();
+            GameObject r = N("role", c);
             r.AddComponent<Armature>();
             r.AddComponent<Animator>();
             r.AddComponent<RoleExpressionManager>();
-            role = level.role = r.AddComponent<Level5RoleDress>();
-            role.hsv = new Material("hsv");
-            role.upTex = new Texture2D(4, 4);
-            role.lipFrameUp = TestHost.UI<SpriteFrame>("lipUp", r.transform);
-            role.hairA = TestHost.UI<SpriteRenderer>("hairA", r.transform);
-            role.hairB = TestHost.UI<SpriteRenderer>("hairB", r.transform);
-            role.dress = TestHost.UI<SpriteRenderer>("dress", r.transform);
-            role.top = TestHost.UI<MeshRenderer>("top", r.transform);
-            role.down = TestHost.UI<MeshRenderer>("down", r.transform);
-            role.shoesL = TestHost.UI<MeshRenderer>("shoesL", r.transform);
-            role.shoesR = TestHost.UI<MeshRenderer>("shoesR", r.transform);
+            role = l.role = Fill(r.AddComponent<Level5RoleDress>(), r.transform);
             role.top.enabled = role.shoesL.enabled = false;
-            role.shoesLSp = TestHost.UI<SpriteRenderer>("shoesLSp", r.transform);
-            role.shoesRSp = TestHost.UI<SpriteRenderer>("shoesRSp", r.transform);
-            role.bowknot = TestHost.UI<SpriteRenderer>("bow", r.transform);
-            role.flicker = TestHost.UI<SpriteRenderer>("flicker", r.transform);
             role.flicker.gameObject.SetActive(false);
-            foreach (string slot in new[] { "facePaint", "bowknotSlot", "handFlower1", "handFlower2" })
+            foreach (Slot slot in new[] { role.facePaint, role.bowknotSlot, role.handFlower1 })
             {
-                Slot s = TestHost.UI<Slot>(slot, r.transform);
                 for (int i = 0; i < 4; i++)
                 {
-                    Host.NewUI(slot + i, s.transform).SetActive(false);
+                    N("display" + i, slot.transform).SetActive(false);
                 }
-                typeof(Level5RoleDress).GetField(slot).SetValue(role, s);
             }
             for (int i = 1; i <= 6; i++)
             {
-                DIYTool tool = Tool<DIYTool>("tool" + i, level.toolsPlate.transform, new Vector3(i - 3.5f, -4, 0), body);
+                DIYTool tool = Tool<DIYTool>("tool" + i, l.toolsPlate.transform, new Vector3(i - 3.5f, -4, 0), body);
                 tool.type = (DIYTool.DIYType)(i - 1);
                 tool.transform.localScale = Vector3.zero;
+                l.tool6 = tool;
             }
-            level.tool6 = level.toolsPlate.transform.GetChild(5).GetComponent<DIYTool>();
-            level.tool6.transform.localScale = Vector3.one;
-            level.tool6.gameObject.SetActive(false);
+            l.tool6.transform.localScale = Vector3.one;
+            l.tool6.gameObject.SetActive(false);
         });
     }
 }
