@@ -50,7 +50,7 @@ public class MiniStoreManager : PopWindow
         {
             Close();
             AudioManager.Instance.PlaySoundEffect("BHUG4007/Sound/UI/button36");
-            Singleton<PopWindowMgr>.Instance.Open<StoreManager>("Store");
+            Singleton<PopWindowMgr>.Instance.Open<StoreManager>("Store", WindowAnimationType.ScaleFromCenter);
         });
 
         getFree.onClick.AddListener(() =>
