@@ -1,5 +1,6 @@
 // Stand-in for the vendor SDK's ads plugin (PluginManager.adsPlugin, global namespace): no ad
-// ever fills, so ShowAd is always false; each request is recorded and reported as failed.
+// fills unless a test filled one (PluginManager.FillAd), so ShowAd is false; each request is
+// recorded and reported as failed.
 using System.Collections.Generic;
 
 public partial class AdsPlugin
@@ -25,11 +26,16 @@ public partial class AdsPlugin
     }
 
     /// <summary>
-    /// Asks for an ad: never filled, so OnAdsFailedHandler is raised and the answer is false.
+    /// Asks for an ad: unless a test filled one of this kind (then it shows: true), OnAdsFailedHandler
+    /// is raised and the answer is false.
     /// </summary>
     public bool ShowAd(AdType adType)
     {
         adsAsked.Add(adType);
+        if (m_Manager.TakeFill(adType))
+        {
+            return true;
+        }
         m_Manager.RaiseAdsFailed(adType);
         return false;
     }

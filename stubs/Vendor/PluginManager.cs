@@ -2,7 +2,7 @@
 // ever paid or filled here: ads do not fill (ShowAd is false, a reward video is not rewarded), the
 // network check answers at once, purchases and restores end without anything bought. Only a
 // test's own call to the test-facing methods below (CompletePurchase, CompleteRestore,
-// CompleteRewardAd) makes a purchase, restore or reward succeed. The instance is made on first use
+// CompleteRewardAd, FillAd/CloseAd) makes a purchase, restore or reward succeed or an ad show. The instance is made on first use
 // and dropped by Host.Reset.
 using System;
 using System.Collections.Generic;
@@ -33,6 +33,7 @@ public partial class PluginManager
     private readonly AdsPlugin m_AdsPlugin;
     private readonly InternalSdk m_InternalSdk = new InternalSdk();
     private readonly List<Action<bool>> m_PendingRewardCallbacks = new List<Action<bool>>();
+    private readonly List<AdType> m_Fills = new List<AdType>();
 
     private PluginManager()
     {
@@ -169,12 +170,16 @@ public partial class PluginManager
     }
 
     /// <summary>
-    /// Shows a reward video, or a cross-promotion if none is ready: nothing fills, so false
-    /// (OnAdsFailedHandler(Reward) is raised).
+    /// Shows a reward video, or a cross-promotion if none is ready: unless a test filled a reward
+    /// video (then it shows: true), false (OnAdsFailedHandler(Reward) is raised).
     /// </summary>
     public bool ShowRewardAdOrShowCrossIfRewardNotReady()
     {
         rewardAdsAsked++;
+        if (TakeFill(AdType.Reward))
+        {
+            return true;
+        }
         RaiseAdsFailed(AdType.Reward);
         return false;
     }
@@ -186,6 +191,11 @@ public partial class PluginManager
     {
         rateUsCalls++;
         Debug.Log("[SDK] RateUs");
+    }
+
+    internal bool TakeFill(AdType adType)
+    {
+        return m_Fills.Remove(adType);
     }
 
     internal void RaiseAdsFailed(AdType adType)
@@ -267,5 +277,25 @@ public partial class PluginManager
         OnAdsRewardHandler?.Invoke(itemName, amount, false);
         OnAdsWillRemoveHandler?.Invoke(AdType.Reward);
         OnAdsRemoveHandler?.Invoke(AdType.Reward);
+    }
+
+    /// <summary>
+    /// TEST-FACING: an ad of this kind is ready: the next request for one shows it (ShowAd, or for
+    /// Reward ShowRewardAdOrShowCrossIfRewardNotReady, answers true). A shown reward video rewards
+    /// only through CompleteRewardAd.
+    /// </summary>
+    public void FillAd(AdType adType)
+    {
+        m_Fills.Add(adType);
+    }
+
+    /// <summary>
+    /// TEST-FACING: the ad showing closes: OnAdsWillRemoveHandler(adType), then
+    /// OnAdsRemoveHandler(adType).
+    /// </summary>
+    public void CloseAd(AdType adType)
+    {
+        OnAdsWillRemoveHandler?.Invoke(adType);
+        OnAdsRemoveHandler?.Invoke(adType);
     }
 }
