@@ -35,6 +35,7 @@ public class AlertWindow : PopWindow
         if (m_ExistTime >= WindowDuration)
         {
             Close();
+            enabled = false;
         }      
     }
 }
