@@ -104,6 +104,7 @@ public class StoreManager : PopWindow
         }
         else
         {
+            seq.Kill();
             seq = DOTween.Sequence();
             seq.Append(fullPack.gameObject.GetComponent<RectTransform>().DOShakeScale(0.5f, 0.13f, 10, 90, true).SetDelay(1f)).SetLoops(1000);
             seq.AppendInterval(0.5f);
