@@ -56,6 +56,10 @@ public class StoreTests : System.IDisposable
         sdk.CompletePurchase(Id("ALL"));
         Assert.All(packs, b => Assert.False(b.enabled));
         Assert.True(sdk.IsAdRemovedByIAP);
+        // The full pack, bought, stops shaking.
+        Vector3 scale = store.fullPack.transform.localScale;
+        Host.Run(3f);
+        Assert.Equal(scale, store.fullPack.transform.localScale);
         Assert.Empty(Host.exceptions);
     }
 
