@@ -197,6 +197,8 @@ public class CleanTool : CollisionTriggerTool
 		
         tool_default_Image.gameObject.SetActive(true);
         tool_default_Image.sprite = tool_used_sprite;
+        SetDragEnable(true);
+        SetTouchEnable(true);
         
         m_drag.BackPosition();
 
