@@ -1,0 +1,289 @@
+using System.Linq;
+using System.Reflection;
+using Bones2D;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// Level 2 (dress-up): the lock, the intro, the five dress tools with the hair and phone windows,
+/// and the way to the map.
+/// </summary>
+public class Level2Tests
+{
+    private DressUp level;
+    private Button lockBtn;
+
+    public Level2Tests()
+    {
+        TestHost.Reset();
+        Level3Tests.WireLoadingAndMap();
+        level = BuildLevel2(out lockBtn);
+        Host.Step();
+    }
+
+    [Fact]
+    public void Level2PlaysFromTheUnlockToTheMap()
+    {
+        Unlock();
+        Host.Run(3.5f);
+        Assert.Contains("lv2_opening", level.openAnim.AnimationState.history);
+        RoleDressManager role = level.role;
+        Vector3 girl = role.transform.position;
+        Assert.Equal(0.18f, girl.x, 3);
+        Assert.Equal(1f, level.getTool("tool5").transform.localScale.x, 3);
+
+        Drop("tool1");
+        HairWindow hairWin = Object.FindObjectOfType<HairWindow>();
+        CombTool comb = hairWin.GetComponentInChildren<CombTool>();
+        Sprite[] sp = comb.hairSp;
+        Rub(comb, 59);
+        Assert.NotEqual(sp[0], comb.hair.sprite);
+        Rub(comb, 1);
+        Assert.Equal(sp[0], comb.hair.sprite);
+        Rub(comb, 80);
+        Assert.Equal(sp[1], comb.hair.sprite);
+        Rub(comb, 80);
+        Assert.Equal(sp[2], comb.hair.sprite);
+        Host.Run(0.9f);
+        Assert.True(hairWin != null);
+        Assert.Equal(0, role.hair.displayIndex);
+        Host.Run(0.7f);
+        Assert.True(hairWin == null);
+        Assert.Equal(1, role.hair.displayIndex);
+        Assert.Equal(0, role.bowkont.displayIndex);
+
+        Drop("tool2");
+        Assert.Equal(0, role.top.displayIndex);
+        Assert.False(role.dress.gameObject.activeSelf);
+        Drop("tool3");
+        Assert.Equal(0, role.shoes.displayIndex);
+        Drop("tool4");
+        Assert.Equal("lv2_girl_flower", role.GetComponent<Animator>().currentState);
+        Assert.Equal(0, role.handFlower1.displayIndex);
+
+        PhoneWindow phone = OpenPhone();
+        TestHost.Click(phone.nextBtn);
+        TestHost.Click(phone.nextBtn);
+        TestHost.Click(phone.closeBtn);
+        Assert.EndsWith("music3", GameManager.Instance.Level3BGMpath);
+        Assert.Equal("music3", Playing());
+        Assert.True(level.phoneAnim.gameObject.activeSelf);
+
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 15f));
+        Assert.Equal(2, GameData.Instance.MaxAvailableId);
+        Assert.Equal(2, PlayerPrefs.GetInt("dfkjksdfj454dgd14545dfg21d5f45dg1ds5gas5", 0));
+        Assert.EndsWith("music3", GameManager.Instance.Level3BGMpath);
+        Assert.Empty(Host.exceptions);
+    }
+
+    [Fact]
+    public void NothingStartsBehindTheLockAndAnUnwatchedRewardKeepsIt()
+    {
+        Host.Run(2f);
+        lockBtn.OnPointerClick(new PointerEventData(Vector2.zero));
+        Host.Run(2f);
+        Assert.Empty(level.openAnim.AnimationState.history);
+        Assert.False(level.role.gameObject.activeSelf);
+        Assert.Equal(Vector3.zero, level.getTool("tool1").transform.localScale);
+        Assert.True(level.GetComponentInChildren<LockIcon>().lockImage.activeSelf);
+        Assert.Equal(1, PluginManager.Instance.rewardAdsAsked);
+    }
+
+    [Fact]
+    public void PhoneSongsStopAtBothEndsAndPauseStopsSongAndDance()
+    {
+        Unlock();
+        Host.Run(3.5f);
+        PhoneWindow phone = OpenPhone();
+        Assert.Equal("music1", Playing());
+        TestHost.Click(phone.preBtn);
+        Assert.Equal("music1", Playing());
+        for (int i = 0; i < 6; i++)
+        {
+            TestHost.Click(phone.nextBtn);
+        }
+        Assert.Equal("music6", Playing());
+
+        TestHost.Click(phone.playBtn);
+        Assert.Equal("", Playing());
+        Assert.Equal(0f, phone.musicAnim.speed);
+        // Browsing while paused changes the song without playing it.
+        TestHost.Click(phone.preBtn);
+        Assert.Equal("", Playing());
+        TestHost.Click(phone.stopBtn);
+        Assert.Equal("music5", Playing());
+        Assert.Equal(1f, phone.musicAnim.speed);
+        Assert.True(phone.playBtn.gameObject.activeSelf);
+        Assert.Empty(Host.exceptions);
+    }
+
+    private void Unlock()
+    {
+        // The reward video is watched to the end in the same frame as it is asked for.
+        lockBtn.OnPointerClick(new PointerEventData(Vector2.zero));
+        PluginManager.Instance.CompleteRewardAd();
+        Host.Step();
+    }
+
+    private void Drop(string tool)
+    {
+        TestHost.Drag(level.getTool(tool), level.role.transform.position);
+        Host.Run(0.6f);
+    }
+
+    private PhoneWindow OpenPhone()
+    {
+        Drop("tool5");
+        return Object.FindObjectOfType<PhoneWindow>();
+    }
+
+    private static void Rub(CombTool comb, int moves)
+    {
+        UGUIDrag drag = comb.GetComponent<UGUIDrag>();
+        PointerEventData data = new PointerEventData(Camera.main.WorldToScreenPoint(comb.transform.position));
+        drag.OnBeginDrag(data);
+        data.position = Camera.main.WorldToScreenPoint(comb.hair.transform.position);
+        for (int i = 0; i < moves; i++)
+        {
+            drag.OnDrag(data);
+            Host.Step();
+        }
+        drag.OnEndDrag(data);
+    }
+
+    /// <summary>
+    /// The music tracks playing now, by clip name.
+    /// </summary>
+    internal static string Playing()
+    {
+        return string.Join(",", AudioManager.Instance.GetComponentsInChildren<AudioSource>()
+            .Where(s => s.isPlaying && s.clip.name.StartsWith("music")).Select(s => s.clip.name).Distinct());
+    }
+
+    internal static void Targets(CollisionTriggerTool tool, Transform container)
+    {
+        typeof(CollisionTriggerTool).GetField("m_collidersContainer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tool, container);
+    }
+
+    /// <summary>
+    /// The parts every level controller holds: the top buttons, the task board and the dialog.
+    /// </summary>
+    internal static void LevelParts(UIController c, Transform canvas)
+    {
+        c.UIEffect = Host.NewUI("UIEffect", canvas).transform;
+        c.taskBoard = Scenes.UI<Button>("taskBoard", canvas).GetComponent<RectTransform>();
+        c.backMap = Scenes.UI<Button>("backMap", canvas);
+        c.store = Scenes.UI<Button>("store", canvas);
+        c.moreGame = Host.NewUI("moreGame", canvas);
+        c.text = Scenes.UI<Text>("text", canvas);
+        c.dialogBg = Host.NewUI("dialogBg", canvas).transform;
+        c.m_toolsTotalCount = 5;
+    }
+
+    /// <summary>
+    /// The level's lock as the scene holds it: an image shown while locked and a button under it.
+    /// </summary>
+    internal static Button LockFor(UIController c, string id)
+    {
+        LockIcon icon = Scenes.UI<LockIcon>("lock", c.transform);
+        icon.gameObject.AddComponent<Image>();
+        icon.type = LockType.Levels;
+        icon.id = id;
+        icon.controller = c;
+        icon.lockImage = Host.NewUI("lockImage", icon.transform);
+        return Scenes.UI<Button>("unlock", icon.transform);
+    }
+
+    internal static T Window<T>(string name) where T : PopWindow
+    {
+        GameObject go = Host.NewUI(name);
+        T w = go.AddComponent<T>();
+        w.rectTransform = go.GetComponent<RectTransform>();
+        w.m_FullScreenBg = Scenes.UI<Image>("bg", go.transform);
+        w.m_WindowContent = Host.NewUI("content", go.transform).GetComponent<RectTransform>();
+        w.closeBtn = Scenes.UI<Button>("close", w.m_WindowContent);
+        return w;
+    }
+
+    private static DressUp BuildLevel2(out Button lockButton)
+    {
+        Host.RegisterPrefab("BHUG4007/PopWindows/HairWindow", () =>
+        {
+            HairWindow w = Window<HairWindow>("HairWindow");
+            Transform area = Host.NewUI("hairArea", w.m_WindowContent).transform;
+            CombTool comb = Scenes.UI<CombTool>("comb", w.m_WindowContent);
+            comb.transform.localPosition = new Vector3(1.5f, -1f, 0);
+            comb.hair = Scenes.UI<Image>("hair", area);
+            comb.hair.transform.localPosition = new Vector3(0, 1f, 0);
+            comb.hair.gameObject.AddComponent<BoxCollider2D>();
+            comb.hairSp = new[] { Resources.Load<Sprite>("hair_1"), Resources.Load<Sprite>("hair_2"), Resources.Load<Sprite>("hair_3") };
+            comb.hair_window = w;
+            Targets(comb, area);
+            return w.gameObject;
+        });
+        Host.RegisterPrefab("BHUG4007/PopWindows/PhoneWindow", () =>
+        {
+            PhoneWindow w = Window<PhoneWindow>("PhoneWindow");
+            Transform c = w.m_WindowContent;
+            w.preBtn = Scenes.UI<Button>("pre", c);
+            w.nextBtn = Scenes.UI<Button>("next", c);
+            w.playBtn = Scenes.UI<Button>("play", c);
+            w.stopBtn = Scenes.UI<Button>("stop", c);
+            w.stopBtn.gameObject.SetActive(false);
+            w.musicbg = new GameObject("musicbg").AddComponent<SpriteRenderer>();
+            w.musicbg.transform.SetParent(c, false);
+            w.musicAnim = Scenes.UI<Animator>("musicAnim", c);
+            return w.gameObject;
+        });
+        Button btn = null;
+        DressUp level = Host.Build(() =>
+        {
+            Scenes.CameraAndCanvas();
+            Transform canvas = Scenes.canvas;
+            DressUp d = canvas.gameObject.AddComponent<DressUp>();
+            LevelParts(d, canvas);
+            d.openAnim = new GameObject("opening").AddComponent<SkeletonAnimation>();
+            d.phoneAnim = new GameObject("phoneAnim").AddComponent<SkeletonAnimation>();
+            d.phoneAnim.gameObject.SetActive(false);
+            d.phoneCol = new GameObject("phoneCol");
+
+            RoleDressManager role = new GameObject("girl").AddComponent<RoleDressManager>();
+            role.gameObject.AddComponent<Animator>();
+            role.transform.position = new Vector3(6f, 0, 0);
+            BoxCollider2D body = new GameObject("body").AddComponent<BoxCollider2D>();
+            body.transform.SetParent(role.transform, false);
+            body.size = new Vector2(2f, 4f);
+            Transform r = role.transform;
+            foreach (FieldInfo f in typeof(RoleDressManager).GetFields())
+            {
+                // Each slot shows one of its two attachments.
+                Slot slot = new GameObject(f.Name).AddComponent<Slot>();
+                slot.transform.SetParent(r, false);
+                new GameObject("a").transform.SetParent(slot.transform, false);
+                new GameObject("b").transform.SetParent(slot.transform, false);
+                f.SetValue(role, slot);
+            }
+            role.gameObject.SetActive(false);
+            d.role = role;
+
+            d.toolsPlate = Scenes.UI<ToolsPlate>("toolsPlate", canvas);
+            d.toolsPlate.transform.localPosition = new Vector3(2.5f, 0, 0);
+            for (int i = 0; i < 5; i++)
+            {
+                DressTool tool = Scenes.UI<DressTool>("tool" + (i + 1), d.toolsPlate.transform);
+                tool.type = (DressTool.DressType)i;
+                tool.transform.localPosition = new Vector3(0, 3f - 1.5f * i, 0);
+                tool.transform.localScale = Vector3.zero;
+                Targets(tool, r);
+            }
+            btn = LockFor(d, "Level2_DressUp");
+            return d;
+        });
+        lockButton = btn;
+        return level;
+    }
+}
