@@ -199,6 +199,7 @@ public class EndingUI : UIController
             {
                 click_index = click_index - 1 > 0 ? click_index - 1 : 5;
             }
+            pre_index = click_index;
             actionClick.GetComponent<Image>().sprite = actionIcon[click_index - 1];
             actionClick.gameObject.SetActive(true);
             actionClick.enabled = true;
