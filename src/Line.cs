@@ -51,6 +51,8 @@ public class Line : MonoBehaviour
         if (Input.GetMouseButtonDown(0))
         {
             SoundWindow._instance.HideFinger();
+            // A new press starts a new swipe: an end pressed by an earlier, failed swipe no longer counts.
+            isLeftClick = isRightClick = false;
             if (leftcol.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition)))
             {
                 DownPos = Input.mousePosition;
