@@ -1,0 +1,359 @@
+using System.IO;
+using System.Reflection;
+using Bones2D;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using static Level7Tests;
+
+/// <summary>
+/// Level 6 (stage) from its unlock to the map, the wires' order rule and the stickers' bounds.
+/// </summary>
+public class Level6Tests
+{
+    static BaseTool[] tools;
+    static Line[] lines;
+
+    [Fact]
+    public void StagePlaysFromTheUnlockToTheMap()
+    {
+        StageUI stage = Opened();
+        Assert.Equal("lv6_opening", stage.open.currentState);
+        Assert.Equal(Color.gray, stage.tool2Image.color);
+        Assert.False(Drag(4).enabled);
+
+        // 1. Music box: three wires, then the slider to 1.
+        SoundWindow sound = OpenSound();
+        foreach (Line l in lines)
+        {
+            Swipe(l.rightcol, 100);
+            Swipe(l.leftcol, -100);
+        }
+        Assert.True(sound.slider.UserSetValue(1));
+        Assert.True(sound.onLight.activeSelf);
+        Host.Run(1.2f);
+        Assert.True(sound == null && Drag(1).enabled);
+
+        // 2. Music: the second plate, song 3, OK.
+        TestHost.Drag(tools[1], Vector3.zero);
+        Host.Run(1);
+        Assert.False(stage.toolsPlate.gameObject.activeSelf);
+        stage.secondTool.transform.Find("music/song3").GetComponent<Toggle>().isOn = true;
+        Host.Run(1);
+        TestHost.Click(stage.ok);
+        Host.Run(1);
+        Assert.True(stage.toolsPlate.gameObject.activeSelf);
+        Assert.Equal("BHUG4007/Sound/Level6/music/music3", GameManager.Instance.Level5BGMpath);
+        Assert.True(BgMusic().isPlaying && BgMusic().clip.name == "music3");
+
+        // 3. Brush: colour 2, a stroke in brush colour 1, a sticker, OK.
+        PaintWindow paint = OpenPaint();
+        Pick(paint, PaintType.Color, "content1/c2");
+        Pick(paint, PaintType.Pen, "content1/c1");
+        Draw(new Vector3(300, 900), new Vector3(700, 900));
+        Pick(paint, PaintType.Sticker, "content2/s1");
+        Assert.Equal(2, paint.stickerParent.transform.childCount);
+        TestHost.Click(paint.ok);
+        Host.Run(1);
+        GameObject backdrop = GameManager.Instance.Level6PaintObj;
+        Assert.True(backdrop.activeInHierarchy);
+        Assert.Single(backdrop.GetComponentInChildren<RenderTexturePainter>().strokes);
+        Color picked = new Color(1, 41f / 255f, 69f / 255f, 1);
+        Assert.Equal(picked, stage.bg.color);
+        Assert.Equal(picked, GameManager.Instance.Level6BGColor);
+
+        // 4. Girls, 5. hand flower.
+        Assert.False(Drag(4).enabled);
+        tools[3].OnPointerClick(new PointerEventData(Vector2.zero));
+        Host.Run(1.5f);
+        Assert.True(Drag(4).enabled);
+        TestHost.Drag(tools[4], Vector3.zero);
+        Assert.True(stage.flower1_1.activeSelf);
+        Assert.Equal("lv6_girls2_happy", stage.role2.currentState);
+        Host.Run(5);
+        Assert.Equal(5, stage.GetFinishTooCount);
+
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 15));
+        Assert.Equal(6, GameData.Instance.MaxAvailableId);
+        Assert.True(GameManager.Instance.gameFinish);
+        Assert.True(backdrop != null && backdrop.transform.parent == null);
+        Assert.Empty(Host.exceptions);
+    }
+
+    [Fact]
+    public void WiresJoinOnlyByOutwardSwipesAndTheSliderWaitsForThree()
+    {
+        Opened();
+        SoundWindow sound = OpenSound();
+        Image wire = lines[0].lineImage;
+        // Inward swipes on either end join nothing.
+        Swipe(lines[0].leftcol, 100);
+        Swipe(lines[0].rightcol, -100);
+        Assert.Null(wire.sprite);
+        Swipe(lines[0].leftcol, -100);
+        Assert.Same(lines[0].leftSp, wire.sprite);
+        Swipe(lines[0].rightcol, 100);
+        Assert.Same(lines[0].allSp, wire.sprite);
+        Swipe(lines[1].rightcol, 100);
+        Swipe(lines[1].leftcol, -100);
+        Assert.False(sound.slider.UserSetValue(1));
+        Swipe(lines[2].leftcol, -100);
+        Swipe(lines[2].rightcol, 100);
+        Assert.True(sound.slider.UserSetValue(1));
+        Assert.Empty(Host.exceptions);
+    }
+
+    [Fact]
+    public void StickersTurnAndSizeWithinBoundsAndDeleteClearsThePainting()
+    {
+        Opened();
+        PaintWindow paint = OpenPaint();
+        // The pen draws only once a brush colour is picked.
+        Pick(paint, PaintType.Pen, null);
+        Draw(new Vector3(300, 900), new Vector3(700, 900));
+        Assert.Empty(paint.paint.strokes);
+        Pick(paint, PaintType.Pen, "content1/c1");
+        Draw(new Vector3(300, 900), new Vector3(700, 900));
+        Assert.Single(paint.paint.strokes);
+        Pick(paint, PaintType.Sticker, "content2/s1");
+        StickerItem item = paint.stickerParent.transform.GetChild(1).GetComponent<StickerItem>();
+        RectTransform rt = item.GetComponent<RectTransform>();
+        Assert.Equal(new Vector2(200, 100), rt.sizeDelta);
+
+        item.OnPointerDown(new PointerEventData(Vector2.zero));
+        Fingers(Vector2.zero, new Vector2(0, -10), 1);
+        Assert.NotEqual(0f, item.transform.localEulerAngles.z);
+        // Spread: each step grows 20 %, and stops short of the 600x400 area.
+        Fingers(new Vector2(-10, 0), new Vector2(10, 0), 12);
+        Assert.InRange(rt.sizeDelta.x, 500f, 600f);
+        // Pinch: stops at 40 % of the sticker's own size.
+        Fingers(new Vector2(10, 0), new Vector2(-10, 0), 20);
+        Assert.InRange(rt.sizeDelta.x, 80f, 100f);
+        Assert.True(rt.sizeDelta.y >= 40f);
+
+        TestHost.Click(paint.delete);
+        Host.Run(0.6f);
+        TestHost.Click(Object.FindObjectOfType<BackWindow>().yes);
+        Assert.Empty(paint.paint.strokes);
+        Assert.Equal(1, paint.stickerParent.transform.childCount);
+        Assert.Empty(Host.exceptions);
+    }
+
+    static StageUI Opened()
+    {
+        Fresh();
+        Prefabs();
+        StageUI stage = Host.Build(Stage);
+        Host.Step(2);
+        Assert.Null(stage.open.currentState);
+        // The level's lock: a reward video watched to the end.
+        Object.FindObjectOfType<LockIcon>().GetComponentInChildren<Button>().OnPointerClick(new PointerEventData(Vector2.zero));
+        PluginManager.Instance.CompleteRewardAd();
+        Host.Step(2);
+        Host.Run(1);
+        stage.open.GetComponent<RoleExpressionManager>().Level6OpenEnd();
+        Host.Run(2);
+        return stage;
+    }
+
+    static StageUI Stage()
+    {
+        Scenes.CameraAndCanvas();
+        Transform c = Scenes.canvas;
+        StageUI s = c.gameObject.AddComponent<StageUI>();
+        Controller(s);
+        s.m_toolsTotalCount = 5;
+        s.toolsPlate = UI<ToolsPlate>("plate", c);
+        s.secondTool = UI<SecondTools>("second", c);
+        Off(s.secondTool.gameObject);
+        Transform music = N("music", s.secondTool.transform).transform;
+        for (int i = 1; i <= 6; i++)
+        {
+            Set(UI<Toggle>("song" + i, music).gameObject.AddComponent<MusicItem>(), "m_index", i);
+        }
+        s.ok = UI<Button>("ok", music);
+        Off(s.ok.gameObject);
+        Transform targets = new GameObject("targets").transform;
+        new GameObject("stage").AddComponent<BoxCollider2D>().transform.SetParent(targets);
+        Transform p = s.toolsPlate.transform;
+        tools = new BaseTool[] { UI<MusicBoxTool>("tool1", p), UI<MusicTool>("tool2", p), UI<CollisionTriggerTool>("tool3", p), UI<RoleClickTool>("tool4", p), UI<FlowerClickTool>("tool5", p) };
+        for (int i = 0; i < 5; i++)
+        {
+            tools[i].transform.localPosition = new Vector3(i - 2, -4, 0);
+            tools[i].transform.localScale = Vector3.zero;
+            Set(tools[i], "m_collidersContainer", targets);
+        }
+        ((CollisionTriggerTool)tools[2]).OnDropEvent.AddListener(s.DragPaint);
+        s.tool2Image = tools[1].gameObject.AddComponent<Image>();
+        s.tool5Image = tools[4].gameObject.AddComponent<Image>();
+        s.role1 = Off(N("role1", c)).AddComponent<Animator>();
+        s.role2 = Off(N("role2", c)).AddComponent<Animator>();
+        s.flower1_1 = Off(N("f11", c));
+        s.flower1_2 = Off(N("f12", c));
+        s.flower2_1 = Off(N("f21", c));
+        s.flower2_2 = Off(N("f22", c));
+        s.open = UI<Animator>("open", c);
+        s.open.gameObject.AddComponent<RoleExpressionManager>();
+        s.musicSke = UI<SkeletonAnimation>("musicSke", c);
+        s.music = R("music");
+        s.bg = R("bg");
+        s.border = R("border");
+        s.role = UI<RoleMakeUpManager>("girl", c);
+        s.role.gameObject.AddComponent<Armature>();
+        s.role.hairA = R("hairA");
+        s.role.hairB = R("hairB");
+        s.role.bowknotMesh = UI<MeshRenderer>("bow", c);
+        return s;
+    }
+
+    static void Prefabs()
+    {
+        Host.RegisterPrefab("BHUG4007/PopWindows/SoundWindow", () =>
+        {
+            SoundWindow w = Win<SoundWindow>("SoundWindow");
+            Transform ct = w.m_WindowContent;
+            w.leftcol = N("leftcol", ct).transform;
+            w.slider = UI<Slider>("slider", ct);
+            w.onLight = N("on", ct);
+            w.offLight = N("off", ct);
+            for (int i = 0; i < 3; i++)
+            {
+                Line l = UI<Line>("line" + i, ct);
+                l.lineImage = UI<Image>("image", l.transform);
+                l.leftSp = Sp();
+                l.rightSp = Sp();
+                l.allSp = Sp();
+                l.leftcol = UI<BoxCollider2D>("left", l.transform);
+                l.leftcol.transform.localPosition = new Vector3(-2, 2 - 2 * i);
+                l.rightcol = UI<BoxCollider2D>("right", l.transform);
+                l.rightcol.transform.localPosition = new Vector3(2, 2 - 2 * i);
+            }
+            return w.gameObject;
+        });
+        Host.RegisterPrefab("BHUG4007/PopWindows/PaintWindow", () =>
+        {
+            PaintWindow w = Win<PaintWindow>("PaintWindow");
+            Transform ct = w.m_WindowContent;
+            w.scrollContent = (RectTransform)N("scroll", ct).transform;
+            w.color = N("color", ct);
+            w.pen = N("pen", ct);
+            w.sticker = N("sticker", ct);
+            w.content1 = N("content1", ct);
+            w.content2 = N("content2", ct);
+            foreach (PaintType type in new[] { PaintType.Color, PaintType.Pen, PaintType.Sticker })
+            {
+                UI<Toggle>(type.ToString(), ct).gameObject.AddComponent<PaintTool>().type = type;
+            }
+            Set(UI<Toggle>("c1", w.content1.transform).gameObject.AddComponent<PaintItem>(), "m_index", 1);
+            Set(UI<Toggle>("c2", w.content1.transform).gameObject.AddComponent<PaintItem>(), "m_index", 2);
+            Set(UI<Toggle>("s1", w.content2.transform).gameObject.AddComponent<PaintItem>(), "m_index", 1);
+            w.ok = UI<Button>("ok", ct);
+            w.delete = UI<Button>("delete", ct);
+            w.paintObj = N("paintObj", ct);
+            w.paintBg = UI<Image>("paintBg", w.paintObj.transform);
+            w.paint = UI<RenderTexturePainter>("painter", w.paintObj.transform);
+            StickerManager manager = UI<StickerManager>("stickers", w.paintObj.transform);
+            ((RectTransform)manager.transform).sizeDelta = new Vector2(600, 400);
+            w.stickerParent = manager.gameObject;
+            StickerItem item = UI<StickerItem>("sticker", manager.transform);
+            item.stickerImage = item.gameObject.AddComponent<Image>();
+            item.stickerImage.enabled = false;
+            item.stickManager = manager;
+            item.gameObject.AddComponent<UGUIDrag>();
+            w.stickerItem = item.gameObject;
+            return w.gameObject;
+        });
+        Host.RegisterPrefab("BHUG4007/PopWindows/BackWindow", () =>
+        {
+            BackWindow w = Win<BackWindow>("BackWindow");
+            w.bg = UI<SpriteRenderer>("bg", w.transform);
+            w.yes = UI<Button>("yes", w.m_WindowContent);
+            w.no = UI<Button>("no", w.m_WindowContent);
+            return w.gameObject;
+        });
+        // The sticker art, a 200x100 PNG, as the player's StreamingAssets hold it.
+        string dir = Path.Combine(Host.streamingAssetsPath, "BHUG4007/Level6/sticker");
+        Directory.CreateDirectory(dir);
+        File.WriteAllBytes(Path.Combine(dir, "sticker_1.png"), new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 200, 0, 0, 0, 100 });
+    }
+
+    static SoundWindow OpenSound()
+    {
+        TestHost.Drag(tools[0], Vector3.zero);
+        Host.Run(1);
+        lines = SoundWindow._instance.GetComponentsInChildren<Line>();
+        return SoundWindow._instance;
+    }
+
+    static PaintWindow OpenPaint()
+    {
+        TestHost.Drag(tools[2], Vector3.zero);
+        Host.Run(1);
+        return PaintWindow.Instance;
+    }
+
+    static UGUIDrag Drag(int tool)
+    {
+        return tools[tool].GetComponent<UGUIDrag>();
+    }
+
+    static void Pick(PaintWindow paint, PaintType mode, string item)
+    {
+        paint.m_WindowContent.Find(mode.ToString()).GetComponent<Toggle>().isOn = true;
+        if (item != null)
+        {
+            paint.m_WindowContent.Find(item).GetComponent<Toggle>().isOn = true;
+        }
+        Host.Step();
+    }
+
+    static void Draw(Vector3 from, Vector3 to)
+    {
+        Host.SetMouse(from, true);
+        Host.Step();
+        Host.SetMouse(to, true);
+        Host.Step();
+        Host.SetMouse(to, false);
+        Host.Step();
+    }
+
+    static void Swipe(Component end, float dx)
+    {
+        Vector3 at = Camera.main.WorldToScreenPoint(end.transform.position);
+        Draw(at, at + new Vector3(dx, 0));
+    }
+
+    static void Fingers(Vector2 d1, Vector2 d2, int frames)
+    {
+        Host.SetTouches(new Touch(0, new Vector2(400, 900), TouchPhase.Moved, d1), new Touch(1, new Vector2(600, 900), TouchPhase.Moved, d2));
+        Host.Step(frames);
+        Host.SetTouches();
+        Host.Step();
+    }
+
+    static T Win<T>(string name) where T : PopWindow
+    {
+        T w = UI<T>(name, null);
+        w.rectTransform = (RectTransform)w.transform;
+        w.m_FullScreenBg = UI<Image>("bg", w.transform);
+        w.m_WindowContent = (RectTransform)N("content", w.transform).transform;
+        w.closeBtn = UI<Button>("close", w.transform);
+        return w;
+    }
+
+    static void Set(object target, string field, object value)
+    {
+        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f != null)
+            {
+                f.SetValue(target, value);
+                return;
+            }
+        }
+    }
+}
