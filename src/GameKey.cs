@@ -14,7 +14,7 @@ public class GameKey : MonoBehaviour
     }
 
     /// <summary>
-    /// Searches the scene on every access, so each lambda may find a different or no button.
+    /// Searches the scene on every access; a hidden (inactive) button is not found.
     /// </summary>
     public MoreGameButton hideOne
     {
@@ -32,13 +32,14 @@ public class GameKey : MonoBehaviour
             if (Input.GetKeyDown(KeyCode.Escape))
             {
                 // Hides the more-games button while the exit window is open and shows it again
-                // when it closes.
+                // when it closes; the button is kept from before hiding, as a hidden one is not found.
+                MoreGameButton hidden = hideOne;
                 BackWindow backWindow = Singleton<PopWindowMgr>.Instance.Open<BackWindow>(GameConfigs.Back_Window, WindowAnimationType.ScaleFromCenter, () =>{
                     if (hideOne)
                         hideOne.gameObject.SetActive(false);
                 }, null, () => {
-                    if (hideOne)
-                        hideOne.gameObject.SetActive(true);
+                    if (hidden)
+                        hidden.gameObject.SetActive(true);
                 });
                 backWindow.SetBgAndClick(BackType.ExitGame);
             }
