@@ -33,6 +33,7 @@ public class Level5Tests
     public void DiyPlaysFromItsUnlockToTheMap()
     {
         Assert.False(level.girl.gameObject.activeSelf);
+        Assert.Equal(Vector3.one, level.getTool("tool5").transform.localScale);
         Assert.Equal(335f, Hue(role.hairA));
         Assert.True(role.facePaint.transform.GetChild(3).gameObject.activeSelf);
         Assert.Same(role.upTex, role.lipFrameUp.texture);
@@ -166,7 +167,8 @@ public class Level5Tests
         Host.Run(3.5f);
     }
 
-    static T Scissors<T>(string name, Transform parent, Transform targets) where T : CollisionTriggerTool
+    // A window tool with its own Image and an Animator (off until its clip plays), bottom right.
+    static T Prop<T>(string name, Transform parent, Transform targets) where T : CollisionTriggerTool
     {
         T tool = Tool<T>(name, parent, new Vector3(2, -3, 0), targets);
         tool.gameObject.AddComponent<Animator>().enabled = false;
@@ -200,7 +202,7 @@ public class Level5Tests
             UGUIDrag[] cans = new UGUIDrag[3];
             for (int i = 0; i < 3; i++)
             {
-                SprayPaintTool can = Scissors<SprayPaintTool>("can", t, ribbon);
+                SprayPaintTool can = Prop<SprayPaintTool>("can", t, ribbon);
                 can.transform.position = new Vector3(i - 1, -3, 0);
                 can.particle = N("spray", can.transform);
                 can.index = i;
@@ -209,7 +211,7 @@ public class Level5Tests
             w.tool1 = cans[0];
             w.tool2 = cans[1];
             w.tool3 = cans[2];
-            w.scissors = Scissors<ScissorsTool>("scissors", t, w.bownKnot.transform);
+            w.scissors = Prop<ScissorsTool>("scissors", t, w.bownKnot.transform);
             w.scissors.gameObject.SetActive(false);
             w.cloth = Tool<ClothTool>("cloth", t, new Vector3(-2, -3, 0), knot).gameObject;
             w.cloth.SetActive(false);
@@ -222,8 +224,8 @@ public class Level5Tests
             w.shoeslaceColor = Col(colour);
             w.shoeslaceColor.enabled = false;
             w.shoeslaceColor.gameObject.AddComponent<Image>().enabled = false;
-            Scissors<ScissorsTool>("scissors", t, lace);
-            w.tool2 = Scissors<ShoeslaceTool>("colourTool", t, colour).gameObject;
+            Prop<ScissorsTool>("scissors", t, lace);
+            w.tool2 = Prop<ShoeslaceTool>("colourTool", t, colour).gameObject;
             w.tool2.transform.position = new Vector3(-2, -3, 0);
         });
         Win<FluorescentWindow>("FluorescentWindow", (w, t) =>
@@ -262,12 +264,12 @@ public class Level5Tests
             U<BoxCollider2D>("up", w.colGroup.transform).transform.position = new Vector3(-1, 3, 0);
             U<BoxCollider2D>("down", w.colGroup.transform).transform.position = new Vector3(1, 3, 0);
             w.colGroup.SetActive(false);
-            w.tool2 = Scissors<ScissorsTool>("scissors", t, w.bg.transform.parent).gameObject;
-            w.tool4 = Scissors<ScissorsTool>("scissors2", t, w.colGroup.transform).gameObject;
+            w.tool2 = Prop<ScissorsTool>("scissors", t, w.bg.transform.parent).gameObject;
+            w.tool4 = Prop<ScissorsTool>("scissors2", t, w.colGroup.transform).gameObject;
             w.tool4.SetActive(false);
-            CollisionTriggerTool puller = Scissors<CollisionTriggerTool>("pull", t, pull);
+            CollisionTriggerTool puller = Prop<CollisionTriggerTool>("pull", t, pull);
             puller.OnDropEvent.AddListener(w.SetPullFlower);
-            CollisionTriggerTool fasten = Scissors<CollisionTriggerTool>("fasten", t, pull);
+            CollisionTriggerTool fasten = Prop<CollisionTriggerTool>("fasten", t, pull);
             fasten.OnDropEvent.AddListener(w.FastenFlower);
             w.tool1 = puller.gameObject;
             w.tool3 = fasten.gameObject;
