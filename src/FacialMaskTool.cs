@@ -51,8 +51,7 @@ public class FacialMaskTool : CollisionTriggerTool
     protected override void OnDragToolEnd(UGUIDrag drag, UnityEngine.EventSystems.PointerEventData eventData)
     {
         base.OnDragToolEnd(drag, eventData);
-        if (!isDrag)
-            facialMaskCol.enabled = false;
+        facialMaskCol.enabled = false;
     }
 
     protected override void OnToolHover(Collider2D[] hoverObjs)

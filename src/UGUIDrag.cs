@@ -38,6 +38,9 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     public event Action<UGUIDrag> OnTweenOverAction;
 
     private bool m_isDragging;
+
+    // How many times the object was sent back, so a release handler can tell that it was.
+    internal int backCount;
     private bool m_hasStartPos;
     private Vector3 m_startLocalPos;
     private Tween m_backTween;
@@ -133,6 +136,7 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     public void BackPosition()
     {
         m_isDragging = false;
+        backCount++;
         RecordStartPosition();
         KillBackTween();
         m_backTween = transform.DOLocalMove(m_startLocalPos, BACK_DURATION).OnComplete(() =>
@@ -151,6 +155,7 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     public void BackImmediate()
     {
         m_isDragging = false;
+        backCount++;
         RecordStartPosition();
         KillBackTween();
         transform.localPosition = m_startLocalPos;
