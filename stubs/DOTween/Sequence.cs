@@ -26,7 +26,6 @@ namespace DG.Tweening
         }
 
         private List<Item> m_Items = new List<Item>();
-        private float m_LastAppendStart;
         private int m_LastLoop = -1;
         private bool m_LastReversed;
 
@@ -80,7 +79,6 @@ namespace DG.Tweening
             item.tween = t;
             item.start = Math.Max(0f, at);
             m_Items.Add(item);
-            m_LastAppendStart = item.start;
         }
 
         internal void InsertInterval(float at, float interval)
@@ -89,11 +87,6 @@ namespace DG.Tweening
             item.start = Math.Max(0f, at);
             item.interval = Math.Max(0f, interval);
             m_Items.Add(item);
-        }
-
-        internal float lastAppendStart
-        {
-            get { return m_LastAppendStart; }
         }
 
         internal override void ApplyLoopPosition(float pos, int loopIndex, bool reversed)

@@ -95,7 +95,7 @@ namespace Spine
             {
                 old.replaced = true;
             }
-            TrackEntry entry = new TrackEntry(trackIndex, new Animation(animationName, GetDuration(animationName)), loop);
+            TrackEntry entry = new TrackEntry(new Animation(animationName, GetDuration(animationName)), loop);
             m_Tracks[trackIndex] = entry;
             history.Add(animationName);
             return entry;

@@ -7,7 +7,6 @@ namespace Spine
     [Serializable]
     public partial class TrackEntry
     {
-        private readonly int m_TrackIndex;
         private readonly Animation m_Animation;
         private float m_TrackTime;
         private int m_CompletedLoops;
@@ -17,9 +16,8 @@ namespace Spine
         /// </summary>
         internal bool replaced;
 
-        internal TrackEntry(int trackIndex, Animation animation, bool loop)
+        internal TrackEntry(Animation animation, bool loop)
         {
-            m_TrackIndex = trackIndex;
             m_Animation = animation;
             Loop = loop;
         }
@@ -34,28 +32,7 @@ namespace Spine
             get { return m_Animation; }
         }
 
-        public int TrackIndex
-        {
-            get { return m_TrackIndex; }
-        }
-
         public bool Loop { get; set; }
-
-        /// <summary>
-        /// Seconds played since the animation was set.
-        /// </summary>
-        public float TrackTime
-        {
-            get { return m_TrackTime; }
-        }
-
-        /// <summary>
-        /// True once a non-looping animation has reached its end.
-        /// </summary>
-        public bool IsComplete
-        {
-            get { return m_CompletedLoops > 0; }
-        }
 
         internal void Advance(float delta)
         {

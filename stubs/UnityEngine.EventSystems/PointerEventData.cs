@@ -5,13 +5,6 @@ namespace UnityEngine.EventSystems
 {
     public partial class PointerEventData : BaseEventData
     {
-        public enum InputButton
-        {
-            Left = 0,
-            Right = 1,
-            Middle = 2
-        }
-
         /// <summary>
         /// Screen position of the pointer, in pixels.
         /// </summary>
@@ -33,19 +26,11 @@ namespace UnityEngine.EventSystems
         public RaycastResult pointerCurrentRaycast { get; set; }
 
         public GameObject pointerEnter { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public int pointerId { get; set; }
-        public InputButton button { get; set; }
-
-        public PointerEventData()
-        {
-            button = InputButton.Left;
-        }
 
         /// <summary>
         /// Host-facing: an event at a screen position, pressed there, over the given object.
         /// </summary>
-        public PointerEventData(Vector2 position, GameObject over = null) : this()
+        public PointerEventData(Vector2 position, GameObject over = null)
         {
             this.position = position;
             pressPosition = position;

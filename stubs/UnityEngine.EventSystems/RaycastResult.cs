@@ -10,6 +10,5 @@ namespace UnityEngine.EventSystems
         public GameObject gameObject { get; set; }
 
         public Vector2 screenPosition { get; set; }
-        public Vector3 worldPosition { get; set; }
     }
 }

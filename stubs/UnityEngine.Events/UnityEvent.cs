@@ -24,19 +24,6 @@ namespace UnityEngine.Events
         }
 
         /// <summary>
-        /// Removes every registration of this delegate (same target and method).
-        /// </summary>
-        public void RemoveListener(UnityAction call)
-        {
-            m_Calls.RemoveAll(c => c == call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Calls.Clear();
-        }
-
-        /// <summary>
         /// Calls the listeners registered when Invoke starts; listeners added or removed by a
         /// listener take effect on the next Invoke.
         /// </summary>

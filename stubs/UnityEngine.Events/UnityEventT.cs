@@ -27,11 +27,6 @@ namespace UnityEngine.Events
             m_Calls.RemoveAll(c => c == call);
         }
 
-        public void RemoveAllListeners()
-        {
-            m_Calls.Clear();
-        }
-
         public void Invoke(T0 arg0)
         {
             UnityAction<T0>[] calls = m_Calls.ToArray();

@@ -24,14 +24,10 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// A left click: invokes onClick when the button can take input; otherwise nothing.
+        /// A click invokes onClick when the button can take input; otherwise nothing.
         /// </summary>
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left)
-            {
-                return;
-            }
             if (!CanTakeInput())
             {
                 return;

@@ -35,12 +35,5 @@ namespace UnityEngine.UI
         {
             get { return transform as RectTransform; }
         }
-
-        /// <summary>
-        /// Sizes the RectTransform to the graphic's own content; nothing to do by default.
-        /// </summary>
-        public virtual void SetNativeSize()
-        {
-        }
     }
 }

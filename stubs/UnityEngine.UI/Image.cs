@@ -29,7 +29,7 @@ namespace UnityEngine.UI
         /// Sets the RectTransform's sizeDelta to the sprite's size in pixels; without a sprite
         /// nothing changes.
         /// </summary>
-        public override void SetNativeSize()
+        public void SetNativeSize()
         {
             RectTransform rt = rectTransform;
             if (m_Sprite == null || rt == null)

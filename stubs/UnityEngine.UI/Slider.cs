@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI.Slider: a value kept between minValue and maxValue; a change raises
+// Stand-in for UnityEngine.UI.Slider: a value kept between its minimum and maximum; a change raises
 // onValueChanged with the new value. The host drags the handle through UserSetValue, which, like
 // a user's drag, does nothing unless the slider is active, enabled and interactable.
 using System;
@@ -29,26 +29,6 @@ namespace UnityEngine.UI
         {
             get { return m_OnValueChanged; }
             set { m_OnValueChanged = value; }
-        }
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set
-            {
-                m_MinValue = value;
-                Set(m_Value, true);
-            }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set
-            {
-                m_MaxValue = value;
-                Set(m_Value, true);
-            }
         }
 
         public float value
