@@ -6,37 +6,11 @@ namespace UnityEngine
     {
         public static int width => Host.screenWidth;
         public static int height => Host.screenHeight;
-        public static float dpi => 326f;
-        public static bool fullScreen { get; set; } = true;
-        public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-        public static Rect safeArea => new Rect(0f, 0f, width, height);
-    }
-
-    public enum ScreenOrientation
-    {
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
     }
 
     public sealed partial class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
-        public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public Color backgroundColor { get; set; } = Color.black;
-        public int cullingMask { get; set; } = -1;
-        public RenderTexture targetTexture { get; set; }
-
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
-        public float aspect => (float)Screen.width / Screen.height;
 
         /// <summary>The first active, enabled camera tagged "MainCamera", else the first active, enabled one.</summary>
         public static Camera main
@@ -51,7 +25,7 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    if (c.gameObject.CompareTag("MainCamera"))
+                    if (c.gameObject.tag == "MainCamera")
                     {
                         return c;
                     }
@@ -61,22 +35,6 @@ namespace UnityEngine
                     }
                 }
                 return first;
-            }
-        }
-
-        public static Camera[] allCameras
-        {
-            get
-            {
-                System.Collections.Generic.List<Camera> list = new System.Collections.Generic.List<Camera>();
-                foreach (Object o in Engine.FindObjects(typeof(Camera), false))
-                {
-                    if (((Camera)o).enabled)
-                    {
-                        list.Add((Camera)o);
-                    }
-                }
-                return list.ToArray();
             }
         }
 
@@ -97,10 +55,5 @@ namespace UnityEngine
             float k = UnitsPerPixel;
             return new Vector3((position.x - c.x) / k + Screen.width / 2f, (position.y - c.y) / k + Screen.height / 2f, position.z - c.z);
         }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position) => new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
-        public Vector3 ViewportToScreenPoint(Vector3 position) => new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
-        public Vector3 ViewportToWorldPoint(Vector3 position) => ScreenToWorldPoint(ViewportToScreenPoint(position));
-        public Vector3 WorldToViewportPoint(Vector3 position) => ScreenToViewportPoint(WorldToScreenPoint(position));
     }
 }

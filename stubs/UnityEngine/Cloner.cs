@@ -79,7 +79,6 @@ namespace UnityEngine
             GameObject copy = new GameObject(src.name);
             map[src] = copy;
             copy.tag = src.tag;
-            copy.layer = src.layer;
             copy.m_ActiveSelf = src.m_ActiveSelf;
             if (src.transform is RectTransform)
             {

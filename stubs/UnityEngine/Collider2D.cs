@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public partial class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; }
-
         public Vector2 offset { get; set; } = Vector2.zero;
 
         /// <summary>True when the world point lies inside the collider, which is enabled and on an active object.</summary>
@@ -41,12 +39,5 @@ namespace UnityEngine
         {
             return System.Math.Abs(local.x) <= size.x / 2f && System.Math.Abs(local.y) <= size.y / 2f;
         }
-    }
-
-    public sealed partial class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-
-        internal override bool ContainsLocal(Vector2 local) => local.sqrMagnitude <= radius * radius;
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutine types and scheduler: YieldInstruction, WaitForSeconds, WaitForEndOfFrame,
-// WaitUntil, WaitWhile, Coroutine, AsyncOperation, and the internal Coroutines runner. A yielded value is
+// Coroutine, AsyncOperation, and the internal Coroutines runner. A yielded value is
 // handled as: null (or anything unknown) -> next frame; WaitForSeconds -> simulated seconds; WaitForEndOfFrame ->
 // end of this frame; IEnumerator -> run nested; Coroutine -> after it ends; AsyncOperation -> when done;
 // any other YieldInstruction -> polled each frame through keepWaiting.
@@ -25,54 +25,14 @@ namespace UnityEngine
         }
     }
 
-    public sealed partial class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float m_Seconds;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            m_Seconds = time;
-        }
-    }
-
     public sealed partial class WaitForEndOfFrame : YieldInstruction
     {
-    }
-
-    public sealed partial class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    public sealed partial class WaitUntil : YieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        internal override bool keepWaiting => !m_Predicate();
-    }
-
-    public sealed partial class WaitWhile : YieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        internal override bool keepWaiting => m_Predicate();
     }
 
     /// <summary>A running coroutine; yield it to wait until it ends.</summary>
     public sealed partial class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
-        internal string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         internal int m_ReadyFrame;
@@ -88,39 +48,16 @@ namespace UnityEngine
         internal override bool keepWaiting => !m_Done;
     }
 
-    /// <summary>An asynchronous operation (a scene load); isDone once it has happened.</summary>
+    /// <summary>An asynchronous operation (a scene load); a coroutine yielding it resumes once it has happened.</summary>
     public partial class AsyncOperation : YieldInstruction
     {
         private bool m_IsDone;
-
-        public bool isDone => m_IsDone;
-
-        public float progress { get; internal set; }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
-
-        public event Action<AsyncOperation> completed;
 
         internal override bool keepWaiting => !m_IsDone;
 
         internal void Complete()
         {
             m_IsDone = true;
-            progress = 1f;
-            Action<AsyncOperation> handler = completed;
-            if (handler != null)
-            {
-                try
-                {
-                    handler(this);
-                }
-                catch (Exception e)
-                {
-                    Messages.Report(e);
-                }
-            }
         }
     }
 
@@ -128,7 +65,7 @@ namespace UnityEngine
     {
         private static readonly List<Coroutine> s_All = new List<Coroutine>();
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -141,8 +78,6 @@ namespace UnityEngine
             }
             Coroutine c = new Coroutine();
             c.m_Owner = owner;
-            c.m_Root = routine;
-            c.m_MethodName = methodName;
             c.m_Stack.Push(routine);
             s_All.Add(c);
             Advance(c);
@@ -201,9 +136,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds w:
                     c.m_ReadyTime = Time.time + w.m_Seconds;
-                    break;
-                case WaitForSecondsRealtime wr:
-                    c.m_ReadyTime = Time.time + wr.m_Seconds;
                     break;
                 case WaitForEndOfFrame _:
                     c.m_EndOfFrame = true;
@@ -293,36 +225,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Stop(MonoBehaviour owner, Coroutine routine)
-        {
-            if (routine != null && routine.m_Owner == owner)
-            {
-                Finish(routine);
-            }
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in s_All.ToArray())
-            {
-                if (c.m_Owner == owner && c.m_Root == routine)
-                {
-                    Finish(c);
-                }
-            }
-        }
-
-        internal static void Stop(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine c in s_All.ToArray())
-            {
-                if (c.m_Owner == owner && c.m_MethodName == methodName)
-                {
-                    Finish(c);
-                }
-            }
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine c in s_All.ToArray())
@@ -332,19 +234,6 @@ namespace UnityEngine
                     Finish(c);
                 }
             }
-        }
-
-        internal static int CountFor(MonoBehaviour owner)
-        {
-            int n = 0;
-            foreach (Coroutine c in s_All)
-            {
-                if (ReferenceEquals(c.m_Owner, owner))
-                {
-                    n++;
-                }
-            }
-            return n;
         }
 
         internal static void Reset()
@@ -364,29 +253,23 @@ namespace UnityEngine
             internal MonoBehaviour target;
             internal string name;
             internal float due;
-            internal float repeat;
         }
 
         private static readonly List<Entry> s_Entries = new List<Entry>();
 
-        internal static void Add(MonoBehaviour target, string name, float delay, float repeat)
+        internal static void Add(MonoBehaviour target, string name, float delay)
         {
             if (Messages.Find(target.GetType(), name) == null)
             {
                 Debug.LogError("Trying to Invoke method: " + target.GetType().Name + "." + name + " couldn't be called.");
                 return;
             }
-            s_Entries.Add(new Entry { target = target, name = name, due = Time.time + Math.Max(0f, delay), repeat = repeat });
+            s_Entries.Add(new Entry { target = target, name = name, due = Time.time + Math.Max(0f, delay) });
         }
 
-        internal static void Cancel(MonoBehaviour target, string name)
+        internal static void Cancel(MonoBehaviour target)
         {
-            s_Entries.RemoveAll(e => ReferenceEquals(e.target, target) && (name == null || e.name == name));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string name)
-        {
-            return s_Entries.Exists(e => ReferenceEquals(e.target, target) && (name == null || e.name == name));
+            s_Entries.RemoveAll(e => ReferenceEquals(e.target, target));
         }
 
         /// <summary>Calls the invokes that are due, earliest first.</summary>
@@ -400,14 +283,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (e.repeat > 0f)
-                {
-                    e.due += e.repeat;
-                }
-                else
-                {
-                    s_Entries.Remove(e);
-                }
+                s_Entries.Remove(e);
                 if (!Object.IsAlive(e.target))
                 {
                     s_Entries.Remove(e);

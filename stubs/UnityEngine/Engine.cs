@@ -123,13 +123,10 @@ namespace UnityEngine
             }
             foreach (RequireComponent rc in type.GetCustomAttributes<RequireComponent>(true))
             {
-                foreach (Type need in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                if (rc.m_Type0 != null && go.GetComponent(rc.m_Type0) == null)
                 {
-                    if (need != null && go.GetComponent(need) == null)
-                    {
-                        // RectTransform: replaces the plain Transform.
-                        AddComponent(go, need);
-                    }
+                    // RectTransform: replaces the plain Transform.
+                    AddComponent(go, rc.m_Type0);
                 }
             }
             Component c = CreateComponent(go, type);
@@ -443,7 +440,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 Coroutines.StopAll(mb);
-                Invokes.Cancel(mb, null);
+                Invokes.Cancel(mb);
                 s_BehavioursDirty = true;
             }
         }
@@ -501,7 +498,7 @@ namespace UnityEngine
                 object result = Messages.Call(b, m, null);
                 if (result is System.Collections.IEnumerator routine && !b.m_Destroyed)
                 {
-                    Coroutines.Start(b, routine, "Start");
+                    Coroutines.Start(b, routine);
                 }
             }
         }

@@ -55,10 +55,6 @@ namespace UnityEngine
             set { m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
         }
 
-        public int layer { get; set; }
-
-        public bool CompareTag(string tag) => m_Tag == tag;
-
         public bool activeSelf => m_ActiveSelf;
 
         public bool activeInHierarchy
@@ -84,10 +80,6 @@ namespace UnityEngine
             m_ActiveSelf = value;
             Engine.RefreshHierarchy(this);
         }
-
-        public bool isStatic { get; set; }
-
-        public UnityEngine.SceneManagement.Scene scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene();
 
         // --- Components ---
 
@@ -125,41 +117,17 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> list = new List<T>();
-            GetComponents(list);
-            return list.ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
             foreach (Component c in m_Components)
             {
                 if (c is T t && !c.m_Destroyed)
                 {
-                    results.Add(t);
+                    list.Add(t);
                 }
             }
+            return list.ToArray();
         }
 
         /// <summary>Depth-first, this object first; inactive objects are skipped unless includeInactive.</summary>
@@ -180,22 +148,6 @@ namespace UnityEngine
                 }
             }
             return default;
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            foreach (GameObject g in Engine.Hierarchy(this))
-            {
-                if (g.activeInHierarchy)
-                {
-                    Component c = g.GetComponent(type);
-                    if (c != null)
-                    {
-                        return c;
-                    }
-                }
-            }
-            return null;
         }
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
@@ -236,44 +188,12 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            List<T> list = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                list.AddRange(t.m_GameObject.GetComponents<T>());
-            }
-            return list.ToArray();
-        }
-
         // --- Messages ---
 
         /// <summary>Calls the named method on every MonoBehaviour of this object (Unity's SendMessage).</summary>
         public void SendMessage(string methodName) => Messages.Send(this, methodName, null, false);
 
         public void SendMessage(string methodName, object value) => Messages.Send(this, methodName, value, true);
-
-        public void BroadcastMessage(string methodName)
-        {
-            foreach (GameObject g in Engine.Hierarchy(this))
-            {
-                if (g.activeInHierarchy)
-                {
-                    Messages.Send(g, methodName, null, false);
-                }
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object parameter)
-        {
-            foreach (GameObject g in Engine.Hierarchy(this))
-            {
-                if (g.activeInHierarchy)
-                {
-                    Messages.Send(g, methodName, parameter, true);
-                }
-            }
-        }
 
         // --- Find ---
 
@@ -283,33 +203,6 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             return Engine.FindGameObject(name);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            foreach (GameObject g in Engine.SceneObjects())
-            {
-                if (g.activeInHierarchy && g.m_Tag == tag)
-                {
-                    return g;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject g in Engine.SceneObjects())
-            {
-                if (g.activeInHierarchy && g.m_Tag == tag)
-                {
-                    list.Add(g);
-                }
-            }
-            return list.ToArray();
         }
     }
 }

@@ -37,7 +37,6 @@ namespace UnityEngine
         public static int screenHeight = 1920;
 
         public static string streamingAssetsPath = DefaultStreamingAssetsPath;
-        public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "GamePersistentData");
 
         private static string DefaultStreamingAssetsPath => Path.Combine(Directory.GetCurrentDirectory(), "StreamingAssets");
 
@@ -183,7 +182,7 @@ namespace UnityEngine
         /// <summary>Loads a scene at once, outside a frame (end-of-frame rules as for LoadSceneAsync).</summary>
         public static void LoadScene(string name)
         {
-            SceneManager.Load(name, LoadSceneMode.Single, null);
+            SceneManager.Load(name, null);
         }
 
         internal static void RaiseFrame()

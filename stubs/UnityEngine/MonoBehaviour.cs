@@ -13,20 +13,13 @@ namespace UnityEngine
         internal bool m_StartQueued;
         internal int m_Order;
 
-        public bool useGUILayout { get; set; } = true;
-
         /// <summary>Runs the routine's first step now, the rest on later frames.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return Coroutines.Start(this, routine, null);
+            return Coroutines.Start(this, routine);
         }
 
         /// <summary>Starts the named IEnumerator method (no argument or one argument).</summary>
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
         public Coroutine StartCoroutine(string methodName, object value)
         {
             System.Reflection.MethodInfo m = Messages.FindByName(GetType(), methodName, value == null ? 0 : 1);
@@ -36,22 +29,7 @@ namespace UnityEngine
                 return null;
             }
             IEnumerator routine = m.Invoke(this, value == null ? null : new[] { value }) as IEnumerator;
-            return Coroutines.Start(this, routine, methodName);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutines.Stop(this, routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutines.Stop(this, routine);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            Coroutines.Stop(this, methodName);
+            return Coroutines.Start(this, routine);
         }
 
         public void StopAllCoroutines()
@@ -62,37 +40,12 @@ namespace UnityEngine
         /// <summary>Calls the named method (any access level) after time simulated seconds.</summary>
         public void Invoke(string methodName, float time)
         {
-            Invokes.Add(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Invokes.Add(this, methodName, time, repeatRate);
+            Invokes.Add(this, methodName, time);
         }
 
         public void CancelInvoke()
         {
-            Invokes.Cancel(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Invokes.Cancel(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Invokes.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invokes.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
+            Invokes.Cancel(this);
         }
     }
 }
