@@ -94,8 +94,6 @@ namespace UnityEngine
             {
                 cr.m_SizeDelta = sr.m_SizeDelta;
                 cr.m_Pivot = sr.m_Pivot;
-                cr.m_AnchorMin = sr.m_AnchorMin;
-                cr.m_AnchorMax = sr.m_AnchorMax;
             }
             foreach (Component c in src.m_Components)
             {

@@ -21,7 +21,7 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit.</summary>
         public static bool quitCalled;
 
-        /// <summary>Everything Debug.Log* printed (warnings start "Warning: ", errors "Error: ", exceptions "Exception: ").</summary>
+        /// <summary>Everything Debug.Log* printed (errors start "Error: ", exceptions "Exception: ").</summary>
         public static readonly List<string> log = new List<string>();
 
         /// <summary>Exceptions thrown by game code inside a message, coroutine, Invoke or handler (logged, not rethrown).</summary>

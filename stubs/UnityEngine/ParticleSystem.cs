@@ -11,18 +11,14 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
-        public bool isStopped => !isPlaying;
-        public bool isPaused { get; private set; }
-
         /// <summary>True from Play until Stop or, when not looping, until duration has elapsed.</summary>
-        public bool isPlaying => m_Playing && !isPaused && (loop || Time.time - m_StartTime < duration);
+        public bool isPlaying => m_Playing && (loop || Time.time - m_StartTime < duration);
 
         public void Play() => Play(true);
 
         public void Play(bool withChildren)
         {
             m_Playing = true;
-            isPaused = false;
             m_StartTime = Time.time;
             if (withChildren)
             {
@@ -41,7 +37,6 @@ namespace UnityEngine
         public void Stop(bool withChildren)
         {
             m_Playing = false;
-            isPaused = false;
             if (withChildren)
             {
                 foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
@@ -52,15 +47,6 @@ namespace UnityEngine
                     }
                 }
             }
-        }
-
-        public void Pause()
-        {
-            isPaused = true;
-        }
-
-        public void Clear()
-        {
         }
     }
 }

@@ -11,30 +11,21 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue) => s_Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
         public static void SetInt(string key, int value) => s_Values[key] = value;
 
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => s_Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-        public static void SetFloat(string key, float value) => s_Values[key] = value;
-
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetString(string key, string value) => s_Values[key] = value ?? "";
 
         public static bool HasKey(string key) => s_Values.ContainsKey(key);
-        public static void DeleteKey(string key) => s_Values.Remove(key);
         public static void DeleteAll() => s_Values.Clear();
 
-        /// <summary>Counts the saves (nothing is written to disk).</summary>
+        /// <summary>Nothing is written to disk.</summary>
         public static void Save()
         {
-            saveCount++;
         }
-
-        internal static int saveCount;
 
         internal static void Reset()
         {
             s_Values.Clear();
-            saveCount = 0;
         }
     }
 }

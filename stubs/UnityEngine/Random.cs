@@ -19,23 +19,5 @@ namespace UnityEngine
             }
             return s_Rng.Next(minInclusive, maxExclusive);
         }
-
-        /// <summary>A float in [minInclusive, maxInclusive].</summary>
-        public static float Range(float minInclusive, float maxInclusive)
-        {
-            return minInclusive + (float)s_Rng.NextDouble() * (maxInclusive - minInclusive);
-        }
-
-        public static float value => (float)s_Rng.NextDouble();
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double a = s_Rng.NextDouble() * System.Math.PI * 2;
-                double r = System.Math.Sqrt(s_Rng.NextDouble());
-                return new Vector2((float)(r * System.Math.Cos(a)), (float)(r * System.Math.Sin(a)));
-            }
-        }
     }
 }

@@ -18,20 +18,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
 
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
-
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
-
-        public Material sharedMaterial
-        {
-            get { return m_SharedMaterial; }
-            set
-            {
-                m_SharedMaterial = value;
-                MaterialInstanced = false;
-            }
-        }
 
         /// <summary>This renderer's own copy of the shared material, made on first use.</summary>
         public Material material
@@ -52,35 +38,12 @@ namespace UnityEngine
                 MaterialInstanced = true;
             }
         }
-
-        public Material[] sharedMaterials
-        {
-            get { return m_SharedMaterial != null ? new[] { m_SharedMaterial } : new Material[0]; }
-            set { sharedMaterial = value != null && value.Length > 0 ? value[0] : null; }
-        }
-
-        public Material[] materials
-        {
-            get { return new[] { material }; }
-            set { material = value != null && value.Length > 0 ? value[0] : null; }
-        }
-    }
-
-    public enum SpriteDrawMode
-    {
-        Simple = 0,
-        Sliced = 1,
-        Tiled = 2
     }
 
     public sealed partial class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
-        public SpriteDrawMode drawMode { get; set; }
-        public Vector2 size { get; set; } = Vector2.one;
     }
 
     public partial class MeshRenderer : Renderer

@@ -17,16 +17,12 @@ namespace UnityEngine
             s_Cache.Remove((path, typeof(GameObject)));
         }
 
-        internal static bool IsRegistered(string path) => s_Factories.ContainsKey(Normalize(path));
-
         private static string Normalize(string path) => (path ?? "").Replace('\\', '/').Trim('/');
 
         public static T Load<T>(string path) where T : Object
         {
             return (T)Load(path, typeof(T));
         }
-
-        public static Object Load(string path) => Load(path, typeof(Object));
 
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -51,12 +47,6 @@ namespace UnityEngine
                 s_Cache[(path, type)] = result;
             }
             return result;
-        }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            T one = Load<T>(path);
-            return one != null ? new[] { one } : new T[0];
         }
 
         /// <summary>Runs a prefab factory; the objects it makes are assets (no messages, not in the scene).</summary>
@@ -120,10 +110,6 @@ namespace UnityEngine
             {
                 return null;
             }
-        }
-
-        public static void UnloadUnusedAssets()
-        {
         }
 
         internal static void Reset()

@@ -2,27 +2,6 @@
 // width and height from its header; no pixels are decoded).
 namespace UnityEngine
 {
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1
-    }
-
-    public enum TextureFormat
-    {
-        Alpha8 = 1,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
-    }
-
     public partial class Texture : Object
     {
         internal int m_Width;
@@ -43,9 +22,6 @@ namespace UnityEngine
             get { return m_Height; }
             set { m_Height = value; }
         }
-
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public sealed partial class Texture2D : Texture
@@ -55,34 +31,6 @@ namespace UnityEngine
             m_Width = width;
             m_Height = height;
         }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height)
-        {
-            format = textureFormat;
-        }
-
-        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
-
-        /// <summary>Bytes last given to LoadImage.</summary>
-        internal byte[] m_Data;
-
-        public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public bool Resize(int width, int height)
-        {
-            m_Width = width;
-            m_Height = height;
-            return true;
-        }
-
-        public static Texture2D whiteTexture => new Texture2D(4, 4) { name = "white" };
-        public static Texture2D blackTexture => new Texture2D(4, 4) { name = "black" };
     }
 
     public partial class RenderTexture : Texture
@@ -91,21 +39,6 @@ namespace UnityEngine
         {
             m_Width = width;
             m_Height = height;
-            this.depth = depth;
-        }
-
-        public RenderTexture(int width, int height) : this(width, height, 0)
-        {
-        }
-
-        public int depth { get; set; }
-
-        public static RenderTexture active { get; set; }
-
-        public bool Create() => true;
-
-        public void Release()
-        {
         }
     }
 
@@ -133,10 +66,7 @@ namespace UnityEngine
             }
             tex.m_Width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
             tex.m_Height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
-            tex.m_Data = data;
             return true;
         }
-
-        public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable) => LoadImage(tex, data);
     }
 }
