@@ -14,10 +14,6 @@ namespace DG.Tweening
             {
                 case Ease.Linear:
                     return t;
-                case Ease.InQuad:
-                    return t * t;
-                case Ease.InOutQuad:
-                    return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
                 case Ease.InBack:
                     return t * t * ((BackOvershoot + 1f) * t - BackOvershoot);
                 case Ease.OutBack:
@@ -25,7 +21,6 @@ namespace DG.Tweening
                         float u = t - 1f;
                         return u * u * ((BackOvershoot + 1f) * u + BackOvershoot) + 1f;
                     }
-                case Ease.OutQuad:
                 case Ease.Unset:
                 default:
                     return t * (2f - t);

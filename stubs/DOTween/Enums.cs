@@ -8,15 +8,12 @@ namespace DG.Tweening
     public delegate void TweenCallback();
 
     /// <summary>
-    /// Ease curves. Unset means the default: OutQuad for tweeners, Linear for sequences.
+    /// Ease curves. Unset means the default: an out-quad curve for tweeners, Linear for sequences.
     /// </summary>
     public enum Ease
     {
         Unset,
         Linear,
-        InQuad,
-        OutQuad,
-        InOutQuad,
         InBack,
         OutBack
     }

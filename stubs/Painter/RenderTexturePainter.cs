@@ -1,8 +1,8 @@
 // Stand-in for the RenderTexturePainter asset (global namespace): finger painting into a render
 // texture shown by the canvas material. Nothing is rasterised; the painter keeps what was painted
-// since the last ClearCanvas: the strokes (screen points, pen colour, erase flag) and the stamps of
-// ClickDraw. A stamp drawn with another painter's canvas material copies that painter's strokes
-// onto this canvas, as stamping its render texture would.
+// since the last ClearCanvas: the strokes (screen points, pen colour, erase flag). A ClickDraw stamp
+// drawn with another painter's canvas material copies that painter's strokes onto this canvas, as
+// stamping its render texture would.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -30,20 +30,6 @@ public partial class RenderTexturePainter : MonoBehaviour
     }
 
     /// <summary>
-    /// One ClickDraw: where and with what it stamped, and how many strokes it brought over from
-    /// the painter whose canvas drawMat shows.
-    /// </summary>
-    [Serializable]
-    public partial class Stamp
-    {
-        public Vector3 screenPos;
-        public Texture pen;
-        public float penScale;
-        public Material drawMat;
-        public int strokesCopied;
-    }
-
-    /// <summary>
     /// Size of the render texture made for the canvas.
     /// </summary>
     private const int CanvasWidth = 512;
@@ -53,11 +39,6 @@ public partial class RenderTexturePainter : MonoBehaviour
     /// Host/test-facing: the strokes drawn since the last ClearCanvas (stamped ones included).
     /// </summary>
     public List<Stroke> strokes = new List<Stroke>();
-
-    /// <summary>
-    /// Host/test-facing: the ClickDraw stamps since the last ClearCanvas.
-    /// </summary>
-    public List<Stamp> stamps = new List<Stamp>();
 
     private static readonly List<RenderTexturePainter> s_Painters = new List<RenderTexturePainter>();
 
@@ -231,31 +212,23 @@ public partial class RenderTexturePainter : MonoBehaviour
     {
         EnsureCanvas();
         m_Current = null;
-        Stamp stamp = new Stamp();
-        stamp.screenPos = screenPos;
-        stamp.pen = pen;
-        stamp.penScale = penScale;
-        stamp.drawMat = drawMat;
         RenderTexturePainter source = drawMat != null ? FindPainterShowing(drawMat.mainTexture) : null;
         if (source != null && source != this)
         {
             for (int i = 0; i < source.strokes.Count; i++)
             {
                 strokes.Add(source.strokes[i].Copy());
-                stamp.strokesCopied++;
             }
         }
-        stamps.Add(stamp);
     }
 
     /// <summary>
-    /// Wipes the canvas: no strokes, no stamps.
+    /// Wipes the canvas: no strokes.
     /// </summary>
     public void ClearCanvas()
     {
         m_Current = null;
         strokes.Clear();
-        stamps.Clear();
     }
 
     private static RenderTexturePainter FindPainterShowing(Texture texture)

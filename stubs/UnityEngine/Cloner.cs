@@ -16,8 +16,6 @@ namespace UnityEngine
         private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Transform TransformOf(Object o) => o is GameObject g ? g.transform : (o as Component)?.transform;
-
         internal static Object Instantiate(Object original, Transform parent, bool worldSpace)
         {
             if (!Object.IsAlive(original))

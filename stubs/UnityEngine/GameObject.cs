@@ -172,22 +172,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (t.m_GameObject.activeInHierarchy)
-                {
-                    T c = t.m_GameObject.GetComponent<T>();
-                    if (c != null)
-                    {
-                        return c;
-                    }
-                }
-            }
-            return default;
-        }
-
         // --- Messages ---
 
         /// <summary>Calls the named method on every MonoBehaviour of this object (Unity's SendMessage).</summary>

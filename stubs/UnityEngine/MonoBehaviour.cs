@@ -19,19 +19,6 @@ namespace UnityEngine
             return Coroutines.Start(this, routine);
         }
 
-        /// <summary>Starts the named IEnumerator method (no argument or one argument).</summary>
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            System.Reflection.MethodInfo m = Messages.FindByName(GetType(), methodName, value == null ? 0 : 1);
-            if (m == null)
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            IEnumerator routine = m.Invoke(this, value == null ? null : new[] { value }) as IEnumerator;
-            return Coroutines.Start(this, routine);
-        }
-
         public void StopAllCoroutines()
         {
             Coroutines.StopAll(this);

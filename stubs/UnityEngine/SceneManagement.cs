@@ -25,8 +25,6 @@ namespace UnityEngine.SceneManagement
         /// <summary>The index of the name in Host.sceneNames, or -1.</summary>
         public int buildIndex => Host.sceneNames.IndexOf(name);
 
-        public static bool operator ==(Scene a, Scene b) => a.name == b.name;
-        public static bool operator !=(Scene a, Scene b) => a.name != b.name;
         public bool Equals(Scene other) => name == other.name;
         public override bool Equals(object obj) => obj is Scene s && Equals(s);
         public override int GetHashCode() => name.GetHashCode();

@@ -1,6 +1,5 @@
 // Stand-in for the vendor cross-promotion SDK's ModuleManager (global namespace): screen changes
-// reported to the SDK are recorded. The instance is made on first use and dropped by Host.Reset.
-using System.Collections.Generic;
+// reported to the SDK go nowhere. The instance is made on first use and dropped by Host.Reset.
 using UnityEngine;
 
 public partial class ModuleManager
@@ -25,16 +24,10 @@ public partial class ModuleManager
     }
 
     /// <summary>
-    /// Host/test-facing: the module names entered, in order.
-    /// </summary>
-    public readonly List<string> modulesEntered = new List<string>();
-
-    /// <summary>
     /// Reports that the player entered a screen (module); isShowCBCP asks for a cross-promotion,
     /// which never shows here.
     /// </summary>
     public void EnterModule(string moduleName, bool isShowCBCP)
     {
-        modulesEntered.Add(moduleName);
     }
 }
