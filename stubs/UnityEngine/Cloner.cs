@@ -16,8 +16,6 @@ namespace UnityEngine
         private const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Transform TransformOf(Object o) => o is GameObject g ? g.transform : (o as Component)?.transform;
-
         internal static Object Instantiate(Object original, Transform parent, bool worldSpace)
         {
             if (!Object.IsAlive(original))
@@ -79,7 +77,6 @@ namespace UnityEngine
             GameObject copy = new GameObject(src.name);
             map[src] = copy;
             copy.tag = src.tag;
-            copy.layer = src.layer;
             copy.m_ActiveSelf = src.m_ActiveSelf;
             if (src.transform is RectTransform)
             {
@@ -95,8 +92,6 @@ namespace UnityEngine
             {
                 cr.m_SizeDelta = sr.m_SizeDelta;
                 cr.m_Pivot = sr.m_Pivot;
-                cr.m_AnchorMin = sr.m_AnchorMin;
-                cr.m_AnchorMax = sr.m_AnchorMax;
             }
             foreach (Component c in src.m_Components)
             {
