@@ -265,7 +265,6 @@ public class CollisionTriggerTool : BaseTool
     private void HandleEndDrag(UGUIDrag drag, PointerEventData eventData)
     {
         Collider2D[] hits = getHoverColliders();
-        int backs = m_drag.backCount;
         if (hits.Length == 0 || !sameColliders(hits, m_lastHover))
         {
             OnToolHover(hits);
@@ -275,11 +274,7 @@ public class CollisionTriggerTool : BaseTool
         {
             m_OnDropEvent.Invoke();
         }
-        // A hover that sent the tool back has ended the drag itself, as it does during the drag.
-        if (m_drag.backCount == backs)
-        {
-            OnDragToolEnd(drag, eventData);
-        }
+        OnDragToolEnd(drag, eventData);
     }
 
     private static bool sameColliders(Collider2D[] a, Collider2D[] b)

@@ -51,7 +51,8 @@ public class FacialMaskTool : CollisionTriggerTool
     protected override void OnDragToolEnd(UGUIDrag drag, UnityEngine.EventSystems.PointerEventData eventData)
     {
         base.OnDragToolEnd(drag, eventData);
-        facialMaskCol.enabled = false;
+        if (!isDrag)
+            facialMaskCol.enabled = false;
     }
 
     protected override void OnToolHover(Collider2D[] hoverObjs)

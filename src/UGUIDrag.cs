@@ -38,9 +38,6 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     public event Action<UGUIDrag> OnTweenOverAction;
 
     private bool m_isDragging;
-
-    // How many times the object was sent back, so a release handler can tell that it was.
-    internal int backCount;
     private bool m_hasStartPos;
     private Vector3 m_startLocalPos;
     private Tween m_backTween;
@@ -136,7 +133,6 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     public void BackPosition()
     {
         m_isDragging = false;
-        backCount++;
         RecordStartPosition();
         KillBackTween();
         m_backTween = transform.DOLocalMove(m_startLocalPos, BACK_DURATION).OnComplete(() =>
@@ -155,7 +151,6 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     public void BackImmediate()
     {
         m_isDragging = false;
-        backCount++;
         RecordStartPosition();
         KillBackTween();
         transform.localPosition = m_startLocalPos;
