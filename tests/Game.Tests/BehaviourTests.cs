@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -9,9 +8,8 @@ using Xunit;
 /// <summary>
 /// The shared behaviours where the scenes put them: UI effects, timers and shakes, gestures, scene starters.
 /// </summary>
-public class BehaviourTests : IDisposable
+public class BehaviourTests
 {
-    private readonly string m_assets = Host.streamingAssetsPath;
     private StickerManager m_manager;
     private StickerScale m_model;
 
@@ -19,11 +17,6 @@ public class BehaviourTests : IDisposable
     {
         TestHost.Reset();
         Host.Build(Scenes.CameraAndCanvas);
-    }
-
-    public void Dispose()
-    {
-        Host.streamingAssetsPath = m_assets;
     }
 
     [Fact]
@@ -69,7 +62,7 @@ public class BehaviourTests : IDisposable
         bool gone = false;
         ViewEffect view = Place<ViewEffect>("panel", new Vector3(0, 1, 0), e =>
         {
-            mask = TestHost.UI<Image>("mask", Scenes.canvas);
+            mask = Scenes.UI<Image>("mask", Scenes.canvas);
             e.mask = mask;
             e.OnDisAppearEnd += () => gone = true;
         });
@@ -116,10 +109,10 @@ public class BehaviourTests : IDisposable
         {
             AlertWindow w = Host.NewUI("alert").AddComponent<AlertWindow>();
             w.rectTransform = (RectTransform)w.transform;
-            w.m_FullScreenBg = TestHost.UI<Image>("bg", w.transform);
+            w.m_FullScreenBg = Scenes.UI<Image>("bg", w.transform);
             w.m_WindowContent = (RectTransform)Host.NewUI("content", w.transform).transform;
-            w.closeBtn = TestHost.UI<Button>("close", w.m_WindowContent);
-            w.msgText = TestHost.UI<Text>("msg", w.m_WindowContent);
+            w.closeBtn = Scenes.UI<Button>("close", w.m_WindowContent);
+            w.msgText = Scenes.UI<Text>("msg", w.m_WindowContent);
             return w.gameObject;
         });
         Transform tools = null;
@@ -129,18 +122,18 @@ public class BehaviourTests : IDisposable
         {
             star = new GameObject("star").AddComponent<AutoDestroy>();
             star.delay = 1f;
-            button = TestHost.UI<Button>("button", Scenes.canvas);
+            button = Scenes.UI<Button>("button", Scenes.canvas);
             button.onClick.AddListener(button.gameObject.AddComponent<ButtonScale>().Click);
             tools = Host.NewUI("tools", Scenes.canvas).transform;
-            DropManager d = TestHost.UI<DropManager>("drop", Scenes.canvas);
+            DropManager d = Scenes.UI<DropManager>("drop", Scenes.canvas);
             d.toolGroup = tools;
             for (int i = 0; i < 5; i++)
             {
-                Image slot = TestHost.UI<Image>("tool" + i, tools);
+                Image slot = Scenes.UI<Image>("tool" + i, tools);
                 slot.sprite = Sprite.Create(new Texture2D(20 + i, 30), new Rect(0, 0, 20 + i, 30), Vector2.one * 0.5f);
                 slot.transform.localPosition = new Vector3(100 * i, -300, 0);
                 slot.gameObject.SetActive(false);
-                TestHost.UI<Image>("piece" + i, d.transform);
+                Scenes.UI<Image>("piece" + i, d.transform);
             }
             return d;
         });
@@ -257,7 +250,7 @@ public class BehaviourTests : IDisposable
     [Fact]
     public void SceneStartersIdleTheRoleAndStartMusicAndBackground()
     {
-        Art("BHUG4007/Level3/bg.png", 1080, 1920);
+        TestHost.Art("BHUG4007/Level3/bg.png", 1080, 1920);
         AudioClip song = Resources.Load<AudioClip>("BHUG4007/Sound/BGM/level3");
         LevelManager level = null;
         RoleAnimationManager role = Host.Build(() =>
@@ -271,7 +264,7 @@ public class BehaviourTests : IDisposable
             return go.AddComponent<RoleAnimationManager>();
         });
         Host.Step();
-        AudioSource music = AudioManager.Instance.transform.Find("BgMusic").GetComponent<AudioSource>();
+        AudioSource music = TestHost.BgMusic();
         Assert.Same(song, music.clip);
         Assert.True(music.isPlaying && music.loop);
         Assert.Equal(new Vector2(1080, 1920), level.bg.sprite.rect.size);
@@ -296,7 +289,7 @@ public class BehaviourTests : IDisposable
     {
         return Host.Build(() =>
         {
-            T e = TestHost.UI<T>(name, Scenes.canvas);
+            T e = Scenes.UI<T>(name, Scenes.canvas);
             e.transform.position = at;
             wire(e);
             return e;
@@ -309,13 +302,13 @@ public class BehaviourTests : IDisposable
     /// </summary>
     private StickerItem Sticker()
     {
-        Art(GameConfigs.GetStreamPath("BHUG4007/Level6/sticker/sticker_", 1), 400, 300);
+        TestHost.Art(GameConfigs.GetStreamPath("BHUG4007/Level6/sticker/sticker_", 1), 400, 300);
         PaintWindow paint = TestHost.Inactive<PaintWindow>("PaintWindow");
         Host.Build(() =>
         {
-            m_manager = TestHost.UI<StickerManager>("stickers", Scenes.canvas);
+            m_manager = Scenes.UI<StickerManager>("stickers", Scenes.canvas);
             ((RectTransform)m_manager.transform).sizeDelta = new Vector2(900, 1200);
-            StickerItem item = TestHost.UI<StickerItem>("sticker", m_manager.transform);
+            StickerItem item = Scenes.UI<StickerItem>("sticker", m_manager.transform);
             item.stickerImage = item.gameObject.AddComponent<Image>();
             item.stickManager = m_manager;
             paint.stickerItem = item.gameObject;
@@ -332,16 +325,6 @@ public class BehaviourTests : IDisposable
         Host.SetTouches(touches);
         Host.Step();
         Host.SetTouches();
-    }
-
-    // A PNG under a test StreamingAssets folder (the header is all the stand-in reads).
-    private static void Art(string path, int width, int height)
-    {
-        Host.streamingAssetsPath = Path.Combine(Path.GetTempPath(), "BehaviourTestsArt");
-        string file = Path.Combine(Host.streamingAssetsPath, path);
-        Directory.CreateDirectory(Path.GetDirectoryName(file));
-        File.WriteAllBytes(file, new byte[] { 0x89, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82,
-            0, 0, (byte)(width >> 8), (byte)width, 0, 0, (byte)(height >> 8), (byte)height });
     }
 
     private static Touch T(int finger, float x, float y, float dx = 0, float dy = 0)

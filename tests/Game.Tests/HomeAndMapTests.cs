@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Spine.Unity;
 using UnityEngine;
@@ -10,18 +9,11 @@ using Xunit;
 /// <summary>
 /// Home page, story, the home's confirm windows and the task window.
 /// </summary>
-public class HomeAndMapTests : IDisposable
+public class HomeAndMapTests
 {
-    private readonly string m_art = Host.streamingAssetsPath;
-
     public HomeAndMapTests()
     {
         Setup();
-    }
-
-    public void Dispose()
-    {
-        Host.streamingAssetsPath = m_art;
     }
 
     [Fact]
@@ -29,7 +21,7 @@ public class HomeAndMapTests : IDisposable
     {
         HomePage home = Scenes.HomePage();
         Host.Run(1.1f);
-        Assert.True(Music().isPlaying);
+        Assert.True(TestHost.BgMusic().isPlaying);
         Assert.Equal("start", home.logo.currentState);
         Host.Run(2f);
         Assert.False(home.playBtn.gameObject.activeSelf);
@@ -39,10 +31,10 @@ public class HomeAndMapTests : IDisposable
 
         TestHost.Click(home.playBtn);
         Assert.NotNull(Scenes.canvas.Find("particles_play_button(Clone)"));
-        Assert.True(Host.RunUntil(() => At("Loading"), 2.1f));
+        Assert.True(Host.RunUntil(() => TestHost.At("Loading"), 2.1f));
         Host.Step();
-        Assert.False(Music().isPlaying);
-        Assert.True(Host.RunUntil(() => At(GameConfigs.STORY_SCENE), LoadingManager.delay + 0.1f));
+        Assert.False(TestHost.BgMusic().isPlaying);
+        Assert.True(Host.RunUntil(() => TestHost.At(GameConfigs.STORY_SCENE), LoadingManager.delay + 0.1f));
         Assert.Empty(PluginManager.Instance.adsPlugin.adsAsked);
         Assert.Empty(Host.exceptions);
     }
@@ -57,24 +49,24 @@ public class HomeAndMapTests : IDisposable
         TestHost.Click(home.rateUs);
         Assert.False(home.moreGame.gameObject.activeSelf);
         Host.Run(0.5f);
-        TestHost.Click(Window<RateUS>("RateUs").why);
+        TestHost.Click(TestHost.Window<RateUS>("RateUs").why);
         Host.Run(0.6f);
         Assert.Null(GameObject.Find("RateUs"));
-        TestHost.Click(Window<RateUS>("RateUs2").rateUs);
+        TestHost.Click(TestHost.Window<RateUS>("RateUs2").rateUs);
         Assert.Equal(1, PluginManager.Instance.rateUsCalls);
         Host.Run(0.6f);
         Assert.Null(GameObject.Find("RateUs2"));
 
         TestHost.Click(home.rateUs);
         Host.Run(0.5f);
-        TestHost.Click(Window<RateUS>("RateUs").no);
+        TestHost.Click(TestHost.Window<RateUS>("RateUs").no);
         Assert.True(home.moreGame.gameObject.activeSelf);
         Host.Run(0.6f);
 
         TestHost.Click(home.store);
         Assert.False(home.moreGame.gameObject.activeSelf);
         Host.Run(2f);
-        StoreManager store = Window<StoreManager>("Store");
+        StoreManager store = TestHost.Window<StoreManager>("Store");
         Assert.Equal(1f, store.noAds.transform.localScale.x);
         TestHost.Click(store.closeBtn);
         Assert.True(home.moreGame.gameObject.activeSelf);
@@ -101,7 +93,7 @@ public class HomeAndMapTests : IDisposable
         Assert.StartsWith("On that same day", story.text.text);
         Host.Run(5f);
         TestHost.Click(skip);
-        Assert.True(Host.RunUntil(() => At("Level1_MakeUp"), 1.1f + LoadingManager.delay + 0.1f));
+        Assert.True(Host.RunUntil(() => TestHost.At("Level1_MakeUp"), 1.1f + LoadingManager.delay + 0.1f));
         Assert.Empty(Host.exceptions);
     }
 
@@ -110,8 +102,8 @@ public class HomeAndMapTests : IDisposable
     {
         GameData.Instance.setMaxAvailableId(1);
         StoryFromLoading();
-        Assert.False(Host.RunUntil(() => !At(GameConfigs.STORY_SCENE), 46.9f));
-        Assert.True(Host.RunUntil(() => At(GameConfigs.MAP_SCENE), 0.2f + LoadingManager.delay + 0.1f));
+        Assert.False(Host.RunUntil(() => !TestHost.At(GameConfigs.STORY_SCENE), 46.9f));
+        Assert.True(Host.RunUntil(() => TestHost.At(GameConfigs.MAP_SCENE), 0.2f + LoadingManager.delay + 0.1f));
         Assert.Empty(Host.exceptions);
     }
 
@@ -122,7 +114,7 @@ public class HomeAndMapTests : IDisposable
         HomePage home = HomeShown();
         Host.Build(() => new GameObject("GameKey").AddComponent<GameKey>());
         TestHost.Click(home.reset);
-        BackWindow reset = Window<BackWindow>("BackWindow");
+        BackWindow reset = TestHost.Window<BackWindow>("BackWindow");
         Assert.Equal("ResetTheGame", reset.bg.sprite.name);
         Host.Run(0.5f);
         TestHost.Click(reset.yes);
@@ -134,7 +126,7 @@ public class HomeAndMapTests : IDisposable
         // The back key asks before leaving; "no" closes and brings the more-games button back.
         Host.PressKey(KeyCode.Escape);
         Host.Step();
-        BackWindow exit = Window<BackWindow>("BackWindow");
+        BackWindow exit = TestHost.Window<BackWindow>("BackWindow");
         Assert.Equal("LeaveTheGame", exit.bg.sprite.name);
         Assert.False(home.moreGame.gameObject.activeSelf);
         Host.Run(0.5f);
@@ -145,7 +137,7 @@ public class HomeAndMapTests : IDisposable
         Host.PressKey(KeyCode.Escape);
         Host.Run(0.6f);
         Assert.False(Host.quitCalled);
-        TestHost.Click(Window<BackWindow>("BackWindow").yes);
+        TestHost.Click(TestHost.Window<BackWindow>("BackWindow").yes);
         Assert.True(Host.quitCalled);
         Assert.Empty(Host.exceptions);
     }
@@ -160,27 +152,12 @@ public class HomeAndMapTests : IDisposable
         level.FinishTool1();
         Host.Run(1.1f);
         TestHost.Click(level.taskBoard.GetComponent<Button>());
-        TaskWindow task = Window<TaskWindow>("TaskWindow");
+        TaskWindow task = TestHost.Window<TaskWindow>("TaskWindow");
         Image[] icons = { task.tool1, task.tool2, task.tool3, task.tool4, task.tool5 };
         Assert.Equal(new[] { "bottle_icon", "glove_icon", "tweezers_icon", "facecream_icon", "facial_mask_icon" }, icons.Select(i => i.sprite.name));
         GameObject[] done = { task.done1, task.done2, task.done3, task.done4, task.done5 };
         Assert.Equal(new[] { true, false, false, false, true }, done.Select(d => d.activeSelf));
         Assert.Empty(Host.exceptions);
-    }
-
-    internal static bool At(string scene)
-    {
-        return SceneManager.GetActiveScene().name == scene;
-    }
-
-    internal static AudioSource Music()
-    {
-        return AudioManager.Instance.transform.Find("BgMusic").GetComponent<AudioSource>();
-    }
-
-    internal static T Window<T>(string name) where T : PopWindow
-    {
-        return GameObject.Find(name).GetComponent<T>();
     }
 
     private static HomePage HomeShown()
@@ -195,7 +172,7 @@ public class HomeAndMapTests : IDisposable
         Singleton<GameManager>.Instance.HomeTOMap = true;
         LoadingManager.SCENE_NAME = GameConfigs.STORY_SCENE;
         Host.LoadScene("Loading");
-        Assert.True(Host.RunUntil(() => At(GameConfigs.STORY_SCENE), LoadingManager.delay + 0.1f));
+        Assert.True(Host.RunUntil(() => TestHost.At(GameConfigs.STORY_SCENE), LoadingManager.delay + 0.1f));
         Host.Step();
         return UnityEngine.Object.FindObjectOfType<StoryManager>();
     }
@@ -208,28 +185,28 @@ public class HomeAndMapTests : IDisposable
     {
         TestHost.Reset();
         Scenes.WireSceneLoads();
-        Action<RateUS, Transform> rate = (w, c) => { w.why = Btn("why", c); w.rateUs = Btn("rate", c); w.no = Btn("no", c); };
+        Action<RateUS, Transform> rate = (w, c) => { w.why = TestHost.Btn("why", c); w.rateUs = TestHost.Btn("rate", c); w.no = TestHost.Btn("no", c); };
         Prefab("RateUs", rate);
         Prefab("RateUs2", rate);
         Prefab<StoreManager>("Store", (w, c) =>
         {
-            w.bg = TestHost.UI<Image>("bg", c);
-            w.fullPack = Btn("fullPack", c);
-            w.levels = Btn("levels", c);
-            w.decorations = Btn("decorations", c);
-            w.restore = Btn("restore", c);
-            w.noAds = Btn("noAds", c);
+            w.bg = Scenes.UI<Image>("bg", c);
+            w.fullPack = TestHost.Btn("fullPack", c);
+            w.levels = TestHost.Btn("levels", c);
+            w.decorations = TestHost.Btn("decorations", c);
+            w.restore = TestHost.Btn("restore", c);
+            w.noAds = TestHost.Btn("noAds", c);
         });
         Prefab<BackWindow>("BackWindow", (w, c) =>
         {
-            w.bg = TestHost.UI<SpriteRenderer>("bg", c);
-            w.yes = Btn("yes", c);
-            w.no = Btn("no", c);
+            w.bg = Scenes.UI<SpriteRenderer>("bg", c);
+            w.yes = TestHost.Btn("yes", c);
+            w.no = TestHost.Btn("no", c);
         });
         Prefab<TaskWindow>("TaskWindow", (w, c) =>
         {
             w.close = w.closeBtn;
-            Image[] icons = Enumerable.Range(1, 5).Select(i => TestHost.UI<Image>("tool" + i, c)).ToArray();
+            Image[] icons = Enumerable.Range(1, 5).Select(i => Scenes.UI<Image>("tool" + i, c)).ToArray();
             (w.tool1, w.tool2, w.tool3, w.tool4, w.tool5) = (icons[0], icons[1], icons[2], icons[3], icons[4]);
             GameObject[] done = Enumerable.Range(1, 5).Select(i => Host.NewUI("done" + i, c)).ToArray();
             (w.done1, w.done2, w.done3, w.done4, w.done5) = (done[0], done[1], done[2], done[3], done[4]);
@@ -253,12 +230,9 @@ public class HomeAndMapTests : IDisposable
                 MapTests.Map();
             }
         };
-        Host.streamingAssetsPath = Path.Combine(Path.GetTempPath(), "HomeAndMapArt");
         foreach (string bg in new[] { "LeaveTheGame", "BackToHomePpage", "ReturnToMap", "ResetTheGame" })
         {
-            string file = Path.Combine(Host.streamingAssetsPath, "BHUG4007/PopBg/" + bg + ".png");
-            Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllBytes(file, new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 1, 0, 0, 0, 1 });
+            TestHost.Art("BHUG4007/PopBg/" + bg + ".png", 1, 1);
         }
     }
 
@@ -266,19 +240,14 @@ public class HomeAndMapTests : IDisposable
     {
         Host.RegisterPrefab("BHUG4007/PopWindows/" + name, () =>
         {
-            T w = TestHost.UI<T>(name, null);
+            T w = Scenes.UI<T>(name, null);
             w.rectTransform = (RectTransform)w.transform;
-            w.m_FullScreenBg = TestHost.UI<Image>("mask", w.transform);
+            w.m_FullScreenBg = Scenes.UI<Image>("mask", w.transform);
             w.m_WindowContent = (RectTransform)Host.NewUI("content", w.transform).transform;
-            w.closeBtn = Btn("close", w.m_WindowContent);
+            w.closeBtn = TestHost.Btn("close", w.m_WindowContent);
             wire(w, w.m_WindowContent);
             return w.gameObject;
         });
-    }
-
-    internal static Button Btn(string name, Transform parent)
-    {
-        return TestHost.UI<Image>(name, parent).gameObject.AddComponent<Button>();
     }
 
     internal static SkeletonAnimation Spine(string name)
@@ -301,7 +270,7 @@ public class HomeAndMapTests : IDisposable
             s.text = Scenes.UI<Text>("text", Scenes.canvas);
             s.text2 = Scenes.UI<Text>("text2", Scenes.canvas);
             s.text2.gameObject.SetActive(false);
-            Button skip = Btn("skip", Scenes.canvas);
+            Button skip = TestHost.Btn("skip", Scenes.canvas);
             skip.onClick.AddListener(s.ClickSkip);
             s.skip = skip.gameObject;
             s.bgm = Resources.Load<AudioClip>("BHUG4007/Sound/OpenStory/bg");

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -208,21 +207,6 @@ public class Level1Tests
         }
     }
 
-    private static void Set(object o, string field, object value)
-    {
-        System.Type t = o.GetType();
-        while (t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-        {
-            t = t.BaseType;
-        }
-        t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
-    }
-
-    private static void Targets(Component tool, Transform container)
-    {
-        Set(tool, "m_collidersContainer", container);
-    }
-
     // A component on a new UI object (or the object's RectTransform) under parent at (x, y).
     private static T Add<T>(string name, Transform parent, float x = 0f, float y = 0f, bool active = true) where T : Component
     {
@@ -261,10 +245,10 @@ public class Level1Tests
         }
         potionCol = Add<BoxCollider2D>("potionCol", Add<RectTransform>("PotionTarget", face), 0, 1, false).transform;
         ((PotionTool)tools[0]).potionCol = potionCol.gameObject;
-        Targets(tools[0], potionCol.parent);
+        TestHost.Targets(tools[0], potionCol.parent);
         GloveTool glove = (GloveTool)tools[1];
         glove.container = face.gameObject;
-        Targets(glove, Add<RectTransform>("Pimples", face));
+        TestHost.Targets(glove, Add<RectTransform>("Pimples", face));
         for (int i = 0; i < 5; i++)
         {
             PimpleManger p = Add<BoxCollider2D>("pimple" + i, face.Find("Pimples"), -2f + i, 2f).gameObject.AddComponent<PimpleManger>();
@@ -285,9 +269,9 @@ public class Level1Tests
         plate = Add<RectTransform>("plate", null, 2f, -1.5f, false);
         Add<BoxCollider2D>("plate", plate);
         Plate p2 = plate.gameObject.AddComponent<Plate>();
-        Set(p2, "m_showEndReceiver", tools[2].gameObject);
+        TestHost.Set(p2, "m_showEndReceiver", tools[2].gameObject);
         ((CleanTool)tools[2]).plate = p2;
-        Targets(tools[2], ui.eyeBrow.transform);
+        TestHost.Targets(tools[2], ui.eyeBrow.transform);
         Transform spots = Add<RectTransform>("Spots", face);
         for (int i = 0; i < 2; i++)
         {
@@ -296,14 +280,14 @@ public class Level1Tests
             creams[i].gameObject.AddComponent<SpriteRenderer>().color = Color.clear;
         }
         ((CreamTool)tools[3]).spriteCount = 2;
-        Set(tools[3], "rubCount", 3);
-        Targets(tools[3], spots);
+        TestHost.Set(tools[3], "rubCount", 3);
+        TestHost.Targets(tools[3], spots);
         FacialMaskTool mask = (FacialMaskTool)tools[4];
         mask.facialMaskCol = Add<BoxCollider2D>("mask", Add<RectTransform>("MaskTarget", face), 0f, -1.5f);
         mask.facialMaskCol.enabled = false;
         maskCol = mask.facialMaskCol.transform;
         maskCol.gameObject.AddComponent<SpriteRenderer>().enabled = false;
-        Targets(mask, maskCol.parent);
+        TestHost.Targets(mask, maskCol.parent);
         mask.alarm_clock = Add<SkeletonGraphic>("clock", canvas, 3f, 3f, false);
         mask.facialMask = Add<SpriteRenderer>("peel", null, -2f, 1f, false).gameObject;
         piece = mask.facialMask.transform;
@@ -311,7 +295,7 @@ public class Level1Tests
         FacialMaskDrag drag = piece.gameObject.AddComponent<FacialMaskDrag>();
         drag.plate = p2;
         drag.tool = mask;
-        Targets(drag, plate);
+        TestHost.Targets(drag, plate);
     }
 
     private static GameObject BuildPotions()
@@ -333,7 +317,7 @@ public class Level1Tests
             d.index = i;
             d.anim_nam = "pour";
             d.ske = d.gameObject.AddComponent<SkeletonGraphic>();
-            Targets(d, w.pot);
+            TestHost.Targets(d, w.pot);
             if (i < 3)
             {
                 w.selectImage.Add(Add<Image>("slot" + i, w.m_WindowContent, -1f + i, 3f));

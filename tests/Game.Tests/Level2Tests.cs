@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Reflection;
 using Bones2D;
 using Spine.Unity;
@@ -70,7 +69,7 @@ public class Level2Tests
         TestHost.Click(phone.nextBtn);
         TestHost.Click(phone.closeBtn);
         Assert.EndsWith("music3", GameManager.Instance.Level3BGMpath);
-        Assert.Equal("music3", Playing());
+        Assert.Equal("music3", TestHost.Playing());
         Assert.True(level.phoneAnim.gameObject.activeSelf);
 
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 15f));
@@ -99,23 +98,23 @@ public class Level2Tests
         Unlock();
         Host.Run(3.5f);
         PhoneWindow phone = OpenPhone();
-        Assert.Equal("music1", Playing());
+        Assert.Equal("music1", TestHost.Playing());
         TestHost.Click(phone.preBtn);
-        Assert.Equal("music1", Playing());
+        Assert.Equal("music1", TestHost.Playing());
         for (int i = 0; i < 6; i++)
         {
             TestHost.Click(phone.nextBtn);
         }
-        Assert.Equal("music6", Playing());
+        Assert.Equal("music6", TestHost.Playing());
 
         TestHost.Click(phone.playBtn);
-        Assert.Equal("", Playing());
+        Assert.Equal("", TestHost.Playing());
         Assert.Equal(0f, phone.musicAnim.speed);
         // Browsing while paused changes the song without playing it.
         TestHost.Click(phone.preBtn);
-        Assert.Equal("", Playing());
+        Assert.Equal("", TestHost.Playing());
         TestHost.Click(phone.stopBtn);
-        Assert.Equal("music5", Playing());
+        Assert.Equal("music5", TestHost.Playing());
         Assert.Equal(1f, phone.musicAnim.speed);
         Assert.True(phone.playBtn.gameObject.activeSelf);
         Assert.Empty(Host.exceptions);
@@ -153,20 +152,6 @@ public class Level2Tests
             Host.Step();
         }
         drag.OnEndDrag(data);
-    }
-
-    /// <summary>
-    /// The music tracks playing now, by clip name.
-    /// </summary>
-    internal static string Playing()
-    {
-        return string.Join(",", AudioManager.Instance.GetComponentsInChildren<AudioSource>()
-            .Where(s => s.isPlaying && s.clip.name.StartsWith("music")).Select(s => s.clip.name).Distinct());
-    }
-
-    internal static void Targets(CollisionTriggerTool tool, Transform container)
-    {
-        typeof(CollisionTriggerTool).GetField("m_collidersContainer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tool, container);
     }
 
     /// <summary>
@@ -222,7 +207,7 @@ public class Level2Tests
             comb.hair.gameObject.AddComponent<BoxCollider2D>();
             comb.hairSp = new[] { Resources.Load<Sprite>("hair_1"), Resources.Load<Sprite>("hair_2"), Resources.Load<Sprite>("hair_3") };
             comb.hair_window = w;
-            Targets(comb, area);
+            TestHost.Targets(comb, area);
             return w.gameObject;
         });
         Host.RegisterPrefab("BHUG4007/PopWindows/PhoneWindow", () =>
@@ -278,7 +263,7 @@ public class Level2Tests
                 tool.type = (DressTool.DressType)i;
                 tool.transform.localPosition = new Vector3(0, 3f - 1.5f * i, 0);
                 tool.transform.localScale = Vector3.zero;
-                Targets(tool, r);
+                TestHost.Targets(tool, r);
             }
             btn = LockFor(d, "Level2_DressUp");
             return d;

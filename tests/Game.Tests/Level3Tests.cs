@@ -71,7 +71,7 @@ public class Level3Tests
         // The whole routine, to the chosen song.
         Host.Run(1.6f);
         Assert.Equal("action1", am.girl.currentState);
-        Assert.Equal("music3", Level2Tests.Playing());
+        Assert.Equal("music3", TestHost.Playing());
         Host.Run(8f);
         Assert.Equal("action2", am.girl.currentState);
         Assert.Equal(0.2f, am.slider.fillAmount, 3);

@@ -308,7 +308,7 @@ internal static class Kit
 {
     public static T U<T>(string name, Transform parent) where T : Component
     {
-        return TestHost.UI<T>(name, parent);
+        return Scenes.UI<T>(name, parent);
     }
 
     public static GameObject N(string name, Transform parent)
@@ -393,7 +393,7 @@ internal static class Kit
         tool.gameObject.AddComponent<UGUIDrag>();
         U<Image>("icon", tool.transform);
         tool.transform.position = at;
-        typeof(CollisionTriggerTool).GetField("m_collidersContainer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tool, targets);
+        TestHost.Targets(tool, targets);
         return tool;
     }
 

@@ -1,5 +1,3 @@
-using System.IO;
-using System.Reflection;
 using Bones2D;
 using Spine.Unity;
 using UnityEngine;
@@ -47,7 +45,7 @@ public class Level6Tests
         Host.Run(1);
         Assert.True(stage.toolsPlate.gameObject.activeSelf);
         Assert.Equal("BHUG4007/Sound/Level6/music/music3", GameManager.Instance.Level5BGMpath);
-        Assert.True(BgMusic().isPlaying && BgMusic().clip.name == "music3");
+        Assert.True(TestHost.BgMusic().isPlaying && TestHost.BgMusic().clip.name == "music3");
 
         // 3. Brush: colour 2, a stroke in brush colour 1, a sticker, OK.
         PaintWindow paint = OpenPaint();
@@ -172,7 +170,7 @@ public class Level6Tests
         Transform music = N("music", s.secondTool.transform).transform;
         for (int i = 1; i <= 6; i++)
         {
-            Set(UI<Toggle>("song" + i, music).gameObject.AddComponent<MusicItem>(), "m_index", i);
+            TestHost.Set(UI<Toggle>("song" + i, music).gameObject.AddComponent<MusicItem>(), "m_index", i);
         }
         s.ok = UI<Button>("ok", music);
         Off(s.ok.gameObject);
@@ -184,7 +182,10 @@ public class Level6Tests
         {
             tools[i].transform.localPosition = new Vector3(i - 2, -4, 0);
             tools[i].transform.localScale = Vector3.zero;
-            Set(tools[i], "m_collidersContainer", targets);
+            if (tools[i] is CollisionTriggerTool)
+            {
+                TestHost.Targets(tools[i], targets);
+            }
         }
         ((CollisionTriggerTool)tools[2]).OnDropEvent.AddListener(s.DragPaint);
         s.tool2Image = tools[1].gameObject.AddComponent<Image>();
@@ -247,9 +248,9 @@ public class Level6Tests
             {
                 UI<Toggle>(type.ToString(), ct).gameObject.AddComponent<PaintTool>().type = type;
             }
-            Set(UI<Toggle>("c1", w.content1.transform).gameObject.AddComponent<PaintItem>(), "m_index", 1);
-            Set(UI<Toggle>("c2", w.content1.transform).gameObject.AddComponent<PaintItem>(), "m_index", 2);
-            Set(UI<Toggle>("s1", w.content2.transform).gameObject.AddComponent<PaintItem>(), "m_index", 1);
+            TestHost.Set(UI<Toggle>("c1", w.content1.transform).gameObject.AddComponent<PaintItem>(), "m_index", 1);
+            TestHost.Set(UI<Toggle>("c2", w.content1.transform).gameObject.AddComponent<PaintItem>(), "m_index", 2);
+            TestHost.Set(UI<Toggle>("s1", w.content2.transform).gameObject.AddComponent<PaintItem>(), "m_index", 1);
             w.ok = UI<Button>("ok", ct);
             w.delete = UI<Button>("delete", ct);
             w.paintObj = N("paintObj", ct);
@@ -274,10 +275,8 @@ public class Level6Tests
             w.no = UI<Button>("no", w.m_WindowContent);
             return w.gameObject;
         });
-        // The sticker art, a 200x100 PNG, as the player's StreamingAssets hold it.
-        string dir = Path.Combine(Host.streamingAssetsPath, "BHUG4007/Level6/sticker");
-        Directory.CreateDirectory(dir);
-        File.WriteAllBytes(Path.Combine(dir, "sticker_1.png"), new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82, 0, 0, 0, 200, 0, 0, 0, 100 });
+        // The sticker art, as the player's StreamingAssets hold it.
+        TestHost.Art("BHUG4007/Level6/sticker/sticker_1.png", 200, 100);
     }
 
     static SoundWindow OpenSound()
@@ -342,18 +341,5 @@ public class Level6Tests
         w.m_WindowContent = (RectTransform)N("content", w.transform).transform;
         w.closeBtn = UI<Button>("close", w.transform);
         return w;
-    }
-
-    static void Set(object target, string field, object value)
-    {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
     }
 }

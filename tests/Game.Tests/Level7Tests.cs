@@ -28,7 +28,7 @@ public class Level7Tests
             // The end of the dancers' move.
             e.leader.GetComponent<RoleExpressionManager>().Level7ActionEnd();
         }
-        Assert.Equal("music2", BgMusic().clip.name);
+        Assert.Equal("music2", TestHost.BgMusic().clip.name);
         Assert.True(e.endSlider.transform.parent.gameObject.activeSelf);
         Host.Run(25);
         Assert.Equal("action5", e.right.currentState);
@@ -182,11 +182,6 @@ public class Level7Tests
         icon.controller = s;
         icon.lockImage = N("lockImage", icon.transform);
         UI<Button>("lockBtn", icon.transform);
-    }
-
-    internal static AudioSource BgMusic()
-    {
-        return AudioManager.Instance.transform.Find("BgMusic").GetComponent<AudioSource>();
     }
 
     internal static T UI<T>(string name, Transform parent) where T : Component

@@ -8,10 +8,8 @@ using Xunit;
 /// The level map (buttons by saved progress, the arrow's walk, the rate prompt, the level-3
 /// animation), the Loading scene and the confirm windows that lead to and from the map.
 /// </summary>
-public class MapTests : IDisposable
+public class MapTests
 {
-    private readonly string m_art = Host.streamingAssetsPath;
-
     private static readonly Vector2[] s_nodes =
     {
         new Vector2(-127f, -226f), new Vector2(73.4f, -97.4f), new Vector2(-40.5f, -34.1f), new Vector2(-157f, 50f),
@@ -21,11 +19,6 @@ public class MapTests : IDisposable
     public MapTests()
     {
         HomeAndMapTests.Setup();
-    }
-
-    public void Dispose()
-    {
-        Host.streamingAssetsPath = m_art;
     }
 
     [Fact]
@@ -50,15 +43,15 @@ public class MapTests : IDisposable
         // From 1 to 6 the arrow takes the bend between 5 and 6, then the map zooms and loads the level.
         TestHost.Click(map.levelBtns[5]);
         Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6 }, Walk(map));
-        Assert.True(Host.RunUntil(() => HomeAndMapTests.At("Loading"), 1.1f));
-        Assert.True(Host.RunUntil(() => HomeAndMapTests.At("Level6_Stage"), LoadingManager.delay + 0.1f));
+        Assert.True(Host.RunUntil(() => TestHost.At("Loading"), 1.1f));
+        Assert.True(Host.RunUntil(() => TestHost.At("Level6_Stage"), LoadingManager.delay + 0.1f));
 
         // Back on the map the arrow starts at 6 and walks backwards to 3.
         map = Visit();
         Assert.Equal(s_nodes[6], map.arrow.anchoredPosition);
         TestHost.Click(map.levelBtns[2]);
         Assert.Equal(new[] { 6, 5, 4, 3, 2 }, Walk(map));
-        Assert.True(Host.RunUntil(() => HomeAndMapTests.At("Level3_Dance"), 1.2f + LoadingManager.delay));
+        Assert.True(Host.RunUntil(() => TestHost.At("Level3_Dance"), 1.2f + LoadingManager.delay));
         map = Visit();
         TestHost.Click(map.levelBtns[1]);
         Assert.Equal(new[] { 2, 1 }, Walk(map));
@@ -104,17 +97,17 @@ public class MapTests : IDisposable
         Singleton<GameManager>.Instance.HomeTOMap = false;
         Host.LoadScene("Loading");
         Host.Step();
-        Assert.False(HomeAndMapTests.Music().isPlaying);
+        Assert.False(TestHost.BgMusic().isPlaying);
         Assert.Equal(new[] { true, true, true, true, false, false, false }, Singleton<GameManager>.Instance.levelClick);
-        Assert.False(Host.RunUntil(() => !HomeAndMapTests.At("Loading"), 1.9f));
-        Assert.True(Host.RunUntil(() => HomeAndMapTests.At(GameConfigs.MAP_SCENE), 0.2f));
+        Assert.False(Host.RunUntil(() => !TestHost.At("Loading"), 1.9f));
+        Assert.True(Host.RunUntil(() => TestHost.At(GameConfigs.MAP_SCENE), 0.2f));
         Assert.Equal(new[] { AdType.Interstitial }, PluginManager.Instance.adsPlugin.adsAsked);
 
         // Coming from home or the map, no ad is asked.
         Singleton<GameManager>.Instance.HomeTOMap = true;
         LoadingManager.SCENE_NAME = GameConfigs.HOME_SCENE;
         Host.LoadScene("Loading");
-        Assert.True(Host.RunUntil(() => HomeAndMapTests.At(GameConfigs.HOME_SCENE), 2.1f));
+        Assert.True(Host.RunUntil(() => TestHost.At(GameConfigs.HOME_SCENE), 2.1f));
         Assert.Single(PluginManager.Instance.adsPlugin.adsAsked);
         Assert.Empty(Host.exceptions);
     }
@@ -123,11 +116,11 @@ public class MapTests : IDisposable
     public void MapHomeButtonAsksThenGoesHome()
     {
         TestHost.Click(Visit().homeBtn);
-        BackWindow home = HomeAndMapTests.Window<BackWindow>("BackWindow");
+        BackWindow home = TestHost.Window<BackWindow>("BackWindow");
         Assert.Equal("BackToHomePpage", home.bg.sprite.name);
         Host.Run(0.5f);
         TestHost.Click(home.yes);
-        Assert.True(Host.RunUntil(() => HomeAndMapTests.At(GameConfigs.HOME_SCENE), 1.2f));
+        Assert.True(Host.RunUntil(() => TestHost.At(GameConfigs.HOME_SCENE), 1.2f));
         Assert.Empty(Host.exceptions);
     }
 
@@ -137,11 +130,11 @@ public class MapTests : IDisposable
         MakeUp level = LevelOne();
         Assert.True(Host.RunUntil(() => level.backMap.gameObject.activeInHierarchy, 10f));
         TestHost.Click(level.backMap);
-        BackWindow back = HomeAndMapTests.Window<BackWindow>("BackWindow");
+        BackWindow back = TestHost.Window<BackWindow>("BackWindow");
         Assert.Equal("ReturnToMap", back.bg.sprite.name);
         Host.Run(0.5f);
         TestHost.Click(back.yes);
-        Assert.True(Host.RunUntil(() => HomeAndMapTests.At(GameConfigs.MAP_SCENE), 1.2f));
+        Assert.True(Host.RunUntil(() => TestHost.At(GameConfigs.MAP_SCENE), 1.2f));
         Assert.Equal(new[] { AdType.Interstitial }, PluginManager.Instance.adsPlugin.adsAsked);
         Assert.Empty(Host.exceptions);
     }
@@ -157,17 +150,17 @@ public class MapTests : IDisposable
             icon.id = "Level2";
             icon.controller = level;
             icon.lockImage = Host.NewUI("lockImage", icon.transform);
-            icon.map = HomeAndMapTests.Btn("map", Scenes.canvas);
+            icon.map = TestHost.Btn("map", Scenes.canvas);
             return icon;
         });
         Host.Step();
         Assert.True(lockIcon.lockImage.activeSelf);
         Assert.False(level.backMap.gameObject.activeSelf);
         TestHost.Click(lockIcon.map);
-        Assert.Equal("ReturnToMap", HomeAndMapTests.Window<BackWindow>("BackWindow").bg.sprite.name);
+        Assert.Equal("ReturnToMap", TestHost.Window<BackWindow>("BackWindow").bg.sprite.name);
         Host.Run(0.5f);
-        TestHost.Click(HomeAndMapTests.Window<BackWindow>("BackWindow").yes);
-        Assert.True(Host.RunUntil(() => HomeAndMapTests.At(GameConfigs.MAP_SCENE), 1.2f));
+        TestHost.Click(TestHost.Window<BackWindow>("BackWindow").yes);
+        Assert.True(Host.RunUntil(() => TestHost.At(GameConfigs.MAP_SCENE), 1.2f));
         Assert.Empty(Host.exceptions);
     }
 
@@ -255,9 +248,9 @@ public class MapTests : IDisposable
             {
                 Scenes.UI<Image>("tool" + i, c.toolsPlate.transform).gameObject.AddComponent<BaseTool>();
             }
-            c.taskBoard = (RectTransform)HomeAndMapTests.Btn("taskBoard", canvas).transform;
-            c.backMap = HomeAndMapTests.Btn("backMap", canvas);
-            c.store = HomeAndMapTests.Btn("store", canvas);
+            c.taskBoard = (RectTransform)TestHost.Btn("taskBoard", canvas).transform;
+            c.backMap = TestHost.Btn("backMap", canvas);
+            c.store = TestHost.Btn("store", canvas);
             c.moreGame = Host.NewUI("moreGame", canvas);
             c.text = Scenes.UI<Text>("text", canvas);
             c.dialogBg = Host.NewUI("dialog", canvas).transform;

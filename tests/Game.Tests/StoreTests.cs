@@ -134,7 +134,7 @@ public class StoreTests : System.IDisposable
         LockIcon deco = Host.Build(() =>
         {
             LockIcon icon = Lock(LockType.Decorations, "bow");
-            icon.image = TestHost.UI<Image>("item", Scenes.canvas);
+            icon.image = Scenes.UI<Image>("item", Scenes.canvas);
             icon.imagebutton = icon.image.gameObject.AddComponent<Button>();
             icon.drag = icon.image.gameObject.AddComponent<UGUIDrag>();
             return icon;
@@ -291,12 +291,12 @@ public class StoreTests : System.IDisposable
     {
         return Host.Build(() =>
         {
-            LockIcon icon = TestHost.UI<LockIcon>(id + "Lock", Scenes.canvas);
+            LockIcon icon = Scenes.UI<LockIcon>(id + "Lock", Scenes.canvas);
             icon.gameObject.AddComponent<Image>();
             icon.type = type;
             icon.id = id;
             icon.controller = controller;
-            icon.lockImage = Btn("lock", icon.transform).gameObject;
+            icon.lockImage = TestHost.Btn("lock", icon.transform).gameObject;
             return icon;
         });
     }
@@ -307,7 +307,7 @@ public class StoreTests : System.IDisposable
         {
             GameObject blocker = Host.NewUI("AdBlocker");
             blocker.AddComponent<AdBlocker>();
-            TestHost.UI<Image>("panel", blocker.transform);
+            Scenes.UI<Image>("panel", blocker.transform);
             return blocker;
         });
     }
@@ -323,24 +323,24 @@ public class StoreTests : System.IDisposable
         {
             StoreManager s = Window<StoreManager>("Store");
             Transform c = s.m_WindowContent;
-            s.fullPack = Btn("full", c);
-            s.levels = Btn("levels", c);
-            s.decorations = Btn("decorations", c);
-            s.restore = Btn("restore", c);
-            s.noAds = Btn("noAds", c);
-            s.bg = TestHost.UI<Image>("storeBg", c);
+            s.fullPack = TestHost.Btn("full", c);
+            s.levels = TestHost.Btn("levels", c);
+            s.decorations = TestHost.Btn("decorations", c);
+            s.restore = TestHost.Btn("restore", c);
+            s.noAds = TestHost.Btn("noAds", c);
+            s.bg = Scenes.UI<Image>("storeBg", c);
             return s.gameObject;
         });
         Host.RegisterPrefab("BHUG4007/PopWindows/MiniStore", () =>
         {
             MiniStoreManager m = Window<MiniStoreManager>("MiniStore");
             Transform c = m.m_WindowContent;
-            m.given = Btn("given", c).GetComponent<Image>();
-            m.getFree = Btn("getFree", c);
-            m.store = Btn("store", c);
-            m.close = Btn("close2", c);
-            m.full = Btn("full", c);
-            m.bg = TestHost.UI<Image>("miniBg", c);
+            m.given = TestHost.Btn("given", c).GetComponent<Image>();
+            m.getFree = TestHost.Btn("getFree", c);
+            m.store = TestHost.Btn("store", c);
+            m.close = TestHost.Btn("close2", c);
+            m.full = TestHost.Btn("full", c);
+            m.bg = Scenes.UI<Image>("miniBg", c);
             return m.gameObject;
         });
     }
@@ -350,15 +350,9 @@ public class StoreTests : System.IDisposable
         GameObject root = Host.NewUI(name);
         T win = root.AddComponent<T>();
         win.rectTransform = (RectTransform)root.transform;
-        win.m_FullScreenBg = TestHost.UI<Image>("fullBg", root.transform);
+        win.m_FullScreenBg = Scenes.UI<Image>("fullBg", root.transform);
         win.m_WindowContent = (RectTransform)Host.NewUI("content", root.transform).transform;
-        win.closeBtn = Btn("closeBtn", win.m_WindowContent);
+        win.closeBtn = TestHost.Btn("closeBtn", win.m_WindowContent);
         return win;
-    }
-
-    private static Button Btn(string name, Transform parent)
-    {
-        Image image = TestHost.UI<Image>(name, parent);
-        return image.gameObject.AddComponent<Button>();
     }
 }

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -10,11 +13,16 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The tests' side of the host: a fresh world per test, and the taps and drags that Unity's event
-/// system would deliver.
+/// The tests' side of the host: a fresh world per test, the scenes, prefabs and art as Unity would
+/// load them, and the taps and drags that Unity's event system would deliver.
 /// </summary>
 public static class TestHost
 {
+    /// <summary>
+    /// The tests' StreamingAssets: one folder per test process, emptied at each Reset.
+    /// </summary>
+    private static readonly string s_art = Path.Combine(Path.GetTempPath(), "GameTestsArt-" + Environment.ProcessId);
+
     /// <summary>
     /// A fresh world, as a new start of the app: the engine reset and the game's static singletons
     /// dropped, so each test begins with nothing saved and nothing made.
@@ -35,6 +43,49 @@ public static class TestHost
                 }
             }
         }
+        // A new run of the app counts map visits from zero.
+        typeof(MapManager).GetField("Count", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
+        if (Directory.Exists(s_art))
+        {
+            Directory.Delete(s_art, true);
+        }
+        Host.streamingAssetsPath = s_art;
+    }
+
+    /// <summary>
+    /// A PNG of that size at path under the test StreamingAssets (the header is all the stand-in reads).
+    /// </summary>
+    public static void Art(string path, int width, int height)
+    {
+        string file = Path.Combine(Host.streamingAssetsPath, path);
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllBytes(file, new byte[] { 137, 80, 78, 71, 13, 10, 26, 10, 0, 0, 0, 13, 73, 72, 68, 82,
+            0, 0, (byte)(width >> 8), (byte)width, 0, 0, (byte)(height >> 8), (byte)height });
+    }
+
+    /// <summary>
+    /// Sets a private serialized field, declared on the object's class or a base class.
+    /// </summary>
+    public static void Set(object target, string field, object value)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (f != null)
+            {
+                f.SetValue(target, value);
+                return;
+            }
+        }
+        throw new ArgumentException("no field " + field + " on " + target.GetType());
+    }
+
+    /// <summary>
+    /// The colliders a tool reaches: the Collider2D children of container.
+    /// </summary>
+    public static void Targets(Component tool, Transform container)
+    {
+        Set(tool, "m_collidersContainer", container);
     }
 
     /// <summary>
@@ -47,9 +98,45 @@ public static class TestHost
         return go.AddComponent<T>();
     }
 
-    public static T UI<T>(string name, Transform parent) where T : Component
+    /// <summary>
+    /// A button with its image, as the scenes hold them.
+    /// </summary>
+    public static Button Btn(string name, Transform parent)
     {
-        return Host.NewUI(name, parent).AddComponent<T>();
+        return Scenes.UI<Image>(name, parent).gameObject.AddComponent<Button>();
+    }
+
+    /// <summary>
+    /// Whether that scene is the active one.
+    /// </summary>
+    public static bool At(string scene)
+    {
+        return SceneManager.GetActiveScene().name == scene;
+    }
+
+    /// <summary>
+    /// The open pop-up window of that name.
+    /// </summary>
+    public static T Window<T>(string name) where T : PopWindow
+    {
+        return GameObject.Find(name).GetComponent<T>();
+    }
+
+    /// <summary>
+    /// The background music's source (AudioManager's "BgMusic" child).
+    /// </summary>
+    public static AudioSource BgMusic()
+    {
+        return AudioManager.Instance.transform.Find("BgMusic").GetComponent<AudioSource>();
+    }
+
+    /// <summary>
+    /// The music tracks playing now, by clip name.
+    /// </summary>
+    public static string Playing()
+    {
+        return string.Join(",", AudioManager.Instance.GetComponentsInChildren<AudioSource>()
+            .Where(s => s.isPlaying && s.clip.name.StartsWith("music")).Select(s => s.clip.name).Distinct());
     }
 
     /// <summary>
