@@ -105,16 +105,7 @@ public class BehaviourTests
     [Fact]
     public void TimersAndShakesRunOnTheClock()
     {
-        Host.RegisterPrefab("BHUG4007/PopWindows/" + GameConfigs.Alter_Window, () =>
-        {
-            AlertWindow w = Host.NewUI("alert").AddComponent<AlertWindow>();
-            w.rectTransform = (RectTransform)w.transform;
-            w.m_FullScreenBg = Scenes.UI<Image>("bg", w.transform);
-            w.m_WindowContent = (RectTransform)Host.NewUI("content", w.transform).transform;
-            w.closeBtn = Scenes.UI<Button>("close", w.m_WindowContent);
-            w.msgText = Scenes.UI<Text>("msg", w.m_WindowContent);
-            return w.gameObject;
-        });
+        TestHost.Prefab<AlertWindow>(GameConfigs.Alter_Window, (w, c) => w.msgText = Scenes.UI<Text>("msg", c));
         Transform tools = null;
         Button button = null;
         AutoDestroy star = null;

@@ -178,39 +178,13 @@ public class HomeAndMapTests
     }
 
     /// <summary>
-    /// A fresh world with the pop-up prefabs under BHUG4007/PopWindows, the scenes the game loads,
-    /// and the confirm windows' backgrounds as art.
+    /// A fresh world with the pop-up prefabs and the scenes the game loads.
     /// </summary>
     internal static void Setup()
     {
         TestHost.Reset();
         Scenes.WireSceneLoads();
-        Action<RateUS, Transform> rate = (w, c) => { w.why = TestHost.Btn("why", c); w.rateUs = TestHost.Btn("rate", c); w.no = TestHost.Btn("no", c); };
-        Prefab("RateUs", rate);
-        Prefab("RateUs2", rate);
-        Prefab<StoreManager>("Store", (w, c) =>
-        {
-            w.bg = Scenes.UI<Image>("bg", c);
-            w.fullPack = TestHost.Btn("fullPack", c);
-            w.levels = TestHost.Btn("levels", c);
-            w.decorations = TestHost.Btn("decorations", c);
-            w.restore = TestHost.Btn("restore", c);
-            w.noAds = TestHost.Btn("noAds", c);
-        });
-        Prefab<BackWindow>("BackWindow", (w, c) =>
-        {
-            w.bg = Scenes.UI<SpriteRenderer>("bg", c);
-            w.yes = TestHost.Btn("yes", c);
-            w.no = TestHost.Btn("no", c);
-        });
-        Prefab<TaskWindow>("TaskWindow", (w, c) =>
-        {
-            w.close = w.closeBtn;
-            Image[] icons = Enumerable.Range(1, 5).Select(i => Scenes.UI<Image>("tool" + i, c)).ToArray();
-            (w.tool1, w.tool2, w.tool3, w.tool4, w.tool5) = (icons[0], icons[1], icons[2], icons[3], icons[4]);
-            GameObject[] done = Enumerable.Range(1, 5).Select(i => Host.NewUI("done" + i, c)).ToArray();
-            (w.done1, w.done2, w.done3, w.done4, w.done5) = (done[0], done[1], done[2], done[3], done[4]);
-        });
+        TestHost.Windows();
         SceneManager.sceneLoaded += (scene, mode) =>
         {
             if (scene.name == "Loading")
@@ -230,24 +204,6 @@ public class HomeAndMapTests
                 MapTests.Map();
             }
         };
-        foreach (string bg in new[] { "LeaveTheGame", "BackToHomePpage", "ReturnToMap", "ResetTheGame" })
-        {
-            TestHost.Art("BHUG4007/PopBg/" + bg + ".png", 1, 1);
-        }
-    }
-
-    private static void Prefab<T>(string name, Action<T, Transform> wire) where T : PopWindow
-    {
-        Host.RegisterPrefab("BHUG4007/PopWindows/" + name, () =>
-        {
-            T w = Scenes.UI<T>(name, null);
-            w.rectTransform = (RectTransform)w.transform;
-            w.m_FullScreenBg = Scenes.UI<Image>("mask", w.transform);
-            w.m_WindowContent = (RectTransform)Host.NewUI("content", w.transform).transform;
-            w.closeBtn = TestHost.Btn("close", w.m_WindowContent);
-            wire(w, w.m_WindowContent);
-            return w.gameObject;
-        });
     }
 
     internal static SkeletonAnimation Spine(string name)

@@ -21,7 +21,7 @@ public class Level1Tests
     {
         TestHost.Reset();
         Host.Build(BuildLevel);
-        Host.RegisterPrefab("BHUG4007/PopWindows/MagicPotion", BuildPotions);
+        TestHost.Prefab<PotionManager>("MagicPotion", BuildPotions);
         Host.Step();
         Assert.True(Host.RunUntil(() => ui.eyeBrow.activeSelf, 30f));
         Host.Run(0.5f);
@@ -298,18 +298,13 @@ public class Level1Tests
         TestHost.Targets(drag, plate);
     }
 
-    private static GameObject BuildPotions()
+    private static void BuildPotions(PotionManager w, Transform content)
     {
-        PotionManager w = Add<PotionManager>("MagicPotion", null);
-        w.rectTransform = (RectTransform)w.transform;
-        w.m_FullScreenBg = Add<Image>("bg", w.transform);
-        w.m_WindowContent = Add<RectTransform>("content", w.transform);
-        w.closeBtn = Add<Button>("close", w.m_WindowContent);
-        w.pot = Add<BoxCollider2D>("pot", w.m_WindowContent, 0f, 1f).transform;
+        w.pot = Add<BoxCollider2D>("pot", content, 0f, 1f).transform;
         w.spoon = Add<RectTransform>("spoon", w.pot);
         w.water_front = Add<Image>("front", w.pot);
         w.water_back = Add<Image>("back", w.pot);
-        w.potionGroup = Add<RectTransform>("potions", w.m_WindowContent, 0f, -2f);
+        w.potionGroup = Add<RectTransform>("potions", content, 0f, -2f);
         for (int i = 0; i < 5; i++)
         {
             w.potionSprite.Add(Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero));
@@ -320,9 +315,8 @@ public class Level1Tests
             TestHost.Targets(d, w.pot);
             if (i < 3)
             {
-                w.selectImage.Add(Add<Image>("slot" + i, w.m_WindowContent, -1f + i, 3f));
+                w.selectImage.Add(Add<Image>("slot" + i, content, -1f + i, 3f));
             }
         }
-        return w.gameObject;
     }
 }

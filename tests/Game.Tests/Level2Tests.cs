@@ -183,24 +183,12 @@ public class Level2Tests
         return Scenes.UI<Button>("unlock", icon.transform);
     }
 
-    internal static T Window<T>(string name) where T : PopWindow
-    {
-        GameObject go = Host.NewUI(name);
-        T w = go.AddComponent<T>();
-        w.rectTransform = go.GetComponent<RectTransform>();
-        w.m_FullScreenBg = Scenes.UI<Image>("bg", go.transform);
-        w.m_WindowContent = Host.NewUI("content", go.transform).GetComponent<RectTransform>();
-        w.closeBtn = Scenes.UI<Button>("close", w.m_WindowContent);
-        return w;
-    }
-
     private static DressUp BuildLevel2(out Button lockButton)
     {
-        Host.RegisterPrefab("BHUG4007/PopWindows/HairWindow", () =>
+        TestHost.Prefab<HairWindow>("HairWindow", (w, c) =>
         {
-            HairWindow w = Window<HairWindow>("HairWindow");
-            Transform area = Host.NewUI("hairArea", w.m_WindowContent).transform;
-            CombTool comb = Scenes.UI<CombTool>("comb", w.m_WindowContent);
+            Transform area = Host.NewUI("hairArea", c).transform;
+            CombTool comb = Scenes.UI<CombTool>("comb", c);
             comb.transform.localPosition = new Vector3(1.5f, -1f, 0);
             comb.hair = Scenes.UI<Image>("hair", area);
             comb.hair.transform.localPosition = new Vector3(0, 1f, 0);
@@ -208,12 +196,9 @@ public class Level2Tests
             comb.hairSp = new[] { Resources.Load<Sprite>("hair_1"), Resources.Load<Sprite>("hair_2"), Resources.Load<Sprite>("hair_3") };
             comb.hair_window = w;
             TestHost.Targets(comb, area);
-            return w.gameObject;
         });
-        Host.RegisterPrefab("BHUG4007/PopWindows/PhoneWindow", () =>
+        TestHost.Prefab<PhoneWindow>("PhoneWindow", (w, c) =>
         {
-            PhoneWindow w = Window<PhoneWindow>("PhoneWindow");
-            Transform c = w.m_WindowContent;
             w.preBtn = Scenes.UI<Button>("pre", c);
             w.nextBtn = Scenes.UI<Button>("next", c);
             w.playBtn = Scenes.UI<Button>("play", c);
@@ -222,7 +207,6 @@ public class Level2Tests
             w.musicbg = new GameObject("musicbg").AddComponent<SpriteRenderer>();
             w.musicbg.transform.SetParent(c, false);
             w.musicAnim = Scenes.UI<Animator>("musicAnim", c);
-            return w.gameObject;
         });
         Button btn = null;
         DressUp level = Host.Build(() =>

@@ -221,7 +221,7 @@ public class Level4Tests
 
     void Build()
     {
-        Win<BackWindow>("BackWindow", (w, t) => { });
+        TestHost.Windows();
         Win<FacePaintSelectWindow>("FacePaintingSelect", (w, t) => { });
         Win<EyeWindow>("EyeWindow", (w, t) =>
         {
@@ -427,9 +427,9 @@ internal static class Kit
         }
     }
 
-    public static void Tab(Component window, object type)
+    public static void Tab(PopWindow window, object type)
     {
-        Pick(window.transform.Find("tab" + type).gameObject, 0);
+        Pick(window.m_WindowContent.Find("tab" + type).gameObject, 0);
     }
 
     public static void Pick(GameObject list, int i)
@@ -440,13 +440,10 @@ internal static class Kit
 
     public static void Win<T>(string name, Action<T, Transform> wire) where T : PopWindow
     {
-        Host.RegisterPrefab("BHUG4007/PopWindows/" + name, () =>
+        TestHost.Prefab<T>(name, (w, c) =>
         {
-            T w = Host.NewUI(name).AddComponent<T>();
-            w.rectTransform = (RectTransform)w.transform;
-            wire(w, w.transform);
-            Fill(w, w.transform);
-            return w.gameObject;
+            wire(w, c);
+            Fill(w, c);
         });
     }
 

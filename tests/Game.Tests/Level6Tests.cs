@@ -212,10 +212,8 @@ public class Level6Tests
 
     static void Prefabs()
     {
-        Host.RegisterPrefab("BHUG4007/PopWindows/SoundWindow", () =>
+        TestHost.Prefab<SoundWindow>("SoundWindow", (w, ct) =>
         {
-            SoundWindow w = Win<SoundWindow>("SoundWindow");
-            Transform ct = w.m_WindowContent;
             w.leftcol = N("leftcol", ct).transform;
             w.slider = UI<Slider>("slider", ct);
             w.onLight = N("on", ct);
@@ -232,12 +230,9 @@ public class Level6Tests
                 l.rightcol = UI<BoxCollider2D>("right", l.transform);
                 l.rightcol.transform.localPosition = new Vector3(2, 2 - 2 * i);
             }
-            return w.gameObject;
         });
-        Host.RegisterPrefab("BHUG4007/PopWindows/PaintWindow", () =>
+        TestHost.Prefab<PaintWindow>("PaintWindow", (w, ct) =>
         {
-            PaintWindow w = Win<PaintWindow>("PaintWindow");
-            Transform ct = w.m_WindowContent;
             w.scrollContent = (RectTransform)N("scroll", ct).transform;
             w.color = N("color", ct);
             w.pen = N("pen", ct);
@@ -265,16 +260,8 @@ public class Level6Tests
             item.stickManager = manager;
             item.gameObject.AddComponent<UGUIDrag>();
             w.stickerItem = item.gameObject;
-            return w.gameObject;
         });
-        Host.RegisterPrefab("BHUG4007/PopWindows/BackWindow", () =>
-        {
-            BackWindow w = Win<BackWindow>("BackWindow");
-            w.bg = UI<SpriteRenderer>("bg", w.transform);
-            w.yes = UI<Button>("yes", w.m_WindowContent);
-            w.no = UI<Button>("no", w.m_WindowContent);
-            return w.gameObject;
-        });
+        TestHost.Windows();
         // The sticker art, as the player's StreamingAssets hold it.
         TestHost.Art("BHUG4007/Level6/sticker/sticker_1.png", 200, 100);
     }
@@ -333,13 +320,4 @@ public class Level6Tests
         Host.Step();
     }
 
-    static T Win<T>(string name) where T : PopWindow
-    {
-        T w = UI<T>(name, null);
-        w.rectTransform = (RectTransform)w.transform;
-        w.m_FullScreenBg = UI<Image>("bg", w.transform);
-        w.m_WindowContent = (RectTransform)N("content", w.transform).transform;
-        w.closeBtn = UI<Button>("close", w.transform);
-        return w;
-    }
 }

@@ -319,40 +319,15 @@ public class StoreTests : System.IDisposable
             Scenes.CameraAndCanvas();
             new GameObject("IapManager").AddComponent<IapManager>();
         });
-        Host.RegisterPrefab("BHUG4007/PopWindows/Store", () =>
+        TestHost.Windows();
+        TestHost.Prefab<MiniStoreManager>("MiniStore", (m, c) =>
         {
-            StoreManager s = Window<StoreManager>("Store");
-            Transform c = s.m_WindowContent;
-            s.fullPack = TestHost.Btn("full", c);
-            s.levels = TestHost.Btn("levels", c);
-            s.decorations = TestHost.Btn("decorations", c);
-            s.restore = TestHost.Btn("restore", c);
-            s.noAds = TestHost.Btn("noAds", c);
-            s.bg = Scenes.UI<Image>("storeBg", c);
-            return s.gameObject;
-        });
-        Host.RegisterPrefab("BHUG4007/PopWindows/MiniStore", () =>
-        {
-            MiniStoreManager m = Window<MiniStoreManager>("MiniStore");
-            Transform c = m.m_WindowContent;
             m.given = TestHost.Btn("given", c).GetComponent<Image>();
             m.getFree = TestHost.Btn("getFree", c);
             m.store = TestHost.Btn("store", c);
             m.close = TestHost.Btn("close2", c);
             m.full = TestHost.Btn("full", c);
             m.bg = Scenes.UI<Image>("miniBg", c);
-            return m.gameObject;
         });
-    }
-
-    private static T Window<T>(string name) where T : PopWindow
-    {
-        GameObject root = Host.NewUI(name);
-        T win = root.AddComponent<T>();
-        win.rectTransform = (RectTransform)root.transform;
-        win.m_FullScreenBg = Scenes.UI<Image>("fullBg", root.transform);
-        win.m_WindowContent = (RectTransform)Host.NewUI("content", root.transform).transform;
-        win.closeBtn = TestHost.Btn("closeBtn", win.m_WindowContent);
-        return win;
     }
 }

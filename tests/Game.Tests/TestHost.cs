@@ -99,6 +99,62 @@ public static class TestHost
     }
 
     /// <summary>
+    /// Registers the pop-up prefab BHUG4007/PopWindows/name: the window's script with its full-screen
+    /// bg, content and close button; wire adds the window's own parts under the content.
+    /// </summary>
+    public static void Prefab<T>(string name, Action<T, Transform> wire) where T : PopWindow
+    {
+        Host.RegisterPrefab("BHUG4007/PopWindows/" + name, () =>
+        {
+            T w = Scenes.UI<T>(name, null);
+            w.rectTransform = (RectTransform)w.transform;
+            w.m_FullScreenBg = Scenes.UI<Image>("bg", w.transform);
+            w.m_WindowContent = (RectTransform)Host.NewUI("content", w.transform).transform;
+            w.closeBtn = Btn("close", w.m_WindowContent);
+            wire(w, w.m_WindowContent);
+            return w.gameObject;
+        });
+    }
+
+    /// <summary>
+    /// The pop-ups that scenes open from their buttons: the confirm window (and its backgrounds' art),
+    /// the store, the rate prompts and the task window.
+    /// </summary>
+    public static void Windows()
+    {
+        Prefab<BackWindow>("BackWindow", (w, c) =>
+        {
+            w.bg = Scenes.UI<SpriteRenderer>("bg", c);
+            w.yes = Btn("yes", c);
+            w.no = Btn("no", c);
+        });
+        foreach (string bg in new[] { "LeaveTheGame", "BackToHomePpage", "ReturnToMap", "ResetTheGame" })
+        {
+            Art("BHUG4007/PopBg/" + bg + ".png", 1, 1);
+        }
+        Prefab<StoreManager>("Store", (w, c) =>
+        {
+            w.bg = Scenes.UI<Image>("storeBg", c);
+            w.fullPack = Btn("fullPack", c);
+            w.levels = Btn("levels", c);
+            w.decorations = Btn("decorations", c);
+            w.restore = Btn("restore", c);
+            w.noAds = Btn("noAds", c);
+        });
+        Action<RateUS, Transform> rate = (w, c) => { w.why = Btn("why", c); w.rateUs = Btn("rate", c); w.no = Btn("no", c); };
+        Prefab("RateUs", rate);
+        Prefab("RateUs2", rate);
+        Prefab<TaskWindow>("TaskWindow", (w, c) =>
+        {
+            w.close = w.closeBtn;
+            Image[] icons = Enumerable.Range(1, 5).Select(i => Scenes.UI<Image>("tool" + i, c)).ToArray();
+            (w.tool1, w.tool2, w.tool3, w.tool4, w.tool5) = (icons[0], icons[1], icons[2], icons[3], icons[4]);
+            GameObject[] done = Enumerable.Range(1, 5).Select(i => Host.NewUI("done" + i, c)).ToArray();
+            (w.done1, w.done2, w.done3, w.done4, w.done5) = (done[0], done[1], done[2], done[3], done[4]);
+        });
+    }
+
+    /// <summary>
     /// A button with its image, as the scenes hold them.
     /// </summary>
     public static Button Btn(string name, Transform parent)
