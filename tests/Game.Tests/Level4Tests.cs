@@ -1,12 +1,12 @@
 using System;
-using System.Reflection;
 using Bones2D;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using static Kit;
+using static Scenes;
+using static TestHost;
 
 /// <summary>
 /// Level 4 (face decoration): comb, eye and mouth windows, blusher and face paint, from the unlock
@@ -23,6 +23,7 @@ public class Level4Tests
     public Level4Tests()
     {
         TestHost.Reset();
+        WireLoadingAndMap();
         Build();
         gm = GameManager.Instance;
         Host.Run(1f);
@@ -222,54 +223,59 @@ public class Level4Tests
     void Build()
     {
         TestHost.Windows();
-        Win<FacePaintSelectWindow>("FacePaintingSelect", (w, t) => { });
-        Win<EyeWindow>("EyeWindow", (w, t) =>
+        Prefab<FacePaintSelectWindow>("FacePaintingSelect", (w, t) => Fill(w, t));
+        Prefab<EyeWindow>("EyeWindow", (w, t) =>
         {
             w.scrollView2 = List<EyeItem>("figures", t, 4);
             w.eyeshadowContent = List<EyeItem>("shadows", t, 3);
             w.eyelightContent = List<EyeItem>("lights", t, 3);
             Tabs<EyeTool, EyeToolType>(t, (tab, type) => tab.type = type);
+            Fill(w, t);
         });
-        Win<MouthWindow>("MouthWindow", (w, t) =>
+        Prefab<MouthWindow>("MouthWindow", (w, t) =>
         {
             w.mouthColor = List<MouthItem>("colours", t, 17);
             w.mouthFigure = List<MouthItem>("figures", t, 4);
             w.mouthStyle = List<MouthItem>("styles", t, 4);
             Tabs<MouthTool, MouthToolType>(t, (tab, type) => tab.type = type);
+            Fill(w, t);
         });
-        Win<FacePaintingWindow>("FacePaintingWindow", (w, t) =>
+        Prefab<FacePaintingWindow>("FacePaintingWindow", (w, t) =>
         {
-            w.paintGroup = N("designs", t).transform;
+            w.paintGroup = Host.NewUI("designs", t).transform;
             for (int d = 0; d < 4; d++)
             {
-                Transform design = N("design" + d, w.paintGroup).transform;
+                Transform design = Host.NewUI("design" + d, w.paintGroup).transform;
                 design.gameObject.SetActive(false);
                 for (int i = 0; i < 5; i++)
                 {
-                    U<Image>("spot", design).gameObject.AddComponent<BoxCollider2D>().transform.position = new Vector3(i - 2, 1, 0);
+                    UI<Image>("spot", design).gameObject.AddComponent<BoxCollider2D>().transform.position = new Vector3(i - 2, 1, 0);
                 }
             }
             for (int i = 0; i < 6; i++)
             {
                 Tool<FacePaintDragTool>("sticker", t, new Vector3(i % 5 - 2, i < 5 ? -3 : -4, 0), w.paintGroup);
             }
+            Fill(w, t);
         });
         level = Level<FaceDecoration>(5, (l, c) =>
         {
+            l.toolsPlate = UI<ToolsPlate>("toolsPlate", c);
+            Lock(l);
             Transform hair = Target("hair", c, Hair), face = Target("face", c, Face), plate = l.toolsPlate.transform;
-            l.mask = N("mask", c);
+            l.mask = Host.NewUI("mask", c);
             l.mask.SetActive(false);
             role = l.makeUpRole = Role(c);
             Transform[] stroke = new Transform[4];
             for (int i = 0; i < 4; i++)
             {
-                stroke[i] = N("p" + i, c).transform;
+                stroke[i] = Host.NewUI("p" + i, c).transform;
             }
             CombRub comb = Tool<CombRub>("tool1", plate, new Vector3(-2, -4, 0), hair);
             comb.hair = role.hairA;
             comb.hairB = role.hairB;
-            comb.bowknot = U<Slot>("bowknot", c);
-            N("bow", comb.bowknot.transform).SetActive(false);
+            comb.bowknot = UI<Slot>("bowknot", c);
+            Host.NewUI("bow", comb.bowknot.transform).SetActive(false);
             foreach (int i in new[] { 2, 3, 5 })
             {
                 FacePaintTool tool = Tool<FacePaintTool>("tool" + i, plate, new Vector3(i - 3, -4, 0), face);
@@ -287,139 +293,30 @@ public class Level4Tests
             {
                 tool.localScale = Vector3.zero;
             }
-            l.secondTool = U<SecondTools>("second", c);
+            l.secondTool = UI<SecondTools>("second", c);
             l.secondTool.gameObject.SetActive(false);
-            Transform scroll = N("ScrollView", l.secondTool.transform).transform;
+            Transform scroll = Host.NewUI("ScrollView", l.secondTool.transform).transform;
             l.hairColorGroup = List<HairColorItem>("hairColours", scroll, 5);
             l.blusherGroup = List<HairColorItem>("blushers", scroll, 5);
             foreach (HairColorItem item in l.blusherGroup.GetComponentsInChildren<HairColorItem>(true))
             {
                 item.type = FaceType.Blusher;
             }
-        });
-    }
-}
-
-/// <summary>
-/// The host's part shared by the level 4 and 5 tests: a level scene behind its lock, its tools,
-/// lists and pop-up prefabs, input, and the way through Loading to the map.
-/// </summary>
-internal static class Kit
-{
-    public static T U<T>(string name, Transform parent) where T : Component
-    {
-        return Scenes.UI<T>(name, parent);
-    }
-
-    public static GameObject N(string name, Transform parent)
-    {
-        return Host.NewUI(name, parent);
-    }
-
-    // Wires each empty public field of an engine type with a part of its own under parent, named
-    // after the field, as the scene or prefab holds one; game scripts are wired by the builders.
-    public static T Fill<T>(T script, Transform parent) where T : Component
-    {
-        foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
-        {
-            Type t = f.FieldType;
-            object now = f.GetValue(script);
-            if (t.Assembly != typeof(Component).Assembly || t.IsAbstract || f.IsDefined(typeof(HideInInspector)) || (now is UnityEngine.Object o ? o != null : now != null))
-            {
-                continue;
-            }
-            object part = t == typeof(Material) ? new Material(f.Name)
-                : t == typeof(Sprite) ? Resources.Load<Sprite>(f.Name)
-                : typeof(Texture).IsAssignableFrom(t) ? new Texture2D(4, 4)
-                : t == typeof(GameObject) ? N(f.Name, parent)
-                : typeof(Transform).IsAssignableFrom(t) ? N(f.Name, parent).transform
-                : typeof(Component).IsAssignableFrom(t) ? N(f.Name, parent).AddComponent(t) : null;
-            if (part != null)
-            {
-                f.SetValue(script, part);
-            }
-        }
-        return script;
-    }
-
-    public static T Level<T>(int tools, Action<T, Transform> build) where T : UIController
-    {
-        SceneManager.sceneLoaded += (scene, mode) =>
-        {
-            if (scene.name == GameConfigs.LOADING_SCENE)
-            {
-                Host.Build(() => new GameObject("Loading").AddComponent<LoadingManager>());
-            }
-        };
-        return Host.Build(() =>
-        {
-            Scenes.CameraAndCanvas();
-            Transform c = Scenes.canvas;
-            T level = c.gameObject.AddComponent<T>();
-            level.m_toolsTotalCount = tools;
-            level.taskBoard = (RectTransform)U<Button>("taskBoard", c).transform;
-            level.toolsPlate = U<ToolsPlate>("toolsPlate", c);
-            LockIcon lockIcon = U<Image>("lock", c).gameObject.AddComponent<LockIcon>();
-            lockIcon.type = LockType.Levels;
-            lockIcon.id = typeof(T).Name;
-            lockIcon.controller = level;
-            lockIcon.lockImage = N("lockImage", lockIcon.transform);
-            U<Button>("watch", lockIcon.transform);
-            build(level, c);
-            return Fill(level, c);
+            Fill(l, c);
         });
     }
 
-    // The player taps the level's lock and watches the reward video to its end.
-    public static void Unlock()
+    static GameObject List<T>(string name, Transform parent, int n) where T : Component
     {
-        Button watch = UnityEngine.Object.FindObjectOfType<LockIcon>().GetComponentInChildren<Button>();
-        watch.OnPointerClick(new PointerEventData(Vector2.zero));
-        PluginManager.Instance.CompleteRewardAd();
-        Host.Step();
-    }
-
-    public static RoleMakeUpManager Role(Transform parent)
-    {
-        GameObject girl = N("girl", parent);
-        girl.AddComponent<Armature>();
-        girl.AddComponent<Animator>();
-        return Fill(girl.AddComponent<RoleMakeUpManager>(), girl.transform);
-    }
-
-    public static T Tool<T>(string name, Transform parent, Vector3 at, Transform targets) where T : CollisionTriggerTool
-    {
-        T tool = U<T>(name, parent);
-        tool.gameObject.AddComponent<UGUIDrag>();
-        U<Image>("icon", tool.transform);
-        tool.transform.position = at;
-        TestHost.Targets(tool, targets);
-        return tool;
-    }
-
-    public static Transform Target(string name, Transform parent, Vector3 at)
-    {
-        Transform area = N(name + "Area", parent).transform;
-        U<BoxCollider2D>(name, area).transform.position = at;
-        return area;
-    }
-
-    public static BoxCollider2D Col(Transform area)
-    {
-        return area.GetComponentInChildren<BoxCollider2D>(true);
-    }
-
-    public static GameObject List<T>(string name, Transform parent, int n) where T : Component
-    {
-        GameObject list = N(name, parent);
+        GameObject list = Host.NewUI(name, parent);
         for (int i = 0; i < n; i++)
         {
-            U<Toggle>(name + i, list.transform).gameObject.AddComponent<T>();
+            UI<Toggle>(name + i, list.transform).gameObject.AddComponent<T>();
         }
         return list;
     }
 
-    public static void Tabs<T, E>(Transform parent, Action<T, E> set) where T : Component
+    static void Tabs<T, E>(Transform parent, Action<T, E> set) where T : Component
     {
         foreach (E type in Enum.GetValues(typeof(E)))
         {
@@ -427,28 +324,19 @@ internal static class Kit
         }
     }
 
-    public static void Tab(PopWindow window, object type)
+    static void Tab(PopWindow window, object type)
     {
         Pick(window.m_WindowContent.Find("tab" + type).gameObject, 0);
     }
 
-    public static void Pick(GameObject list, int i)
+    static void Pick(GameObject list, int i)
     {
         list.transform.GetChild(i).GetComponent<Toggle>().OnPointerClick(new PointerEventData(Vector2.zero));
         Host.Step();
     }
 
-    public static void Win<T>(string name, Action<T, Transform> wire) where T : PopWindow
-    {
-        TestHost.Prefab<T>(name, (w, c) =>
-        {
-            wire(w, c);
-            Fill(w, c);
-        });
-    }
-
     // One drag with that many moves over a point.
-    public static void Rub(Component tool, Vector3 at, int moves)
+    static void Rub(Component tool, Vector3 at, int moves)
     {
         Vector3 p = Camera.main.WorldToScreenPoint(at);
         PointerEventData data = new PointerEventData(p);
@@ -462,27 +350,5 @@ internal static class Kit
         }
         drag.OnEndDrag(data);
         Host.Run(0.5f);
-    }
-
-    public static void Stroke(Vector3 a, Vector3 d)
-    {
-        Camera cam = Camera.main;
-        Host.SetMouse(cam.WorldToScreenPoint(a), true);
-        Host.Step(2);
-        Host.SetMouse(cam.WorldToScreenPoint(a + d), true);
-        Host.Step(2);
-        Host.SetMouse(cam.WorldToScreenPoint(a + d), false);
-        Host.Step(2);
-    }
-
-    public static float Hue(Renderer r)
-    {
-        return r.material.GetFloat("_Hue");
-    }
-
-    // Whether the game asked for that art (absent here, so the miss is logged).
-    public static bool Asked(string file)
-    {
-        return Host.log.Exists(l => l.EndsWith("/" + file));
     }
 }

@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using static Kit;
+using static Scenes;
+using static TestHost;
 
 /// <summary>
 /// Level 5 (DIY): bow, clothes, shoes, glitter pen and hand flower, from the unlock to the map.
@@ -18,6 +19,7 @@ public class Level5Tests
     public Level5Tests()
     {
         TestHost.Reset();
+        WireLoadingAndMap();
         Build();
         GameManager gm = GameManager.Instance;
         // What level 4 left on the girl.
@@ -178,23 +180,23 @@ public class Level5Tests
 
     void Build()
     {
-        Win<BowknotWindow>("BowknotWindow", (w, t) =>
+        Prefab<BowknotWindow>("BowknotWindow", (w, t) =>
         {
-            Transform knot = N("knotArea", t).transform;
-            w.bownKnot = U<Image>("knot", knot);
+            Transform knot = Host.NewUI("knotArea", t).transform;
+            w.bownKnot = UI<Image>("knot", knot);
             w.bownKnot.transform.position = Knot;
             w.bownKnot.gameObject.AddComponent<BoxCollider2D>().enabled = false;
             for (int i = 1; i <= 2; i++)
             {
-                U<BoxCollider2D>("cut" + i, w.bownKnot.transform).transform.position = Knot + new Vector3(i * 2 - 3, 0, 0);
+                UI<BoxCollider2D>("cut" + i, w.bownKnot.transform).transform.position = Knot + new Vector3(i * 2 - 3, 0, 0);
             }
             w.bownKnot.transform.GetChild(0).gameObject.SetActive(false);
             w.bownKnot.transform.GetChild(1).gameObject.SetActive(false);
             w.box = Col(Target("box", t, Knot));
             w.box.gameObject.SetActive(false);
-            w.smallRibbons = U<Image>("small", N("smallArea", t).transform);
+            w.smallRibbons = UI<Image>("small", Host.NewUI("smallArea", t).transform);
             w.smallRibbons.gameObject.SetActive(false);
-            Transform ribbon = N("ribbonArea", t).transform;
+            Transform ribbon = Host.NewUI("ribbonArea", t).transform;
             w.ribbons = Tool<Ribbons>("ribbon", ribbon, Vector3.down, Target("spot", t, Knot)).gameObject.AddComponent<Image>();
             w.ribbons.gameObject.AddComponent<BoxCollider2D>();
             w.ribbons.GetComponent<UGUIDrag>().enabled = false;
@@ -204,7 +206,7 @@ public class Level5Tests
             {
                 SprayPaintTool can = Prop<SprayPaintTool>("can", t, ribbon);
                 can.transform.position = new Vector3(i - 1, -3, 0);
-                can.particle = N("spray", can.transform);
+                can.particle = Host.NewUI("spray", can.transform);
                 can.index = i;
                 cans[i] = can.GetComponent<UGUIDrag>();
             }
@@ -215,8 +217,9 @@ public class Level5Tests
             w.scissors.gameObject.SetActive(false);
             w.cloth = Tool<ClothTool>("cloth", t, new Vector3(-2, -3, 0), knot).gameObject;
             w.cloth.SetActive(false);
+            Fill(w, t);
         });
-        Win<ShoesWindow>("ShoesWindow", (w, t) =>
+        Prefab<ShoesWindow>("ShoesWindow", (w, t) =>
         {
             w.colorSps = new[] { Resources.Load<Sprite>("colour"), null };
             Transform lace = Target("shoelace", t, Knot), colour = Target("colour", t, Knot + Vector3.left);
@@ -227,26 +230,28 @@ public class Level5Tests
             Prop<ScissorsTool>("scissors", t, lace);
             w.tool2 = Prop<ShoeslaceTool>("colourTool", t, colour).gameObject;
             w.tool2.transform.position = new Vector3(-2, -3, 0);
+            Fill(w, t);
         });
-        Win<FluorescentWindow>("FluorescentWindow", (w, t) =>
+        Prefab<FluorescentWindow>("FluorescentWindow", (w, t) =>
         {
             Transform cup = Target("cup", t, Knot);
-            w.cap = N("cap", t);
+            w.cap = Host.NewUI("cap", t);
             w.cap.SetActive(false);
             CollisionTriggerTool capTool = Tool<CollisionTriggerTool>("capTool", t, new Vector3(-2, -3, 0), cup);
             capTool.OnDropEvent.AddListener(w.ShowCup);
             w.captool = capTool.gameObject;
             CollisionTriggerTool bottle = Tool<CollisionTriggerTool>("bottle", t, new Vector3(2, -3, 0), cup);
             bottle.OnDropEvent.AddListener(w.GoldDustEvent);
-            w.golddust = U<Animator>("golddust", bottle.transform);
+            w.golddust = UI<Animator>("golddust", bottle.transform);
             w.captool.SetActive(false);
             bottle.gameObject.SetActive(false);
-            w.colorGroup = N("colours", t);
-            U<Button>("red", w.colorGroup.transform).onClick.AddListener(w.ClickRedColor);
-            BoxManager box = U<BoxManager>("box", t);
+            w.colorGroup = Host.NewUI("colours", t);
+            UI<Button>("red", w.colorGroup.transform).onClick.AddListener(w.ClickRedColor);
+            BoxManager box = UI<BoxManager>("box", t);
             w.box = Fill(box, box.transform).gameObject;
+            Fill(w, t);
         });
-        Win<HandFlowerWindow>("HandFlowerWindow", (w, t) =>
+        Prefab<HandFlowerWindow>("HandFlowerWindow", (w, t) =>
         {
             w.bg = Col(Target("handflowerbg", t, Knot)).gameObject.AddComponent<Image>();
             Transform pull = Target("pull", t, Flower);
@@ -259,10 +264,10 @@ public class Level5Tests
             {
                 w.flowerSp[i] = Resources.Load<Sprite>("flower" + i);
             }
-            w.colGroup = N("cuts", t);
-            N("line", w.colGroup.transform);
-            U<BoxCollider2D>("up", w.colGroup.transform).transform.position = new Vector3(-1, 3, 0);
-            U<BoxCollider2D>("down", w.colGroup.transform).transform.position = new Vector3(1, 3, 0);
+            w.colGroup = Host.NewUI("cuts", t);
+            Host.NewUI("line", w.colGroup.transform);
+            UI<BoxCollider2D>("up", w.colGroup.transform).transform.position = new Vector3(-1, 3, 0);
+            UI<BoxCollider2D>("down", w.colGroup.transform).transform.position = new Vector3(1, 3, 0);
             w.colGroup.SetActive(false);
             w.tool2 = Prop<ScissorsTool>("scissors", t, w.bg.transform.parent).gameObject;
             w.tool4 = Prop<ScissorsTool>("scissors2", t, w.colGroup.transform).gameObject;
@@ -275,14 +280,17 @@ public class Level5Tests
             w.tool3 = fasten.gameObject;
             w.tool1.transform.position = new Vector3(-2, -3, 0);
             w.tool3.transform.position = new Vector3(-1, -3, 0);
+            Fill(w, t);
         });
         level = Level<DIYUI>(6, (l, c) =>
         {
+            l.toolsPlate = UI<ToolsPlate>("toolsPlate", c);
+            Lock(l);
             Transform body = Target("body", c, Girl);
             RoleMakeUpManager girl = Role(c);
             girl.isLevel5 = true;
             l.girl = girl.GetComponent<Animator>();
-            GameObject r = N("role", c);
+            GameObject r = Host.NewUI("role", c);
             r.AddComponent<Armature>();
             r.AddComponent<Animator>();
             r.AddComponent<RoleExpressionManager>();
@@ -293,7 +301,7 @@ public class Level5Tests
             {
                 for (int i = 0; i < 4; i++)
                 {
-                    N("display" + i, slot.transform).SetActive(false);
+                    Host.NewUI("display" + i, slot.transform).SetActive(false);
                 }
             }
             for (int i = 1; i <= 6; i++)
@@ -305,6 +313,7 @@ public class Level5Tests
             }
             l.tool6.transform.localScale = Vector3.one;
             l.tool6.gameObject.SetActive(false);
+            Fill(l, c);
         });
     }
 }

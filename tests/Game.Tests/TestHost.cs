@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Bones2D;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -152,6 +154,264 @@ public static class TestHost
             GameObject[] done = Enumerable.Range(1, 5).Select(i => Host.NewUI("done" + i, c)).ToArray();
             (w.done1, w.done2, w.done3, w.done4, w.done5) = (done[0], done[1], done[2], done[3], done[4]);
         });
+    }
+
+    /// <summary>
+    /// Builds the Loading and Map scenes when the game loads them.
+    /// </summary>
+    public static void WireLoadingAndMap()
+    {
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name == GameConfigs.LOADING_SCENE)
+            {
+                Host.Build(() =>
+                {
+                    Scenes.CameraAndCanvas();
+                    new GameObject("Loading").AddComponent<LoadingManager>();
+                });
+            }
+            else if (scene.name == GameConfigs.MAP_SCENE)
+            {
+                Map();
+            }
+        };
+    }
+
+    /// <summary>
+    /// The map scene: the level buttons on their group, the arrow, the home button and the map's art.
+    /// </summary>
+    public static MapManager Map()
+    {
+        return Host.Build(() =>
+        {
+            Scenes.CameraAndCanvas();
+            Transform canvas = Scenes.canvas;
+            MapManager m = new GameObject("MapManager").AddComponent<MapManager>();
+            m.homeBtn = Scenes.UI<Button>("home", canvas);
+            m.moreGame = Scenes.UI<MoreGameButton>("moreGame", canvas);
+            m.levelGroup = Host.NewUI("levels", canvas);
+            for (int i = 0; i < 4; i++)
+            {
+                m.levelBtnBg.Add(Resources.Load<Sprite>("BHUG4007/Map/level_" + i));
+            }
+            for (int i = 1; i <= 7; i++)
+            {
+                Button b = Btn("level" + i, m.levelGroup.transform);
+                Host.NewUI("number", b.transform);
+                Host.NewUI("new", b.transform).SetActive(false);
+                m.levelBtns.Add(b);
+            }
+            m.arrow = (RectTransform)Scenes.UI<Image>("arrow", canvas).transform;
+            m.before = Resources.Load<Sprite>("BHUG4007/Map/arrow_before");
+            m.after = Resources.Load<Sprite>("BHUG4007/Map/arrow_after");
+            m.map = new GameObject("mapAnimation").AddComponent<Animator>();
+            m.map.gameObject.SetActive(false);
+            m.buildingGroup = new GameObject("buildings");
+            m.castle = new GameObject("castle").transform;
+            m.bg = NewRenderer("bg");
+            m.bgMusic = Resources.Load<AudioClip>("BHUG4007/Sound/Map/bg");
+            return m;
+        });
+    }
+
+    /// <summary>
+    /// A level scene: the camera, and the Canvas holding the level's controller with the parts every
+    /// level has (top buttons, task board, dialog); build adds the level's own.
+    /// </summary>
+    public static T Level<T>(int tools, Action<T, Transform> build) where T : UIController
+    {
+        return Host.Build(() =>
+        {
+            Scenes.CameraAndCanvas();
+            Transform c = Scenes.canvas;
+            T level = c.gameObject.AddComponent<T>();
+            level.m_toolsTotalCount = tools;
+            level.UIEffect = Host.NewUI("UIEffect", c).transform;
+            level.taskBoard = (RectTransform)Btn("taskBoard", c).transform;
+            level.backMap = Btn("backMap", c);
+            level.store = Btn("store", c);
+            level.moreGame = Host.NewUI("moreGame", c);
+            level.text = Scenes.UI<Text>("text", c);
+            level.dialogBg = Host.NewUI("dialogBg", c).transform;
+            build(level, c);
+            return level;
+        });
+    }
+
+    /// <summary>
+    /// A level with a plate of five plain tools; its Start runs on the next frame.
+    /// </summary>
+    public static T PlainLevel<T>() where T : UIController
+    {
+        return Level<T>(5, (level, c) =>
+        {
+            level.toolsPlate = Scenes.UI<ToolsPlate>("plate", c);
+            for (int i = 1; i <= 5; i++)
+            {
+                Scenes.UI<Image>("tool" + i, level.toolsPlate.transform).gameObject.AddComponent<BaseTool>();
+            }
+        });
+    }
+
+    /// <summary>
+    /// Level 1 (free, MakeUp starts its own intro), run until its Start has hidden the buttons.
+    /// </summary>
+    public static MakeUp LevelOne()
+    {
+        MakeUp level = PlainLevel<MakeUp>();
+        level.tooth = new GameObject("tooth");
+        level.eyeBrow = new GameObject("eyeBrow");
+        level.girl = new GameObject("girl").AddComponent<Animator>();
+        level.girl.transform.SetParent(new GameObject("girlRoot").transform);
+        level.girl.gameObject.SetActive(false);
+        level.openAnim = Spine("open");
+        level.drinkAnim = Spine("drink");
+        level.drinkAnim.gameObject.SetActive(false);
+        level.bg = NewRenderer("bg");
+        Host.Step();
+        return level;
+    }
+
+    /// <summary>
+    /// The level's lock as the scene holds it: an image shown while locked and a button under it
+    /// that asks for a reward video.
+    /// </summary>
+    public static LockIcon Lock(UIController level)
+    {
+        LockIcon icon = Scenes.UI<LockIcon>("lock", level.transform);
+        icon.gameObject.AddComponent<Image>();
+        icon.type = LockType.Levels;
+        icon.id = level.GetType().Name;
+        icon.controller = level;
+        icon.lockImage = Host.NewUI("lockImage", icon.transform);
+        Scenes.UI<Button>("unlock", icon.transform);
+        return icon;
+    }
+
+    /// <summary>
+    /// The player taps the level's lock and watches the reward video to its end, in the same step.
+    /// </summary>
+    public static void Unlock()
+    {
+        UnityEngine.Object.FindObjectOfType<LockIcon>().GetComponentInChildren<Button>().OnPointerClick(new PointerEventData(Vector2.zero));
+        PluginManager.Instance.CompleteRewardAd();
+        Host.Step();
+    }
+
+    /// <summary>
+    /// Wires each empty public field of an engine type with a part of its own under parent, named
+    /// after the field, as the scene or prefab holds one; game scripts are wired by the builders.
+    /// </summary>
+    public static T Fill<T>(T script, Transform parent) where T : Component
+    {
+        foreach (FieldInfo f in script.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+        {
+            Type t = f.FieldType;
+            object now = f.GetValue(script);
+            if (t.Assembly != typeof(Component).Assembly || t.IsAbstract || f.IsDefined(typeof(HideInInspector)) || (now is UnityEngine.Object o ? o != null : now != null))
+            {
+                continue;
+            }
+            object part = t == typeof(Material) ? new Material(f.Name)
+                : t == typeof(Sprite) ? Resources.Load<Sprite>(f.Name)
+                : typeof(Texture).IsAssignableFrom(t) ? new Texture2D(4, 4)
+                : t == typeof(GameObject) ? Host.NewUI(f.Name, parent)
+                : typeof(Transform).IsAssignableFrom(t) ? Host.NewUI(f.Name, parent).transform
+                : typeof(Component).IsAssignableFrom(t) ? Host.NewUI(f.Name, parent).AddComponent(t) : null;
+            if (part != null)
+            {
+                f.SetValue(script, part);
+            }
+        }
+        return script;
+    }
+
+    /// <summary>
+    /// The level 4 and 5 girl: a Bones2D armature with its parts made by Fill.
+    /// </summary>
+    public static RoleMakeUpManager Role(Transform parent)
+    {
+        GameObject girl = Host.NewUI("girl", parent);
+        girl.AddComponent<Armature>();
+        girl.AddComponent<Animator>();
+        return Fill(girl.AddComponent<RoleMakeUpManager>(), girl.transform);
+    }
+
+    /// <summary>
+    /// A drag tool with its icon at a world point, reaching the colliders under targets.
+    /// </summary>
+    public static T Tool<T>(string name, Transform parent, Vector3 at, Transform targets) where T : CollisionTriggerTool
+    {
+        T tool = Scenes.UI<T>(name, parent);
+        tool.gameObject.AddComponent<UGUIDrag>();
+        Scenes.UI<Image>("icon", tool.transform);
+        tool.transform.position = at;
+        Targets(tool, targets);
+        return tool;
+    }
+
+    /// <summary>
+    /// A target area holding one collider at a world point.
+    /// </summary>
+    public static Transform Target(string name, Transform parent, Vector3 at)
+    {
+        Transform area = Host.NewUI(name + "Area", parent).transform;
+        Scenes.UI<BoxCollider2D>(name, area).transform.position = at;
+        return area;
+    }
+
+    public static BoxCollider2D Col(Transform area)
+    {
+        return area.GetComponentInChildren<BoxCollider2D>(true);
+    }
+
+    public static GameObject Off(GameObject go)
+    {
+        go.SetActive(false);
+        return go;
+    }
+
+    public static SpriteRenderer NewRenderer(string name)
+    {
+        return new GameObject(name).AddComponent<SpriteRenderer>();
+    }
+
+    public static Sprite NewSprite()
+    {
+        return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+    }
+
+    public static SkeletonAnimation Spine(string name)
+    {
+        return new GameObject(name).AddComponent<SkeletonAnimation>();
+    }
+
+    /// <summary>
+    /// A mouse stroke by d from world point a: down, moved held, up, two frames each.
+    /// </summary>
+    public static void Stroke(Vector3 a, Vector3 d)
+    {
+        Camera cam = Camera.main;
+        Host.SetMouse(cam.WorldToScreenPoint(a), true);
+        Host.Step(2);
+        Host.SetMouse(cam.WorldToScreenPoint(a + d), true);
+        Host.Step(2);
+        Host.SetMouse(cam.WorldToScreenPoint(a + d), false);
+        Host.Step(2);
+    }
+
+    public static float Hue(Renderer r)
+    {
+        return r.material.GetFloat("_Hue");
+    }
+
+    /// <summary>
+    /// Whether the game asked for that art (absent, so the miss is logged).
+    /// </summary>
+    public static bool Asked(string file)
+    {
+        return Host.log.Exists(l => l.EndsWith("/" + file));
     }
 
     /// <summary>
