@@ -5,7 +5,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using static Level7Tests;
+using static Scenes;
+using static TestHost;
 
 /// <summary>
 /// Level 6 (stage) from its unlock to the map, the wires' order rule and the stickers' bounds.
@@ -45,7 +46,7 @@ public class Level6Tests
         Host.Run(1);
         Assert.True(stage.toolsPlate.gameObject.activeSelf);
         Assert.Equal("BHUG4007/Sound/Level6/music/music3", GameManager.Instance.Level5BGMpath);
-        Assert.True(TestHost.BgMusic().isPlaying && TestHost.BgMusic().clip.name == "music3");
+        Assert.True(BgMusic().isPlaying && BgMusic().clip.name == "music3");
 
         // 3. Brush: colour 2, a stroke in brush colour 1, a sticker, OK.
         PaintWindow paint = OpenPaint();
@@ -142,35 +143,30 @@ public class Level6Tests
 
     static StageUI Opened()
     {
-        Fresh();
+        TestHost.Reset();
+        WireLoadingAndMap();
         Prefabs();
-        StageUI stage = Host.Build(Stage);
+        StageUI stage = Level<StageUI>(5, Stage);
         Host.Step(2);
         Assert.Null(stage.open.currentState);
-        // The level's lock: a reward video watched to the end.
-        Object.FindObjectOfType<LockIcon>().GetComponentInChildren<Button>().OnPointerClick(new PointerEventData(Vector2.zero));
-        PluginManager.Instance.CompleteRewardAd();
-        Host.Step(2);
+        Unlock();
+        Host.Step();
         Host.Run(1);
         stage.open.GetComponent<RoleExpressionManager>().Level6OpenEnd();
         Host.Run(2);
         return stage;
     }
 
-    static StageUI Stage()
+    static void Stage(StageUI s, Transform c)
     {
-        Scenes.CameraAndCanvas();
-        Transform c = Scenes.canvas;
-        StageUI s = c.gameObject.AddComponent<StageUI>();
-        Controller(s);
-        s.m_toolsTotalCount = 5;
+        Lock(s);
         s.toolsPlate = UI<ToolsPlate>("plate", c);
         s.secondTool = UI<SecondTools>("second", c);
         Off(s.secondTool.gameObject);
-        Transform music = N("music", s.secondTool.transform).transform;
+        Transform music = Host.NewUI("music", s.secondTool.transform).transform;
         for (int i = 1; i <= 6; i++)
         {
-            TestHost.Set(UI<Toggle>("song" + i, music).gameObject.AddComponent<MusicItem>(), "m_index", i);
+            Set(UI<Toggle>("song" + i, music).gameObject.AddComponent<MusicItem>(), "m_index", i);
         }
         s.ok = UI<Button>("ok", music);
         Off(s.ok.gameObject);
@@ -184,71 +180,70 @@ public class Level6Tests
             tools[i].transform.localScale = Vector3.zero;
             if (tools[i] is CollisionTriggerTool)
             {
-                TestHost.Targets(tools[i], targets);
+                Targets(tools[i], targets);
             }
         }
         ((CollisionTriggerTool)tools[2]).OnDropEvent.AddListener(s.DragPaint);
         s.tool2Image = tools[1].gameObject.AddComponent<Image>();
         s.tool5Image = tools[4].gameObject.AddComponent<Image>();
-        s.role1 = Off(N("role1", c)).AddComponent<Animator>();
-        s.role2 = Off(N("role2", c)).AddComponent<Animator>();
-        s.flower1_1 = Off(N("f11", c));
-        s.flower1_2 = Off(N("f12", c));
-        s.flower2_1 = Off(N("f21", c));
-        s.flower2_2 = Off(N("f22", c));
+        s.role1 = Off(Host.NewUI("role1", c)).AddComponent<Animator>();
+        s.role2 = Off(Host.NewUI("role2", c)).AddComponent<Animator>();
+        s.flower1_1 = Off(Host.NewUI("f11", c));
+        s.flower1_2 = Off(Host.NewUI("f12", c));
+        s.flower2_1 = Off(Host.NewUI("f21", c));
+        s.flower2_2 = Off(Host.NewUI("f22", c));
         s.open = UI<Animator>("open", c);
         s.open.gameObject.AddComponent<RoleExpressionManager>();
         s.musicSke = UI<SkeletonAnimation>("musicSke", c);
-        s.music = R("music");
-        s.bg = R("bg");
-        s.border = R("border");
+        s.music = NewRenderer("music");
+        s.bg = NewRenderer("bg");
+        s.border = NewRenderer("border");
         s.role = UI<RoleMakeUpManager>("girl", c);
         s.role.gameObject.AddComponent<Armature>();
-        s.role.hairA = R("hairA");
-        s.role.hairB = R("hairB");
+        s.role.hairA = NewRenderer("hairA");
+        s.role.hairB = NewRenderer("hairB");
         s.role.bowknotMesh = UI<MeshRenderer>("bow", c);
-        return s;
     }
 
     static void Prefabs()
     {
-        TestHost.Prefab<SoundWindow>("SoundWindow", (w, ct) =>
+        Prefab<SoundWindow>("SoundWindow", (w, ct) =>
         {
-            w.leftcol = N("leftcol", ct).transform;
+            w.leftcol = Host.NewUI("leftcol", ct).transform;
             w.slider = UI<Slider>("slider", ct);
-            w.onLight = N("on", ct);
-            w.offLight = N("off", ct);
+            w.onLight = Host.NewUI("on", ct);
+            w.offLight = Host.NewUI("off", ct);
             for (int i = 0; i < 3; i++)
             {
                 Line l = UI<Line>("line" + i, ct);
                 l.lineImage = UI<Image>("image", l.transform);
-                l.leftSp = Sp();
-                l.rightSp = Sp();
-                l.allSp = Sp();
+                l.leftSp = NewSprite();
+                l.rightSp = NewSprite();
+                l.allSp = NewSprite();
                 l.leftcol = UI<BoxCollider2D>("left", l.transform);
                 l.leftcol.transform.localPosition = new Vector3(-2, 2 - 2 * i);
                 l.rightcol = UI<BoxCollider2D>("right", l.transform);
                 l.rightcol.transform.localPosition = new Vector3(2, 2 - 2 * i);
             }
         });
-        TestHost.Prefab<PaintWindow>("PaintWindow", (w, ct) =>
+        Prefab<PaintWindow>("PaintWindow", (w, ct) =>
         {
-            w.scrollContent = (RectTransform)N("scroll", ct).transform;
-            w.color = N("color", ct);
-            w.pen = N("pen", ct);
-            w.sticker = N("sticker", ct);
-            w.content1 = N("content1", ct);
-            w.content2 = N("content2", ct);
+            w.scrollContent = (RectTransform)Host.NewUI("scroll", ct).transform;
+            w.color = Host.NewUI("color", ct);
+            w.pen = Host.NewUI("pen", ct);
+            w.sticker = Host.NewUI("sticker", ct);
+            w.content1 = Host.NewUI("content1", ct);
+            w.content2 = Host.NewUI("content2", ct);
             foreach (PaintType type in new[] { PaintType.Color, PaintType.Pen, PaintType.Sticker })
             {
                 UI<Toggle>(type.ToString(), ct).gameObject.AddComponent<PaintTool>().type = type;
             }
-            TestHost.Set(UI<Toggle>("c1", w.content1.transform).gameObject.AddComponent<PaintItem>(), "m_index", 1);
-            TestHost.Set(UI<Toggle>("c2", w.content1.transform).gameObject.AddComponent<PaintItem>(), "m_index", 2);
-            TestHost.Set(UI<Toggle>("s1", w.content2.transform).gameObject.AddComponent<PaintItem>(), "m_index", 1);
+            Set(UI<Toggle>("c1", w.content1.transform).gameObject.AddComponent<PaintItem>(), "m_index", 1);
+            Set(UI<Toggle>("c2", w.content1.transform).gameObject.AddComponent<PaintItem>(), "m_index", 2);
+            Set(UI<Toggle>("s1", w.content2.transform).gameObject.AddComponent<PaintItem>(), "m_index", 1);
             w.ok = UI<Button>("ok", ct);
             w.delete = UI<Button>("delete", ct);
-            w.paintObj = N("paintObj", ct);
+            w.paintObj = Host.NewUI("paintObj", ct);
             w.paintBg = UI<Image>("paintBg", w.paintObj.transform);
             w.paint = UI<RenderTexturePainter>("painter", w.paintObj.transform);
             StickerManager manager = UI<StickerManager>("stickers", w.paintObj.transform);
@@ -261,9 +256,9 @@ public class Level6Tests
             item.gameObject.AddComponent<UGUIDrag>();
             w.stickerItem = item.gameObject;
         });
-        TestHost.Windows();
+        Windows();
         // The sticker art, as the player's StreamingAssets hold it.
-        TestHost.Art("BHUG4007/Level6/sticker/sticker_1.png", 200, 100);
+        Art("BHUG4007/Level6/sticker/sticker_1.png", 200, 100);
     }
 
     static SoundWindow OpenSound()

@@ -3,10 +3,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
+using static TestHost;
 
 /// <summary>
 /// Level 7 (cheer) and the preview from the unlock to the map; the missed button and the no-repeat rule.
-/// Also the scene-building helpers that Level6Tests shares.
 /// </summary>
 public class Level7Tests
 {
@@ -28,7 +29,7 @@ public class Level7Tests
             // The end of the dancers' move.
             e.leader.GetComponent<RoleExpressionManager>().Level7ActionEnd();
         }
-        Assert.Equal("music2", TestHost.BgMusic().clip.name);
+        Assert.Equal("music2", BgMusic().clip.name);
         Assert.True(e.endSlider.transform.parent.gameObject.activeSelf);
         Host.Run(25);
         Assert.Equal("action5", e.right.currentState);
@@ -77,13 +78,14 @@ public class Level7Tests
     /// </summary>
     static EndingUI Started()
     {
-        Fresh();
+        TestHost.Reset();
+        WireLoadingAndMap();
         GameManager gm = GameManager.Instance;
         gm.Level6BGColor = Color.blue;
         gm.Level5BGMpath = "BHUG4007/Sound/Level6/music/music2";
-        gm.Level6PaintObj = N("paintObj(Clone)", null);
+        gm.Level6PaintObj = Host.NewUI("paintObj(Clone)", null);
         Object.DontDestroyOnLoad(gm.Level6PaintObj);
-        EndingUI e = Host.Build(Scene);
+        EndingUI e = Scene();
         Host.Step(2);
         Assert.False(e.goStart.activeSelf);
         PluginManager.Instance.CompletePurchase(GameConfigs.GetIAPID("IAPID_LEVELS"));
@@ -98,47 +100,46 @@ public class Level7Tests
 
     static EndingUI Scene()
     {
-        Scenes.CameraAndCanvas();
-        Transform c = Scenes.canvas;
-        new GameObject("IapManager").AddComponent<IapManager>();
-        EndingUI e = c.gameObject.AddComponent<EndingUI>();
-        Controller(e);
-        e.leader = Dancer("leader", c);
-        e.left = Dancer("left", c);
-        e.right = Dancer("right", c);
-        e.end = Off(N("end", c)).AddComponent<SkeletonAnimation>();
-        e.actionClick = UI<Button>("action", c);
-        ((RectTransform)e.actionClick.transform).sizeDelta = new Vector2(200, 200);
-        Off(e.actionClick.gameObject).AddComponent<Image>();
-        e.actionIcon = new Sprite[5];
-        e.doneIcon = new Sprite[5];
-        e.aduios = new AudioClip[5];
-        for (int i = 0; i < 5; i++)
+        return Level<EndingUI>(0, (e, c) =>
         {
-            e.actionIcon[i] = Sp();
-            e.doneIcon[i] = Sp();
-            e.aduios[i] = Resources.Load<AudioClip>("cheer" + i);
-        }
-        e.slider = Off(N("slider", c));
-        e.fill = UI<Image>("fill", e.slider.transform);
-        e.endSlider = UI<Image>("endFill", Off(N("endBar", c)).transform);
-        e.finger = UI<FingerTool>("finger", c);
-        e.canvasScalar = c.gameObject.AddComponent<CanvasScaler>();
-        e.canvasScalar.referenceResolution = new Vector2(1920, 1080);
-        e.bgMusic = Resources.Load<AudioClip>("level7");
-        e.bg = R("bg");
-        e.border = R("border");
-        e.bgColor = R("bgColor");
-        e.Ayaka = Off(N("Ayaka", c));
-        GoStart go = UI<GoStart>("goStart", c);
-        go.image = UI<Image>("count", go.transform);
-        go.mask = N("mask", go.transform);
-        go.sprites = new[] { Sp(), Sp(), Sp() };
-        e.goStart = Off(go.gameObject);
-        PreViewManager preview = UI<PreViewManager>("preview", c);
-        preview.text = UI<Text>("text", preview.transform);
-        e.preview = Off(preview.gameObject);
-        return e;
+            new GameObject("IapManager").AddComponent<IapManager>();
+            Lock(e);
+            e.leader = Dancer("leader", c);
+            e.left = Dancer("left", c);
+            e.right = Dancer("right", c);
+            e.end = Off(Host.NewUI("end", c)).AddComponent<SkeletonAnimation>();
+            e.actionClick = UI<Button>("action", c);
+            ((RectTransform)e.actionClick.transform).sizeDelta = new Vector2(200, 200);
+            Off(e.actionClick.gameObject).AddComponent<Image>();
+            e.actionIcon = new Sprite[5];
+            e.doneIcon = new Sprite[5];
+            e.aduios = new AudioClip[5];
+            for (int i = 0; i < 5; i++)
+            {
+                e.actionIcon[i] = NewSprite();
+                e.doneIcon[i] = NewSprite();
+                e.aduios[i] = Resources.Load<AudioClip>("cheer" + i);
+            }
+            e.slider = Off(Host.NewUI("slider", c));
+            e.fill = UI<Image>("fill", e.slider.transform);
+            e.endSlider = UI<Image>("endFill", Off(Host.NewUI("endBar", c)).transform);
+            e.finger = UI<FingerTool>("finger", c);
+            e.canvasScalar = c.gameObject.AddComponent<CanvasScaler>();
+            e.canvasScalar.referenceResolution = new Vector2(1920, 1080);
+            e.bgMusic = Resources.Load<AudioClip>("level7");
+            e.bg = NewRenderer("bg");
+            e.border = NewRenderer("border");
+            e.bgColor = NewRenderer("bgColor");
+            e.Ayaka = Off(Host.NewUI("Ayaka", c));
+            GoStart go = UI<GoStart>("goStart", c);
+            go.image = UI<Image>("count", go.transform);
+            go.mask = Host.NewUI("mask", go.transform);
+            go.sprites = new[] { NewSprite(), NewSprite(), NewSprite() };
+            e.goStart = Off(go.gameObject);
+            PreViewManager preview = UI<PreViewManager>("preview", c);
+            preview.text = UI<Text>("text", preview.transform);
+            e.preview = Off(preview.gameObject);
+        });
     }
 
     static Animator Dancer(string name, Transform c)
@@ -146,67 +147,5 @@ public class Level7Tests
         Animator a = UI<Animator>(name, c);
         a.gameObject.AddComponent<RoleExpressionManager>();
         return a;
-    }
-
-    /// <summary>
-    /// A fresh world whose host builds the Loading scene when the game loads it.
-    /// </summary>
-    internal static void Fresh()
-    {
-        TestHost.Reset();
-        SceneManager.sceneLoaded += (scene, mode) =>
-        {
-            if (scene.name == "Loading")
-            {
-                Host.Build(() => { Scenes.CameraAndCanvas(); new GameObject("Loading").AddComponent<LoadingManager>(); });
-            }
-        };
-    }
-
-    /// <summary>
-    /// The level controller's common parts, and the level's lock (its button asks for a reward).
-    /// </summary>
-    internal static void Controller(UIController s)
-    {
-        Transform c = s.transform;
-        s.UIEffect = N("effect", c).transform;
-        s.taskBoard = (RectTransform)UI<Button>("taskBoard", c).transform;
-        s.backMap = UI<Button>("backMap", c);
-        s.store = UI<Button>("store", c);
-        s.moreGame = N("moreGame", c);
-        s.text = UI<Text>("text", c);
-        s.dialogBg = N("dialog", c).transform;
-        LockIcon icon = UI<Image>("lock", c).gameObject.AddComponent<LockIcon>();
-        icon.type = LockType.Levels;
-        icon.id = s.GetType().Name;
-        icon.controller = s;
-        icon.lockImage = N("lockImage", icon.transform);
-        UI<Button>("lockBtn", icon.transform);
-    }
-
-    internal static T UI<T>(string name, Transform parent) where T : Component
-    {
-        return N(name, parent).AddComponent<T>();
-    }
-
-    internal static GameObject N(string name, Transform parent)
-    {
-        return Host.NewUI(name, parent);
-    }
-
-    internal static GameObject Off(GameObject go)
-    {
-        go.SetActive(false);
-        return go;
-    }
-
-    internal static SpriteRenderer R(string name)
-    {
-        return new GameObject(name).AddComponent<SpriteRenderer>();
-    }
-
-    internal static Sprite Sp()
-    {
-        return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
     }
 }
