@@ -3,7 +3,6 @@ using System.Linq;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -20,7 +19,7 @@ public class Level1Tests
     public Level1Tests()
     {
         TestHost.Reset();
-        Host.Build(BuildLevel);
+        ui = TestHost.Level<MakeUp>(5, BuildLevel);
         TestHost.Prefab<PotionManager>("MagicPotion", BuildPotions);
         Host.Step();
         Assert.True(Host.RunUntil(() => ui.eyeBrow.activeSelf, 30f));
@@ -61,14 +60,8 @@ public class Level1Tests
         Host.SetMouse(Camera.main.WorldToScreenPoint(plate.position), true);
         Host.Step(2);
         Assert.Equal(5, ui.GetFinishTooCount);
-        SceneManager.sceneLoaded += (s, m) =>
-        {
-            if (s.name == "Loading")
-            {
-                Host.Build(() => new GameObject("Loading").AddComponent<LoadingManager>());
-            }
-        };
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 40f));
+        TestHost.WireLoadingAndMap();
+        Assert.True(Host.RunUntil(() => TestHost.At("Map"), 40f));
         Assert.Equal(1, PlayerPrefs.GetInt("dfkjksdfj454dgd14545dfg21d5f45dg1ds5gas5", 0));
         Assert.Equal(new[] { true, true, false }, Singleton<GameManager>.Instance.levelClick.Take(3));
         Assert.Empty(Host.exceptions);
@@ -216,19 +209,9 @@ public class Level1Tests
         return typeof(T) == typeof(RectTransform) ? go.GetComponent<T>() : go.AddComponent<T>();
     }
 
-    private void BuildLevel()
+    private void BuildLevel(MakeUp ui, Transform canvas)
     {
-        Scenes.CameraAndCanvas();
-        Transform canvas = Scenes.canvas, face = Add<RectTransform>("Face", null);
-        ui = canvas.gameObject.AddComponent<MakeUp>();
-        ui.m_toolsTotalCount = 5;
-        ui.UIEffect = Add<RectTransform>("UIEffect", canvas);
-        ui.taskBoard = (RectTransform)Add<Button>("TaskBoard", canvas).transform;
-        ui.backMap = Add<Button>("Back", canvas);
-        ui.store = Add<Button>("Store", canvas);
-        ui.moreGame = Add<RectTransform>("MoreGame", canvas).gameObject;
-        ui.text = Add<Text>("Text", canvas);
-        ui.dialogBg = Add<RectTransform>("Dialog", canvas);
+        Transform face = Add<RectTransform>("Face", null);
         ui.openAnim = Add<SkeletonAnimation>("Opening", null);
         ui.drinkAnim = Add<SkeletonAnimation>("Drink", null, 0, 0, false);
         ui.girl = Add<Animator>("girl", Add<RectTransform>("GirlRoot", null, 10f), 0, 0, false);

@@ -19,7 +19,7 @@ public class Level2Tests
     public Level2Tests()
     {
         TestHost.Reset();
-        Level3Tests.WireLoadingAndMap();
+        TestHost.WireLoadingAndMap();
         level = BuildLevel2(out lockBtn);
         Host.Step();
     }
@@ -27,7 +27,7 @@ public class Level2Tests
     [Fact]
     public void Level2PlaysFromTheUnlockToTheMap()
     {
-        Unlock();
+        TestHost.Unlock();
         Host.Run(3.5f);
         Assert.Contains("lv2_opening", level.openAnim.AnimationState.history);
         RoleDressManager role = level.role;
@@ -72,7 +72,7 @@ public class Level2Tests
         Assert.Equal("music3", TestHost.Playing());
         Assert.True(level.phoneAnim.gameObject.activeSelf);
 
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 15f));
+        Assert.True(Host.RunUntil(() => TestHost.At("Map"), 15f));
         Assert.Equal(2, GameData.Instance.MaxAvailableId);
         Assert.Equal(2, PlayerPrefs.GetInt("dfkjksdfj454dgd14545dfg21d5f45dg1ds5gas5", 0));
         Assert.EndsWith("music3", GameManager.Instance.Level3BGMpath);
@@ -95,7 +95,7 @@ public class Level2Tests
     [Fact]
     public void PhoneSongsStopAtBothEndsAndPauseStopsSongAndDance()
     {
-        Unlock();
+        TestHost.Unlock();
         Host.Run(3.5f);
         PhoneWindow phone = OpenPhone();
         Assert.Equal("music1", TestHost.Playing());
@@ -118,14 +118,6 @@ public class Level2Tests
         Assert.Equal(1f, phone.musicAnim.speed);
         Assert.True(phone.playBtn.gameObject.activeSelf);
         Assert.Empty(Host.exceptions);
-    }
-
-    private void Unlock()
-    {
-        // The reward video is watched to the end in the same frame as it is asked for.
-        lockBtn.OnPointerClick(new PointerEventData(Vector2.zero));
-        PluginManager.Instance.CompleteRewardAd();
-        Host.Step();
     }
 
     private void Drop(string tool)
@@ -154,35 +146,6 @@ public class Level2Tests
         drag.OnEndDrag(data);
     }
 
-    /// <summary>
-    /// The parts every level controller holds: the top buttons, the task board and the dialog.
-    /// </summary>
-    internal static void LevelParts(UIController c, Transform canvas)
-    {
-        c.UIEffect = Host.NewUI("UIEffect", canvas).transform;
-        c.taskBoard = Scenes.UI<Button>("taskBoard", canvas).GetComponent<RectTransform>();
-        c.backMap = Scenes.UI<Button>("backMap", canvas);
-        c.store = Scenes.UI<Button>("store", canvas);
-        c.moreGame = Host.NewUI("moreGame", canvas);
-        c.text = Scenes.UI<Text>("text", canvas);
-        c.dialogBg = Host.NewUI("dialogBg", canvas).transform;
-        c.m_toolsTotalCount = 5;
-    }
-
-    /// <summary>
-    /// The level's lock as the scene holds it: an image shown while locked and a button under it.
-    /// </summary>
-    internal static Button LockFor(UIController c, string id)
-    {
-        LockIcon icon = Scenes.UI<LockIcon>("lock", c.transform);
-        icon.gameObject.AddComponent<Image>();
-        icon.type = LockType.Levels;
-        icon.id = id;
-        icon.controller = c;
-        icon.lockImage = Host.NewUI("lockImage", icon.transform);
-        return Scenes.UI<Button>("unlock", icon.transform);
-    }
-
     private static DressUp BuildLevel2(out Button lockButton)
     {
         TestHost.Prefab<HairWindow>("HairWindow", (w, c) =>
@@ -209,12 +172,8 @@ public class Level2Tests
             w.musicAnim = Scenes.UI<Animator>("musicAnim", c);
         });
         Button btn = null;
-        DressUp level = Host.Build(() =>
+        DressUp level = TestHost.Level<DressUp>(5, (d, canvas) =>
         {
-            Scenes.CameraAndCanvas();
-            Transform canvas = Scenes.canvas;
-            DressUp d = canvas.gameObject.AddComponent<DressUp>();
-            LevelParts(d, canvas);
             d.openAnim = new GameObject("opening").AddComponent<SkeletonAnimation>();
             d.phoneAnim = new GameObject("phoneAnim").AddComponent<SkeletonAnimation>();
             d.phoneAnim.gameObject.SetActive(false);
@@ -249,8 +208,7 @@ public class Level2Tests
                 tool.transform.localScale = Vector3.zero;
                 TestHost.Targets(tool, r);
             }
-            btn = LockFor(d, "Level2_DressUp");
-            return d;
+            btn = TestHost.Lock(d).GetComponentInChildren<Button>();
         });
         lockButton = btn;
         return level;

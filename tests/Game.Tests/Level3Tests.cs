@@ -1,4 +1,3 @@
-using System.Reflection;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -13,7 +12,6 @@ using Xunit;
 public class Level3Tests
 {
     private DanceUI level;
-    private Button lockBtn;
 
     [Fact]
     public void Level3PlaysFromTheUnlockToTheMap()
@@ -24,7 +22,7 @@ public class Level3Tests
         {
             if (scene.name == GameConfigs.LEVEL3_SCENE)
             {
-                level = Host.Build(() => BuildLevel3(out lockBtn));
+                level = BuildLevel3();
             }
         };
         Host.Step();
@@ -79,7 +77,7 @@ public class Level3Tests
         Assert.Equal(new[] { "action1", "action2", "action3", "action4", "action5" }, am.girl.playedStates.GetRange(am.girl.playedStates.Count - 5, 5));
         Assert.Equal(1f, am.slider.fillAmount);
 
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 10f));
+        Assert.True(Host.RunUntil(() => TestHost.At("Map"), 10f));
         Assert.Equal(3, GameData.Instance.MaxAvailableId);
         Host.Step();
         Assert.True(Object.FindObjectOfType<MapManager>().map.gameObject.activeSelf);
@@ -151,10 +149,9 @@ public class Level3Tests
     private ActionManager StartedLevel3()
     {
         TestHost.Reset();
-        level = Host.Build(() => BuildLevel3(out lockBtn));
+        level = BuildLevel3();
         Host.Step();
-        lockBtn.OnPointerClick(new PointerEventData(Vector2.zero));
-        PluginManager.Instance.CompleteRewardAd();
+        TestHost.Unlock();
         Host.Run(12.5f);
         return level.actionManager;
     }
@@ -177,107 +174,58 @@ public class Level3Tests
         Host.Step();
     }
 
-    private static DanceUI BuildLevel3(out Button lockButton)
+    private static DanceUI BuildLevel3()
     {
-        Scenes.CameraAndCanvas();
-        Transform canvas = Scenes.canvas;
-        DanceUI d = canvas.gameObject.AddComponent<DanceUI>();
-        Level2Tests.LevelParts(d, canvas);
-        d.toolsPlate = Scenes.UI<ToolsPlate>("toolsPlate", canvas);
-        Button[] b = new Button[5];
-        for (int i = 0; i < 5; i++)
+        return TestHost.Level<DanceUI>(5, (d, canvas) =>
         {
-            b[i] = Scenes.UI<Button>("tool" + (i + 1), d.toolsPlate.transform);
-            b[i].transform.localScale = Vector3.zero;
-        }
-        d.tool1 = b[0];
-        d.tool2 = b[1];
-        d.tool3 = b[2];
-        d.tool4 = b[3];
-        d.tool5 = b[4];
-        d.bg = new GameObject("bg").AddComponent<SpriteRenderer>();
-        d.doneGroup = Host.NewUI("doneGroup", canvas).transform;
-        for (int i = 0; i < 5; i++)
-        {
-            Host.NewUI("done" + i, d.doneGroup).SetActive(false);
-        }
-        d.block = Host.NewUI("block", canvas);
-        d.block.SetActive(false);
-        d.openAnim = new GameObject("opening").AddComponent<SkeletonAnimation>();
-        d.phone = new GameObject("phone").AddComponent<SkeletonAnimation>();
-        d.bgm = Resources.Load<AudioClip>("BHUG4007/Sound/Level3/bg");
-        Animator girl = new GameObject("girl").AddComponent<Animator>();
-        girl.gameObject.AddComponent<RoleExpressionManager>();
-        girl.gameObject.SetActive(false);
-        d.role = girl.transform;
-
-        ActionManager am = Scenes.UI<ActionManager>("actions", canvas);
-        Transform[] p = new Transform[4];
-        for (int i = 0; i < 4; i++)
-        {
-            p[i] = Scenes.UI<Image>("point" + (i + 1), am.transform).transform;
-            p[i].gameObject.SetActive(false);
-        }
-        am.point1 = p[0];
-        am.point2 = p[1];
-        am.point3 = p[2];
-        am.point4 = p[3];
-        am.downSp = Resources.Load<Sprite>("down");
-        am.defaultSp = Resources.Load<Sprite>("default");
-        am.lightRect1 = Host.NewUI("light1", am.transform).GetComponent<RectTransform>();
-        am.lightRect2 = Host.NewUI("light2", am.transform).GetComponent<RectTransform>();
-        am.girl = girl;
-        am.progress = Host.NewUI("progress", canvas);
-        am.slider = Scenes.UI<Image>("slider", am.progress.transform);
-        d.actionManager = am;
-        lockButton = Level2Tests.LockFor(d, "Level3_Dance");
-        return d;
-    }
-
-    /// <summary>
-    /// Builds the Loading and Map scenes when the game loads them.
-    /// </summary>
-    internal static void WireLoadingAndMap()
-    {
-        // A new run of the app starts counting map visits from zero.
-        typeof(MapManager).GetField("Count", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
-        SceneManager.sceneLoaded += (scene, mode) =>
-        {
-            if (scene.name == "Loading")
+            d.toolsPlate = Scenes.UI<ToolsPlate>("toolsPlate", canvas);
+            Button[] b = new Button[5];
+            for (int i = 0; i < 5; i++)
             {
-                Host.Build(() => new GameObject("LoadingManager").AddComponent<LoadingManager>());
+                b[i] = Scenes.UI<Button>("tool" + (i + 1), d.toolsPlate.transform);
+                b[i].transform.localScale = Vector3.zero;
             }
-            else if (scene.name == "Map")
+            d.tool1 = b[0];
+            d.tool2 = b[1];
+            d.tool3 = b[2];
+            d.tool4 = b[3];
+            d.tool5 = b[4];
+            d.bg = new GameObject("bg").AddComponent<SpriteRenderer>();
+            d.doneGroup = Host.NewUI("doneGroup", canvas).transform;
+            for (int i = 0; i < 5; i++)
             {
-                Host.Build(BuildMap);
+                Host.NewUI("done" + i, d.doneGroup).SetActive(false);
             }
-        };
-    }
+            d.block = Host.NewUI("block", canvas);
+            d.block.SetActive(false);
+            d.openAnim = new GameObject("opening").AddComponent<SkeletonAnimation>();
+            d.phone = new GameObject("phone").AddComponent<SkeletonAnimation>();
+            d.bgm = Resources.Load<AudioClip>("BHUG4007/Sound/Level3/bg");
+            Animator girl = new GameObject("girl").AddComponent<Animator>();
+            girl.gameObject.AddComponent<RoleExpressionManager>();
+            girl.gameObject.SetActive(false);
+            d.role = girl.transform;
 
-    private static void BuildMap()
-    {
-        Scenes.CameraAndCanvas();
-        MapManager m = new GameObject("MapManager").AddComponent<MapManager>();
-        m.homeBtn = Scenes.UI<Button>("home", Scenes.canvas);
-        for (int i = 0; i < 4; i++)
-        {
-            m.levelBtnBg.Add(Resources.Load<Sprite>("levelBg" + i));
-        }
-        for (int i = 0; i < 7; i++)
-        {
-            Button b = Scenes.UI<Button>("level" + (i + 1), Scenes.canvas);
-            b.gameObject.AddComponent<Image>();
-            Host.NewUI("lock", b.transform);
-            Host.NewUI("new", b.transform).SetActive(false);
-            m.levelBtns.Add(b);
-        }
-        m.moreGame = Scenes.UI<MoreGameButton>("moreGame", Scenes.canvas);
-        m.arrow = Scenes.UI<Image>("arrow", Scenes.canvas).GetComponent<RectTransform>();
-        m.map = new GameObject("mapAnim").AddComponent<Animator>();
-        m.map.gameObject.SetActive(false);
-        m.levelGroup = new GameObject("levelGroup");
-        m.buildingGroup = new GameObject("buildingGroup");
-        m.castle = new GameObject("castle").transform;
-        m.bg = new GameObject("bg").AddComponent<SpriteRenderer>();
+            ActionManager am = Scenes.UI<ActionManager>("actions", canvas);
+            Transform[] p = new Transform[4];
+            for (int i = 0; i < 4; i++)
+            {
+                p[i] = Scenes.UI<Image>("point" + (i + 1), am.transform).transform;
+                p[i].gameObject.SetActive(false);
+            }
+            am.point1 = p[0];
+            am.point2 = p[1];
+            am.point3 = p[2];
+            am.point4 = p[3];
+            am.downSp = Resources.Load<Sprite>("down");
+            am.defaultSp = Resources.Load<Sprite>("default");
+            am.lightRect1 = Host.NewUI("light1", am.transform).GetComponent<RectTransform>();
+            am.lightRect2 = Host.NewUI("light2", am.transform).GetComponent<RectTransform>();
+            am.girl = girl;
+            am.progress = Host.NewUI("progress", canvas);
+            am.slider = Scenes.UI<Image>("slider", am.progress.transform);
+            d.actionManager = am;
+            TestHost.Lock(d);
+        });
     }
 }
