@@ -248,7 +248,7 @@ public class BehaviourTests
         {
             level = new GameObject("LevelManager").AddComponent<LevelManager>();
             level.bgMusic = song;
-            level.bg = new GameObject("bg").AddComponent<SpriteRenderer>();
+            level.bg = TestHost.NewRenderer("bg");
             level.path = "BHUG4007/Level3/bg.png";
             GameObject go = new GameObject("role");
             go.AddComponent<SkeletonAnimation>();

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -11,9 +10,22 @@ using Xunit;
 /// </summary>
 public class HomeAndMapTests
 {
+    /// <summary>
+    /// A fresh world with the pop-up prefabs and the scenes the game loads.
+    /// </summary>
     public HomeAndMapTests()
     {
-        Setup();
+        TestHost.Reset();
+        Scenes.WireSceneLoads();
+        TestHost.Windows();
+        TestHost.WireLoadingAndMap();
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name == GameConfigs.STORY_SCENE)
+            {
+                Story();
+            }
+        };
     }
 
     [Fact]
@@ -145,7 +157,7 @@ public class HomeAndMapTests
     [Fact]
     public void TaskWindowShowsTheLevelsToolsAndTheFinishedOnes()
     {
-        MakeUp level = MapTests.LevelOne();
+        MakeUp level = TestHost.LevelOne();
         Assert.True(Host.RunUntil(() => level.taskBoard.gameObject.activeInHierarchy, 10f));
         // As the mask and the potion report their tools done.
         level.FinishTool5();
@@ -177,52 +189,18 @@ public class HomeAndMapTests
         return UnityEngine.Object.FindObjectOfType<StoryManager>();
     }
 
-    /// <summary>
-    /// A fresh world with the pop-up prefabs and the scenes the game loads.
-    /// </summary>
-    internal static void Setup()
-    {
-        TestHost.Reset();
-        Scenes.WireSceneLoads();
-        TestHost.Windows();
-        SceneManager.sceneLoaded += (scene, mode) =>
-        {
-            if (scene.name == "Loading")
-            {
-                Host.Build(() =>
-                {
-                    Scenes.CameraAndCanvas();
-                    new GameObject("Loading").AddComponent<LoadingManager>();
-                });
-            }
-            else if (scene.name == GameConfigs.STORY_SCENE)
-            {
-                Story();
-            }
-            else if (scene.name == GameConfigs.MAP_SCENE)
-            {
-                MapTests.Map();
-            }
-        };
-    }
-
-    internal static SkeletonAnimation Spine(string name)
-    {
-        return new GameObject(name).AddComponent<SkeletonAnimation>();
-    }
-
     private static void Story()
     {
         Host.Build(() =>
         {
             Scenes.CameraAndCanvas();
             StoryManager s = new GameObject("StoryManager").AddComponent<StoryManager>();
-            s.story1_sky = Spine("sky");
-            s.story1_girl = Spine("girl");
-            s.story2_anim = Spine("story2");
-            s.story3_anim = Spine("story3");
-            s.story1_bg = new GameObject("bg1").AddComponent<SpriteRenderer>();
-            s.story2_bg = new GameObject("bg2").AddComponent<SpriteRenderer>();
+            s.story1_sky = TestHost.Spine("sky");
+            s.story1_girl = TestHost.Spine("girl");
+            s.story2_anim = TestHost.Spine("story2");
+            s.story3_anim = TestHost.Spine("story3");
+            s.story1_bg = TestHost.NewRenderer("bg1");
+            s.story2_bg = TestHost.NewRenderer("bg2");
             s.text = Scenes.UI<Text>("text", Scenes.canvas);
             s.text2 = Scenes.UI<Text>("text2", Scenes.canvas);
             s.text2.gameObject.SetActive(false);

@@ -1,9 +1,7 @@
 using System.Reflection;
 using Bones2D;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -167,15 +165,15 @@ public class Level2Tests
             w.playBtn = Scenes.UI<Button>("play", c);
             w.stopBtn = Scenes.UI<Button>("stop", c);
             w.stopBtn.gameObject.SetActive(false);
-            w.musicbg = new GameObject("musicbg").AddComponent<SpriteRenderer>();
+            w.musicbg = TestHost.NewRenderer("musicbg");
             w.musicbg.transform.SetParent(c, false);
             w.musicAnim = Scenes.UI<Animator>("musicAnim", c);
         });
         Button btn = null;
         DressUp level = TestHost.Level<DressUp>(5, (d, canvas) =>
         {
-            d.openAnim = new GameObject("opening").AddComponent<SkeletonAnimation>();
-            d.phoneAnim = new GameObject("phoneAnim").AddComponent<SkeletonAnimation>();
+            d.openAnim = TestHost.Spine("opening");
+            d.phoneAnim = TestHost.Spine("phoneAnim");
             d.phoneAnim.gameObject.SetActive(false);
             d.phoneCol = new GameObject("phoneCol");
 

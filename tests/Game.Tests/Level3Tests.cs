@@ -1,4 +1,3 @@
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -190,7 +189,7 @@ public class Level3Tests
             d.tool3 = b[2];
             d.tool4 = b[3];
             d.tool5 = b[4];
-            d.bg = new GameObject("bg").AddComponent<SpriteRenderer>();
+            d.bg = TestHost.NewRenderer("bg");
             d.doneGroup = Host.NewUI("doneGroup", canvas).transform;
             for (int i = 0; i < 5; i++)
             {
@@ -198,8 +197,8 @@ public class Level3Tests
             }
             d.block = Host.NewUI("block", canvas);
             d.block.SetActive(false);
-            d.openAnim = new GameObject("opening").AddComponent<SkeletonAnimation>();
-            d.phone = new GameObject("phone").AddComponent<SkeletonAnimation>();
+            d.openAnim = TestHost.Spine("opening");
+            d.phone = TestHost.Spine("phone");
             d.bgm = Resources.Load<AudioClip>("BHUG4007/Sound/Level3/bg");
             Animator girl = new GameObject("girl").AddComponent<Animator>();
             girl.gameObject.AddComponent<RoleExpressionManager>();

@@ -2,7 +2,6 @@ using System;
 using Bones2D;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static Scenes;
@@ -88,7 +87,7 @@ public class Level4Tests
         Host.Run(1.5f);
         Assert.True(paint == null && !level.mask.activeSelf);
         Assert.True(Asked("facepaint_2.png"));
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfigs.MAP_SCENE, 15f));
+        Assert.True(Host.RunUntil(() => At(GameConfigs.MAP_SCENE), 15f));
         Assert.Equal(4, GameData.Instance.MaxAvailableId);
         Assert.Empty(Host.exceptions);
     }

@@ -1,6 +1,5 @@
 using Bones2D;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static Scenes;
@@ -100,7 +99,7 @@ public class Level5Tests
         Assert.True(role.handFlower1.transform.GetChild(0).gameObject.activeSelf);
         role.GetComponent<RoleExpressionManager>().Level5Twirl();
 
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfigs.MAP_SCENE, 15f));
+        Assert.True(Host.RunUntil(() => At(GameConfigs.MAP_SCENE), 15f));
         Assert.Equal(5, GameData.Instance.MaxAvailableId);
         Assert.Empty(Host.exceptions);
     }

@@ -2,7 +2,6 @@ using Bones2D;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static Scenes;
@@ -75,7 +74,7 @@ public class Level6Tests
         Host.Run(5);
         Assert.Equal(5, stage.GetFinishTooCount);
 
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 15));
+        Assert.True(Host.RunUntil(() => At("Map"), 15));
         Assert.Equal(6, GameData.Instance.MaxAvailableId);
         Assert.True(GameManager.Instance.gameFinish);
         Assert.True(backdrop != null && backdrop.transform.parent == null);

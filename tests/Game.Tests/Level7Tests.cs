@@ -1,6 +1,5 @@
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static Scenes;
@@ -41,7 +40,7 @@ public class Level7Tests
         Assert.True(e.preview.activeSelf);
         Host.Run(1);
         Assert.StartsWith("What should I do?", e.preview.GetComponent<PreViewManager>().text.text);
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 15));
+        Assert.True(Host.RunUntil(() => At("Map"), 15));
         Assert.Equal(7, GameData.Instance.MaxAvailableId);
         Assert.Empty(Host.exceptions);
     }

@@ -18,7 +18,10 @@ public class MapTests
 
     public MapTests()
     {
-        HomeAndMapTests.Setup();
+        TestHost.Reset();
+        Scenes.WireSceneLoads();
+        TestHost.Windows();
+        TestHost.WireLoadingAndMap();
     }
 
     [Fact]
@@ -127,7 +130,7 @@ public class MapTests
     [Fact]
     public void LevelBackButtonAsksThenGoesToTheMapAfterTheAd()
     {
-        MakeUp level = LevelOne();
+        MakeUp level = TestHost.LevelOne();
         Assert.True(Host.RunUntil(() => level.backMap.gameObject.activeInHierarchy, 10f));
         TestHost.Click(level.backMap);
         BackWindow back = TestHost.Window<BackWindow>("BackWindow");
@@ -142,14 +145,10 @@ public class MapTests
     [Fact]
     public void LockedLevelsMapButtonAsksThenGoesToTheMap()
     {
-        DressUp level = Level<DressUp>();
+        DressUp level = TestHost.PlainLevel<DressUp>();
         LockIcon lockIcon = Host.Build(() =>
         {
-            LockIcon icon = Scenes.UI<Image>("lock", Scenes.canvas).gameObject.AddComponent<LockIcon>();
-            icon.type = LockType.Levels;
-            icon.id = "Level2";
-            icon.controller = level;
-            icon.lockImage = Host.NewUI("lockImage", icon.transform);
+            LockIcon icon = TestHost.Lock(level);
             icon.map = TestHost.Btn("map", Scenes.canvas);
             return icon;
         });
@@ -164,7 +163,7 @@ public class MapTests
         Assert.Empty(Host.exceptions);
     }
 
-    internal static MapManager Visit()
+    private static MapManager Visit()
     {
         Host.LoadScene(GameConfigs.MAP_SCENE);
         Host.Step();
@@ -194,86 +193,5 @@ public class MapTests
             Host.Step();
         }
         return path.ToArray();
-    }
-
-    internal static MapManager Map()
-    {
-        return Host.Build(() =>
-        {
-            Scenes.CameraAndCanvas();
-            Transform canvas = Scenes.canvas;
-            MapManager m = new GameObject("MapManager").AddComponent<MapManager>();
-            m.homeBtn = Scenes.UI<Button>("home", canvas);
-            m.moreGame = Scenes.UI<MoreGameButton>("moreGame", canvas);
-            m.levelGroup = Host.NewUI("levels", canvas);
-            for (int i = 0; i < 4; i++)
-            {
-                m.levelBtnBg.Add(Resources.Load<Sprite>("BHUG4007/Map/level_" + i));
-            }
-            for (int i = 1; i <= 7; i++)
-            {
-                Button b = Scenes.UI<Image>("level" + i, m.levelGroup.transform).gameObject.AddComponent<Button>();
-                Host.NewUI("number", b.transform);
-                Host.NewUI("new", b.transform).SetActive(false);
-                m.levelBtns.Add(b);
-            }
-            m.arrow = (RectTransform)Scenes.UI<Image>("arrow", canvas).transform;
-            m.before = Resources.Load<Sprite>("BHUG4007/Map/arrow_before");
-            m.after = Resources.Load<Sprite>("BHUG4007/Map/arrow_after");
-            m.map = new GameObject("mapAnimation").AddComponent<Animator>();
-            m.map.gameObject.SetActive(false);
-            m.buildingGroup = new GameObject("buildings");
-            m.castle = new GameObject("castle").transform;
-            m.bg = new GameObject("bg").AddComponent<SpriteRenderer>();
-            m.bgMusic = Resources.Load<AudioClip>("BHUG4007/Sound/Map/bg");
-            return m;
-        });
-    }
-
-    /// <summary>
-    /// A level scene's controller on the Canvas with its buttons, task board and a plate of five
-    /// tools; its Start runs on the next frame.
-    /// </summary>
-    internal static T Level<T>() where T : UIController
-    {
-        return Host.Build(() =>
-        {
-            Scenes.CameraAndCanvas();
-            Transform canvas = Scenes.canvas;
-            T c = canvas.gameObject.AddComponent<T>();
-            c.m_toolsTotalCount = 5;
-            c.UIEffect = Host.NewUI("effect", canvas).transform;
-            c.toolsPlate = Scenes.UI<ToolsPlate>("plate", canvas);
-            for (int i = 1; i <= 5; i++)
-            {
-                Scenes.UI<Image>("tool" + i, c.toolsPlate.transform).gameObject.AddComponent<BaseTool>();
-            }
-            c.taskBoard = (RectTransform)TestHost.Btn("taskBoard", canvas).transform;
-            c.backMap = TestHost.Btn("backMap", canvas);
-            c.store = TestHost.Btn("store", canvas);
-            c.moreGame = Host.NewUI("moreGame", canvas);
-            c.text = Scenes.UI<Text>("text", canvas);
-            c.dialogBg = Host.NewUI("dialog", canvas).transform;
-            return c;
-        });
-    }
-
-    /// <summary>
-    /// Level 1 (free, MakeUp starts its own intro), run until its Start has hidden the buttons.
-    /// </summary>
-    internal static MakeUp LevelOne()
-    {
-        MakeUp level = Level<MakeUp>();
-        level.tooth = new GameObject("tooth");
-        level.eyeBrow = new GameObject("eyeBrow");
-        level.girl = new GameObject("girl").AddComponent<Animator>();
-        level.girl.transform.SetParent(new GameObject("girlRoot").transform);
-        level.girl.gameObject.SetActive(false);
-        level.openAnim = HomeAndMapTests.Spine("open");
-        level.drinkAnim = HomeAndMapTests.Spine("drink");
-        level.drinkAnim.gameObject.SetActive(false);
-        level.bg = new GameObject("bg").AddComponent<SpriteRenderer>();
-        Host.Step();
-        return level;
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class StartTests
@@ -11,7 +10,7 @@ public class StartTests
         Scenes.WireSceneLoads();
         Scenes.Launch();
 
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfigs.HOME_SCENE, 10f));
+        Assert.True(Host.RunUntil(() => TestHost.At(GameConfigs.HOME_SCENE), 10f));
         HomePage home = Object.FindObjectOfType<HomePage>();
         Assert.NotNull(home);
         // The launch scene's managers are kept across the scene load.
