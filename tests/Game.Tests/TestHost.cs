@@ -26,8 +26,8 @@ public static class TestHost
     private static readonly string s_art = Path.Combine(Path.GetTempPath(), "GameTestsArt-" + Environment.ProcessId);
 
     /// <summary>
-    /// A fresh world, as a new start of the app: the engine reset and the game's static singletons
-    /// dropped, so each test begins with nothing saved and nothing made.
+    /// A fresh world, as a new start of the app: the engine reset, the game's static singletons
+    /// dropped and the test art folder emptied, so each test begins with nothing saved and nothing made.
     /// </summary>
     public static void Reset()
     {
@@ -88,72 +88,6 @@ public static class TestHost
     public static void Targets(Component tool, Transform container)
     {
         Set(tool, "m_collidersContainer", container);
-    }
-
-    /// <summary>
-    /// A component on an inactive object: no messages run, as for a script the test only calls.
-    /// </summary>
-    public static T Inactive<T>(string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go.AddComponent<T>();
-    }
-
-    /// <summary>
-    /// Registers the pop-up prefab BHUG4007/PopWindows/name: the window's script with its full-screen
-    /// bg, content and close button; wire adds the window's own parts under the content.
-    /// </summary>
-    public static void Prefab<T>(string name, Action<T, Transform> wire) where T : PopWindow
-    {
-        Host.RegisterPrefab("BHUG4007/PopWindows/" + name, () =>
-        {
-            T w = Scenes.UI<T>(name, null);
-            w.rectTransform = (RectTransform)w.transform;
-            w.m_FullScreenBg = Scenes.UI<Image>("bg", w.transform);
-            w.m_WindowContent = (RectTransform)Host.NewUI("content", w.transform).transform;
-            w.closeBtn = Btn("close", w.m_WindowContent);
-            wire(w, w.m_WindowContent);
-            return w.gameObject;
-        });
-    }
-
-    /// <summary>
-    /// The pop-ups that scenes open from their buttons: the confirm window (and its backgrounds' art),
-    /// the store, the rate prompts and the task window.
-    /// </summary>
-    public static void Windows()
-    {
-        Prefab<BackWindow>("BackWindow", (w, c) =>
-        {
-            w.bg = Scenes.UI<SpriteRenderer>("bg", c);
-            w.yes = Btn("yes", c);
-            w.no = Btn("no", c);
-        });
-        foreach (string bg in new[] { "LeaveTheGame", "BackToHomePpage", "ReturnToMap", "ResetTheGame" })
-        {
-            Art("BHUG4007/PopBg/" + bg + ".png", 1, 1);
-        }
-        Prefab<StoreManager>("Store", (w, c) =>
-        {
-            w.bg = Scenes.UI<Image>("storeBg", c);
-            w.fullPack = Btn("fullPack", c);
-            w.levels = Btn("levels", c);
-            w.decorations = Btn("decorations", c);
-            w.restore = Btn("restore", c);
-            w.noAds = Btn("noAds", c);
-        });
-        Action<RateUS, Transform> rate = (w, c) => { w.why = Btn("why", c); w.rateUs = Btn("rate", c); w.no = Btn("no", c); };
-        Prefab("RateUs", rate);
-        Prefab("RateUs2", rate);
-        Prefab<TaskWindow>("TaskWindow", (w, c) =>
-        {
-            w.close = w.closeBtn;
-            Image[] icons = Enumerable.Range(1, 5).Select(i => Scenes.UI<Image>("tool" + i, c)).ToArray();
-            (w.tool1, w.tool2, w.tool3, w.tool4, w.tool5) = (icons[0], icons[1], icons[2], icons[3], icons[4]);
-            GameObject[] done = Enumerable.Range(1, 5).Select(i => Host.NewUI("done" + i, c)).ToArray();
-            (w.done1, w.done2, w.done3, w.done4, w.done5) = (done[0], done[1], done[2], done[3], done[4]);
-        });
     }
 
     /// <summary>
@@ -300,6 +234,113 @@ public static class TestHost
     }
 
     /// <summary>
+    /// Registers the pop-up prefab BHUG4007/PopWindows/name: the window's script with its full-screen
+    /// bg, content and close button; wire adds the window's own parts under the content.
+    /// </summary>
+    public static void Prefab<T>(string name, Action<T, Transform> wire) where T : PopWindow
+    {
+        Host.RegisterPrefab("BHUG4007/PopWindows/" + name, () =>
+        {
+            T w = Scenes.UI<T>(name, null);
+            w.rectTransform = (RectTransform)w.transform;
+            w.m_FullScreenBg = Scenes.UI<Image>("bg", w.transform);
+            w.m_WindowContent = (RectTransform)Host.NewUI("content", w.transform).transform;
+            w.closeBtn = Btn("close", w.m_WindowContent);
+            wire(w, w.m_WindowContent);
+            return w.gameObject;
+        });
+    }
+
+    /// <summary>
+    /// The pop-ups that scenes open from their buttons: the confirm window (and its backgrounds' art),
+    /// the store, the rate prompts and the task window.
+    /// </summary>
+    public static void Windows()
+    {
+        Prefab<BackWindow>("BackWindow", (w, c) =>
+        {
+            w.bg = Scenes.UI<SpriteRenderer>("bg", c);
+            w.yes = Btn("yes", c);
+            w.no = Btn("no", c);
+        });
+        foreach (string bg in new[] { "LeaveTheGame", "BackToHomePpage", "ReturnToMap", "ResetTheGame" })
+        {
+            Art("BHUG4007/PopBg/" + bg + ".png", 1, 1);
+        }
+        Prefab<StoreManager>("Store", (w, c) =>
+        {
+            w.bg = Scenes.UI<Image>("storeBg", c);
+            w.fullPack = Btn("fullPack", c);
+            w.levels = Btn("levels", c);
+            w.decorations = Btn("decorations", c);
+            w.restore = Btn("restore", c);
+            w.noAds = Btn("noAds", c);
+        });
+        Action<RateUS, Transform> rate = (w, c) => { w.why = Btn("why", c); w.rateUs = Btn("rate", c); w.no = Btn("no", c); };
+        Prefab("RateUs", rate);
+        Prefab("RateUs2", rate);
+        Prefab<TaskWindow>("TaskWindow", (w, c) =>
+        {
+            w.close = w.closeBtn;
+            Image[] icons = Enumerable.Range(1, 5).Select(i => Scenes.UI<Image>("tool" + i, c)).ToArray();
+            (w.tool1, w.tool2, w.tool3, w.tool4, w.tool5) = (icons[0], icons[1], icons[2], icons[3], icons[4]);
+            GameObject[] done = Enumerable.Range(1, 5).Select(i => Host.NewUI("done" + i, c)).ToArray();
+            (w.done1, w.done2, w.done3, w.done4, w.done5) = (done[0], done[1], done[2], done[3], done[4]);
+        });
+    }
+
+    /// <summary>
+    /// A component on an inactive object: no messages run, as for a script the test only calls.
+    /// </summary>
+    public static T Inactive<T>(string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// A button with its image, as the scenes hold them.
+    /// </summary>
+    public static Button Btn(string name, Transform parent)
+    {
+        return Scenes.UI<Image>(name, parent).gameObject.AddComponent<Button>();
+    }
+
+    /// <summary>
+    /// The object, made inactive.
+    /// </summary>
+    public static GameObject Off(GameObject go)
+    {
+        go.SetActive(false);
+        return go;
+    }
+
+    /// <summary>
+    /// A sprite renderer on an object of its own.
+    /// </summary>
+    public static SpriteRenderer NewRenderer(string name)
+    {
+        return new GameObject(name).AddComponent<SpriteRenderer>();
+    }
+
+    /// <summary>
+    /// A blank 2 x 2 sprite.
+    /// </summary>
+    public static Sprite NewSprite()
+    {
+        return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
+    }
+
+    /// <summary>
+    /// A Spine skeleton on an object of its own.
+    /// </summary>
+    public static SkeletonAnimation Spine(string name)
+    {
+        return new GameObject(name).AddComponent<SkeletonAnimation>();
+    }
+
+    /// <summary>
     /// Wires each empty public field of an engine type with a part of its own under parent, named
     /// after the field, as the scene or prefab holds one; game scripts are wired by the builders.
     /// </summary>
@@ -361,98 +402,12 @@ public static class TestHost
         return area;
     }
 
+    /// <summary>
+    /// The collider of a target area.
+    /// </summary>
     public static BoxCollider2D Col(Transform area)
     {
         return area.GetComponentInChildren<BoxCollider2D>(true);
-    }
-
-    public static GameObject Off(GameObject go)
-    {
-        go.SetActive(false);
-        return go;
-    }
-
-    public static SpriteRenderer NewRenderer(string name)
-    {
-        return new GameObject(name).AddComponent<SpriteRenderer>();
-    }
-
-    public static Sprite NewSprite()
-    {
-        return Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero);
-    }
-
-    public static SkeletonAnimation Spine(string name)
-    {
-        return new GameObject(name).AddComponent<SkeletonAnimation>();
-    }
-
-    /// <summary>
-    /// A mouse stroke by d from world point a: down, moved held, up, two frames each.
-    /// </summary>
-    public static void Stroke(Vector3 a, Vector3 d)
-    {
-        Camera cam = Camera.main;
-        Host.SetMouse(cam.WorldToScreenPoint(a), true);
-        Host.Step(2);
-        Host.SetMouse(cam.WorldToScreenPoint(a + d), true);
-        Host.Step(2);
-        Host.SetMouse(cam.WorldToScreenPoint(a + d), false);
-        Host.Step(2);
-    }
-
-    public static float Hue(Renderer r)
-    {
-        return r.material.GetFloat("_Hue");
-    }
-
-    /// <summary>
-    /// Whether the game asked for that art (absent, so the miss is logged).
-    /// </summary>
-    public static bool Asked(string file)
-    {
-        return Host.log.Exists(l => l.EndsWith("/" + file));
-    }
-
-    /// <summary>
-    /// A button with its image, as the scenes hold them.
-    /// </summary>
-    public static Button Btn(string name, Transform parent)
-    {
-        return Scenes.UI<Image>(name, parent).gameObject.AddComponent<Button>();
-    }
-
-    /// <summary>
-    /// Whether that scene is the active one.
-    /// </summary>
-    public static bool At(string scene)
-    {
-        return SceneManager.GetActiveScene().name == scene;
-    }
-
-    /// <summary>
-    /// The open pop-up window of that name.
-    /// </summary>
-    public static T Window<T>(string name) where T : PopWindow
-    {
-        return GameObject.Find(name).GetComponent<T>();
-    }
-
-    /// <summary>
-    /// The background music's source (AudioManager's "BgMusic" child).
-    /// </summary>
-    public static AudioSource BgMusic()
-    {
-        return AudioManager.Instance.transform.Find("BgMusic").GetComponent<AudioSource>();
-    }
-
-    /// <summary>
-    /// The music tracks playing now, by clip name.
-    /// </summary>
-    public static string Playing()
-    {
-        return string.Join(",", AudioManager.Instance.GetComponentsInChildren<AudioSource>()
-            .Where(s => s.isPlaying && s.clip.name.StartsWith("music")).Select(s => s.clip.name).Distinct());
     }
 
     /// <summary>
@@ -493,5 +448,68 @@ public static class TestHost
             h.OnEndDrag(data);
         }
         Host.Step();
+    }
+
+    /// <summary>
+    /// A mouse stroke by d from world point a: down, moved held, up, two frames each.
+    /// </summary>
+    public static void Stroke(Vector3 a, Vector3 d)
+    {
+        Camera cam = Camera.main;
+        Host.SetMouse(cam.WorldToScreenPoint(a), true);
+        Host.Step(2);
+        Host.SetMouse(cam.WorldToScreenPoint(a + d), true);
+        Host.Step(2);
+        Host.SetMouse(cam.WorldToScreenPoint(a + d), false);
+        Host.Step(2);
+    }
+
+    /// <summary>
+    /// Whether that scene is the active one.
+    /// </summary>
+    public static bool At(string scene)
+    {
+        return SceneManager.GetActiveScene().name == scene;
+    }
+
+    /// <summary>
+    /// The open pop-up window of that name.
+    /// </summary>
+    public static T Window<T>(string name) where T : PopWindow
+    {
+        return GameObject.Find(name).GetComponent<T>();
+    }
+
+    /// <summary>
+    /// The background music's source (AudioManager's "BgMusic" child).
+    /// </summary>
+    public static AudioSource BgMusic()
+    {
+        return AudioManager.Instance.transform.Find("BgMusic").GetComponent<AudioSource>();
+    }
+
+    /// <summary>
+    /// The music tracks playing now, by clip name.
+    /// </summary>
+    public static string Playing()
+    {
+        return string.Join(",", AudioManager.Instance.GetComponentsInChildren<AudioSource>()
+            .Where(s => s.isPlaying && s.clip.name.StartsWith("music")).Select(s => s.clip.name).Distinct());
+    }
+
+    /// <summary>
+    /// The hue a renderer's material is tinted to.
+    /// </summary>
+    public static float Hue(Renderer r)
+    {
+        return r.material.GetFloat("_Hue");
+    }
+
+    /// <summary>
+    /// Whether the game asked for that art (absent, so the miss is logged).
+    /// </summary>
+    public static bool Asked(string file)
+    {
+        return Host.log.Exists(l => l.EndsWith("/" + file));
     }
 }
