@@ -25,6 +25,18 @@ public static class TestHost
     /// </summary>
     private static readonly string s_art = Path.Combine(Path.GetTempPath(), "GameTestsArt-" + Environment.ProcessId);
 
+    static TestHost()
+    {
+        // The folder goes with the test process.
+        AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
+        {
+            if (Directory.Exists(s_art))
+            {
+                Directory.Delete(s_art, true);
+            }
+        };
+    }
+
     /// <summary>
     /// A fresh world, as a new start of the app: the engine reset, the game's static singletons
     /// dropped and the test art folder emptied, so each test begins with nothing saved and nothing made.
