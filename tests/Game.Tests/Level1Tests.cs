@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -21,8 +19,8 @@ public class Level1Tests
     public Level1Tests()
     {
         TestHost.Reset();
-        Host.Build(BuildLevel);
-        Host.RegisterPrefab("BHUG4007/PopWindows/MagicPotion", BuildPotions);
+        ui = TestHost.Level<MakeUp>(5, BuildLevel);
+        TestHost.Prefab<PotionManager>("MagicPotion", BuildPotions);
         Host.Step();
         Assert.True(Host.RunUntil(() => ui.eyeBrow.activeSelf, 30f));
         Host.Run(0.5f);
@@ -62,14 +60,8 @@ public class Level1Tests
         Host.SetMouse(Camera.main.WorldToScreenPoint(plate.position), true);
         Host.Step(2);
         Assert.Equal(5, ui.GetFinishTooCount);
-        SceneManager.sceneLoaded += (s, m) =>
-        {
-            if (s.name == "Loading")
-            {
-                Host.Build(() => new GameObject("Loading").AddComponent<LoadingManager>());
-            }
-        };
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 40f));
+        TestHost.WireLoadingAndMap();
+        Assert.True(Host.RunUntil(() => TestHost.At("Map"), 40f));
         Assert.Equal(1, PlayerPrefs.GetInt("dfkjksdfj454dgd14545dfg21d5f45dg1ds5gas5", 0));
         Assert.Equal(new[] { true, true, false }, Singleton<GameManager>.Instance.levelClick.Take(3));
         Assert.Empty(Host.exceptions);
@@ -208,21 +200,6 @@ public class Level1Tests
         }
     }
 
-    private static void Set(object o, string field, object value)
-    {
-        System.Type t = o.GetType();
-        while (t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic) == null)
-        {
-            t = t.BaseType;
-        }
-        t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
-    }
-
-    private static void Targets(Component tool, Transform container)
-    {
-        Set(tool, "m_collidersContainer", container);
-    }
-
     // A component on a new UI object (or the object's RectTransform) under parent at (x, y).
     private static T Add<T>(string name, Transform parent, float x = 0f, float y = 0f, bool active = true) where T : Component
     {
@@ -232,19 +209,9 @@ public class Level1Tests
         return typeof(T) == typeof(RectTransform) ? go.GetComponent<T>() : go.AddComponent<T>();
     }
 
-    private void BuildLevel()
+    private void BuildLevel(MakeUp ui, Transform canvas)
     {
-        Scenes.CameraAndCanvas();
-        Transform canvas = Scenes.canvas, face = Add<RectTransform>("Face", null);
-        ui = canvas.gameObject.AddComponent<MakeUp>();
-        ui.m_toolsTotalCount = 5;
-        ui.UIEffect = Add<RectTransform>("UIEffect", canvas);
-        ui.taskBoard = (RectTransform)Add<Button>("TaskBoard", canvas).transform;
-        ui.backMap = Add<Button>("Back", canvas);
-        ui.store = Add<Button>("Store", canvas);
-        ui.moreGame = Add<RectTransform>("MoreGame", canvas).gameObject;
-        ui.text = Add<Text>("Text", canvas);
-        ui.dialogBg = Add<RectTransform>("Dialog", canvas);
+        Transform face = Add<RectTransform>("Face", null);
         ui.openAnim = Add<SkeletonAnimation>("Opening", null);
         ui.drinkAnim = Add<SkeletonAnimation>("Drink", null, 0, 0, false);
         ui.girl = Add<Animator>("girl", Add<RectTransform>("GirlRoot", null, 10f), 0, 0, false);
@@ -261,10 +228,10 @@ public class Level1Tests
         }
         potionCol = Add<BoxCollider2D>("potionCol", Add<RectTransform>("PotionTarget", face), 0, 1, false).transform;
         ((PotionTool)tools[0]).potionCol = potionCol.gameObject;
-        Targets(tools[0], potionCol.parent);
+        TestHost.Targets(tools[0], potionCol.parent);
         GloveTool glove = (GloveTool)tools[1];
         glove.container = face.gameObject;
-        Targets(glove, Add<RectTransform>("Pimples", face));
+        TestHost.Targets(glove, Add<RectTransform>("Pimples", face));
         for (int i = 0; i < 5; i++)
         {
             PimpleManger p = Add<BoxCollider2D>("pimple" + i, face.Find("Pimples"), -2f + i, 2f).gameObject.AddComponent<PimpleManger>();
@@ -285,9 +252,9 @@ public class Level1Tests
         plate = Add<RectTransform>("plate", null, 2f, -1.5f, false);
         Add<BoxCollider2D>("plate", plate);
         Plate p2 = plate.gameObject.AddComponent<Plate>();
-        Set(p2, "m_showEndReceiver", tools[2].gameObject);
+        TestHost.Set(p2, "m_showEndReceiver", tools[2].gameObject);
         ((CleanTool)tools[2]).plate = p2;
-        Targets(tools[2], ui.eyeBrow.transform);
+        TestHost.Targets(tools[2], ui.eyeBrow.transform);
         Transform spots = Add<RectTransform>("Spots", face);
         for (int i = 0; i < 2; i++)
         {
@@ -296,14 +263,14 @@ public class Level1Tests
             creams[i].gameObject.AddComponent<SpriteRenderer>().color = Color.clear;
         }
         ((CreamTool)tools[3]).spriteCount = 2;
-        Set(tools[3], "rubCount", 3);
-        Targets(tools[3], spots);
+        TestHost.Set(tools[3], "rubCount", 3);
+        TestHost.Targets(tools[3], spots);
         FacialMaskTool mask = (FacialMaskTool)tools[4];
         mask.facialMaskCol = Add<BoxCollider2D>("mask", Add<RectTransform>("MaskTarget", face), 0f, -1.5f);
         mask.facialMaskCol.enabled = false;
         maskCol = mask.facialMaskCol.transform;
         maskCol.gameObject.AddComponent<SpriteRenderer>().enabled = false;
-        Targets(mask, maskCol.parent);
+        TestHost.Targets(mask, maskCol.parent);
         mask.alarm_clock = Add<SkeletonGraphic>("clock", canvas, 3f, 3f, false);
         mask.facialMask = Add<SpriteRenderer>("peel", null, -2f, 1f, false).gameObject;
         piece = mask.facialMask.transform;
@@ -311,21 +278,16 @@ public class Level1Tests
         FacialMaskDrag drag = piece.gameObject.AddComponent<FacialMaskDrag>();
         drag.plate = p2;
         drag.tool = mask;
-        Targets(drag, plate);
+        TestHost.Targets(drag, plate);
     }
 
-    private static GameObject BuildPotions()
+    private static void BuildPotions(PotionManager w, Transform content)
     {
-        PotionManager w = Add<PotionManager>("MagicPotion", null);
-        w.rectTransform = (RectTransform)w.transform;
-        w.m_FullScreenBg = Add<Image>("bg", w.transform);
-        w.m_WindowContent = Add<RectTransform>("content", w.transform);
-        w.closeBtn = Add<Button>("close", w.m_WindowContent);
-        w.pot = Add<BoxCollider2D>("pot", w.m_WindowContent, 0f, 1f).transform;
+        w.pot = Add<BoxCollider2D>("pot", content, 0f, 1f).transform;
         w.spoon = Add<RectTransform>("spoon", w.pot);
         w.water_front = Add<Image>("front", w.pot);
         w.water_back = Add<Image>("back", w.pot);
-        w.potionGroup = Add<RectTransform>("potions", w.m_WindowContent, 0f, -2f);
+        w.potionGroup = Add<RectTransform>("potions", content, 0f, -2f);
         for (int i = 0; i < 5; i++)
         {
             w.potionSprite.Add(Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero));
@@ -333,12 +295,11 @@ public class Level1Tests
             d.index = i;
             d.anim_nam = "pour";
             d.ske = d.gameObject.AddComponent<SkeletonGraphic>();
-            Targets(d, w.pot);
+            TestHost.Targets(d, w.pot);
             if (i < 3)
             {
-                w.selectImage.Add(Add<Image>("slot" + i, w.m_WindowContent, -1f + i, 3f));
+                w.selectImage.Add(Add<Image>("slot" + i, content, -1f + i, 3f));
             }
         }
-        return w.gameObject;
     }
 }

@@ -1,10 +1,7 @@
-using System.Linq;
 using System.Reflection;
 using Bones2D;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -20,7 +17,7 @@ public class Level2Tests
     public Level2Tests()
     {
         TestHost.Reset();
-        Level3Tests.WireLoadingAndMap();
+        TestHost.WireLoadingAndMap();
         level = BuildLevel2(out lockBtn);
         Host.Step();
     }
@@ -28,7 +25,7 @@ public class Level2Tests
     [Fact]
     public void Level2PlaysFromTheUnlockToTheMap()
     {
-        Unlock();
+        TestHost.Unlock();
         Host.Run(3.5f);
         Assert.Contains("lv2_opening", level.openAnim.AnimationState.history);
         RoleDressManager role = level.role;
@@ -70,10 +67,10 @@ public class Level2Tests
         TestHost.Click(phone.nextBtn);
         TestHost.Click(phone.closeBtn);
         Assert.EndsWith("music3", GameManager.Instance.Level3BGMpath);
-        Assert.Equal("music3", Playing());
+        Assert.Equal("music3", TestHost.Playing());
         Assert.True(level.phoneAnim.gameObject.activeSelf);
 
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Map", 15f));
+        Assert.True(Host.RunUntil(() => TestHost.At("Map"), 15f));
         Assert.Equal(2, GameData.Instance.MaxAvailableId);
         Assert.Equal(2, PlayerPrefs.GetInt("dfkjksdfj454dgd14545dfg21d5f45dg1ds5gas5", 0));
         Assert.EndsWith("music3", GameManager.Instance.Level3BGMpath);
@@ -96,37 +93,29 @@ public class Level2Tests
     [Fact]
     public void PhoneSongsStopAtBothEndsAndPauseStopsSongAndDance()
     {
-        Unlock();
+        TestHost.Unlock();
         Host.Run(3.5f);
         PhoneWindow phone = OpenPhone();
-        Assert.Equal("music1", Playing());
+        Assert.Equal("music1", TestHost.Playing());
         TestHost.Click(phone.preBtn);
-        Assert.Equal("music1", Playing());
+        Assert.Equal("music1", TestHost.Playing());
         for (int i = 0; i < 6; i++)
         {
             TestHost.Click(phone.nextBtn);
         }
-        Assert.Equal("music6", Playing());
+        Assert.Equal("music6", TestHost.Playing());
 
         TestHost.Click(phone.playBtn);
-        Assert.Equal("", Playing());
+        Assert.Equal("", TestHost.Playing());
         Assert.Equal(0f, phone.musicAnim.speed);
         // Browsing while paused changes the song without playing it.
         TestHost.Click(phone.preBtn);
-        Assert.Equal("", Playing());
+        Assert.Equal("", TestHost.Playing());
         TestHost.Click(phone.stopBtn);
-        Assert.Equal("music5", Playing());
+        Assert.Equal("music5", TestHost.Playing());
         Assert.Equal(1f, phone.musicAnim.speed);
         Assert.True(phone.playBtn.gameObject.activeSelf);
         Assert.Empty(Host.exceptions);
-    }
-
-    private void Unlock()
-    {
-        // The reward video is watched to the end in the same frame as it is asked for.
-        lockBtn.OnPointerClick(new PointerEventData(Vector2.zero));
-        PluginManager.Instance.CompleteRewardAd();
-        Host.Step();
     }
 
     private void Drop(string tool)
@@ -155,99 +144,36 @@ public class Level2Tests
         drag.OnEndDrag(data);
     }
 
-    /// <summary>
-    /// The music tracks playing now, by clip name.
-    /// </summary>
-    internal static string Playing()
-    {
-        return string.Join(",", AudioManager.Instance.GetComponentsInChildren<AudioSource>()
-            .Where(s => s.isPlaying && s.clip.name.StartsWith("music")).Select(s => s.clip.name).Distinct());
-    }
-
-    internal static void Targets(CollisionTriggerTool tool, Transform container)
-    {
-        typeof(CollisionTriggerTool).GetField("m_collidersContainer", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tool, container);
-    }
-
-    /// <summary>
-    /// The parts every level controller holds: the top buttons, the task board and the dialog.
-    /// </summary>
-    internal static void LevelParts(UIController c, Transform canvas)
-    {
-        c.UIEffect = Host.NewUI("UIEffect", canvas).transform;
-        c.taskBoard = Scenes.UI<Button>("taskBoard", canvas).GetComponent<RectTransform>();
-        c.backMap = Scenes.UI<Button>("backMap", canvas);
-        c.store = Scenes.UI<Button>("store", canvas);
-        c.moreGame = Host.NewUI("moreGame", canvas);
-        c.text = Scenes.UI<Text>("text", canvas);
-        c.dialogBg = Host.NewUI("dialogBg", canvas).transform;
-        c.m_toolsTotalCount = 5;
-    }
-
-    /// <summary>
-    /// The level's lock as the scene holds it: an image shown while locked and a button under it.
-    /// </summary>
-    internal static Button LockFor(UIController c, string id)
-    {
-        LockIcon icon = Scenes.UI<LockIcon>("lock", c.transform);
-        icon.gameObject.AddComponent<Image>();
-        icon.type = LockType.Levels;
-        icon.id = id;
-        icon.controller = c;
-        icon.lockImage = Host.NewUI("lockImage", icon.transform);
-        return Scenes.UI<Button>("unlock", icon.transform);
-    }
-
-    internal static T Window<T>(string name) where T : PopWindow
-    {
-        GameObject go = Host.NewUI(name);
-        T w = go.AddComponent<T>();
-        w.rectTransform = go.GetComponent<RectTransform>();
-        w.m_FullScreenBg = Scenes.UI<Image>("bg", go.transform);
-        w.m_WindowContent = Host.NewUI("content", go.transform).GetComponent<RectTransform>();
-        w.closeBtn = Scenes.UI<Button>("close", w.m_WindowContent);
-        return w;
-    }
-
     private static DressUp BuildLevel2(out Button lockButton)
     {
-        Host.RegisterPrefab("BHUG4007/PopWindows/HairWindow", () =>
+        TestHost.Prefab<HairWindow>("HairWindow", (w, c) =>
         {
-            HairWindow w = Window<HairWindow>("HairWindow");
-            Transform area = Host.NewUI("hairArea", w.m_WindowContent).transform;
-            CombTool comb = Scenes.UI<CombTool>("comb", w.m_WindowContent);
+            Transform area = Host.NewUI("hairArea", c).transform;
+            CombTool comb = Scenes.UI<CombTool>("comb", c);
             comb.transform.localPosition = new Vector3(1.5f, -1f, 0);
             comb.hair = Scenes.UI<Image>("hair", area);
             comb.hair.transform.localPosition = new Vector3(0, 1f, 0);
             comb.hair.gameObject.AddComponent<BoxCollider2D>();
             comb.hairSp = new[] { Resources.Load<Sprite>("hair_1"), Resources.Load<Sprite>("hair_2"), Resources.Load<Sprite>("hair_3") };
             comb.hair_window = w;
-            Targets(comb, area);
-            return w.gameObject;
+            TestHost.Targets(comb, area);
         });
-        Host.RegisterPrefab("BHUG4007/PopWindows/PhoneWindow", () =>
+        TestHost.Prefab<PhoneWindow>("PhoneWindow", (w, c) =>
         {
-            PhoneWindow w = Window<PhoneWindow>("PhoneWindow");
-            Transform c = w.m_WindowContent;
             w.preBtn = Scenes.UI<Button>("pre", c);
             w.nextBtn = Scenes.UI<Button>("next", c);
             w.playBtn = Scenes.UI<Button>("play", c);
             w.stopBtn = Scenes.UI<Button>("stop", c);
             w.stopBtn.gameObject.SetActive(false);
-            w.musicbg = new GameObject("musicbg").AddComponent<SpriteRenderer>();
+            w.musicbg = TestHost.NewRenderer("musicbg");
             w.musicbg.transform.SetParent(c, false);
             w.musicAnim = Scenes.UI<Animator>("musicAnim", c);
-            return w.gameObject;
         });
         Button btn = null;
-        DressUp level = Host.Build(() =>
+        DressUp level = TestHost.Level<DressUp>(5, (d, canvas) =>
         {
-            Scenes.CameraAndCanvas();
-            Transform canvas = Scenes.canvas;
-            DressUp d = canvas.gameObject.AddComponent<DressUp>();
-            LevelParts(d, canvas);
-            d.openAnim = new GameObject("opening").AddComponent<SkeletonAnimation>();
-            d.phoneAnim = new GameObject("phoneAnim").AddComponent<SkeletonAnimation>();
+            d.openAnim = TestHost.Spine("opening");
+            d.phoneAnim = TestHost.Spine("phoneAnim");
             d.phoneAnim.gameObject.SetActive(false);
             d.phoneCol = new GameObject("phoneCol");
 
@@ -278,10 +204,9 @@ public class Level2Tests
                 tool.type = (DressTool.DressType)i;
                 tool.transform.localPosition = new Vector3(0, 3f - 1.5f * i, 0);
                 tool.transform.localScale = Vector3.zero;
-                Targets(tool, r);
+                TestHost.Targets(tool, r);
             }
-            btn = LockFor(d, "Level2_DressUp");
-            return d;
+            btn = TestHost.Lock(d).GetComponentInChildren<Button>();
         });
         lockButton = btn;
         return level;
