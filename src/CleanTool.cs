@@ -58,6 +58,7 @@ public class CleanTool : CollisionTriggerTool
     protected override void Start()
     {
         base.Start();
+        plate.OnShowEnd += OnShowEnd;
         m_originalTarget = collidersContainer;
         m_UGUIDragTriggerPos = m_drag.triggerPos;
 		dragCount = 0;

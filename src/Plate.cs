@@ -6,20 +6,16 @@ using UnityEngine.UI;
 /// <summary>
 /// The tray that picked things (tweezed brows, mask pieces) are dropped onto. ShowPlate pops it in
 /// and HidePlate pops it out; setSpriteInPlate lays a sprite on it (an Image child on a UI tray, a
-/// SpriteRenderer child otherwise). When the tray has finished showing it sends OnShowEnd to the
-/// object wired as showEndReceiver (the tool using it), which may then place its indicators.
+/// SpriteRenderer child otherwise). As an Effect it raises OnShowEnd when it has finished showing,
+/// so the tool using it may then place its indicators.
 /// </summary>
-public class Plate : MonoBehaviour
+public class Plate : Effect
 {
     private const float SHOW_DURATION = 0.3f;
     private const float SPRITE_EFFECT_DURATION = 0.3f;
 
     [SerializeField]
     private bool m_showSetSpriteEffect;
-
-    [SerializeField]
-    [Tooltip("Gets the message OnShowEnd when the plate has finished showing")]
-    private GameObject m_showEndReceiver;
 
     private bool m_isShowing;
     private bool m_isShowEnd;
@@ -74,10 +70,7 @@ public class Plate : MonoBehaviour
         {
             m_tween = null;
             m_isShowEnd = true;
-            if (m_showEndReceiver != null)
-            {
-                m_showEndReceiver.SendMessage("OnShowEnd");
-            }
+            showEnd();
         });
     }
 

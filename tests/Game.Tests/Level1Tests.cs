@@ -252,7 +252,6 @@ public class Level1Tests
         plate = Add<RectTransform>("plate", null, 2f, -1.5f, false);
         Add<BoxCollider2D>("plate", plate);
         Plate p2 = plate.gameObject.AddComponent<Plate>();
-        TestHost.Set(p2, "m_showEndReceiver", tools[2].gameObject);
         ((CleanTool)tools[2]).plate = p2;
         TestHost.Targets(tools[2], ui.eyeBrow.transform);
         Transform spots = Add<RectTransform>("Spots", face);
