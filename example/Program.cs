@@ -25,6 +25,7 @@ public static class Program
             Console.WriteLine("[host] the home page did not load");
             return;
         }
+        Console.WriteLine("[host] ads asked: " + string.Join(", ", PluginManager.Instance.adsPlugin.adsAsked) + " (no ad fills)");
         Host.Run(1.5f);
         Console.WriteLine("[host] t=" + Time.time.ToString("0.0") + "s logo animation: " + home.logo.currentState);
         Host.Run(3f);
