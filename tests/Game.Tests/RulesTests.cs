@@ -72,12 +72,14 @@ public class RulesTests
         LockIcon level = TestHost.Inactive<LockIcon>("level");
         level.type = LockType.Levels;
         UnlockManager unlock = UnlockManager.instance;
+        // Purchases are saved by the app's IapManager, made here as the launch scene would.
+        Assert.NotNull(IapManager.instance);
 
         Assert.False(unlock.GetSideIconUnlockStatus(deco));
-        PlayerPrefs.SetInt(GameConfigs.GetIAPID("IAPID_DECORATION"), 1);
+        PluginManager.Instance.CompletePurchase(GameConfigs.GetIAPID("IAPID_DECORATION"));
         Assert.True(unlock.GetSideIconUnlockStatus(deco));
         Assert.False(unlock.GetSideIconUnlockStatus(level));
-        PlayerPrefs.SetInt(GameConfigs.GetIAPID("IAPID_LEVELS"), 1);
+        PluginManager.Instance.CompletePurchase(GameConfigs.GetIAPID("IAPID_LEVELS"));
         Assert.True(unlock.GetSideIconUnlockStatus(level));
 
         PlayerPrefs.DeleteAll();
@@ -86,7 +88,7 @@ public class RulesTests
         PlayerPrefs.SetString("bow", (DateTime.Now.Ticks - TimeSpan.FromHours(25).Ticks).ToString());
         Assert.False(unlock.GetSideIconUnlockStatus(deco));
 
-        PlayerPrefs.SetInt(GameConfigs.GetIAPID("IAPID_ALL"), 1);
+        PluginManager.Instance.CompletePurchase(GameConfigs.GetIAPID("IAPID_ALL"));
         Assert.True(unlock.GetSideIconUnlockStatus(deco));
         Assert.True(unlock.GetSideIconUnlockStatus(level));
     }
