@@ -11,14 +11,7 @@ namespace DG.Tweening
         /// </summary>
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
-            return Tweener.Create(target, () => target.color.a,
-                v =>
-                {
-                    Color c = target.color;
-                    c.a = v;
-                    target.color = c;
-                },
-                endValue, duration, ShortcutExtensions.LerpFloat);
+            return DOTweenModuleUI.Fade(target, () => target.color, c => target.color = c, endValue, duration);
         }
     }
 }

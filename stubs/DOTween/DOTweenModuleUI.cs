@@ -1,5 +1,6 @@
 // Stand-in for DOTween's UI module (DOTweenModuleUI, DG.Tweening): tweens of an Image's colour and
 // alpha and of a RectTransform's anchored position.
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,12 +13,20 @@ namespace DG.Tweening
         /// </summary>
         public static Tweener DOFade(this Image target, float endValue, float duration)
         {
-            return Tweener.Create(target, () => target.color.a,
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
+        }
+
+        /// <summary>
+        /// Tweens the alpha of a colour read and written through get and set (an Image's, a SpriteRenderer's).
+        /// </summary>
+        internal static Tweener Fade(UnityEngine.Object target, Func<Color> get, Action<Color> set, float endValue, float duration)
+        {
+            return Tweener.Create(target, () => get().a,
                 v =>
                 {
-                    Color c = target.color;
+                    Color c = get();
                     c.a = v;
-                    target.color = c;
+                    set(c);
                 },
                 endValue, duration, ShortcutExtensions.LerpFloat);
         }
