@@ -11,10 +11,6 @@ using UnityEngine.UI;
 /// </summary>
 public class BaseTool : MonoBehaviour, IPointerClickHandler
 {
-    [SerializeField]
-    [Tooltip("Name the level controller looks the tool up by; the GameObject's name when empty")]
-    private string m_toolName;
-
     /// <summary>
     /// The tool's visible Image; when not set, the Image on the tool or its first child with one.
     /// </summary>
@@ -44,7 +40,7 @@ public class BaseTool : MonoBehaviour, IPointerClickHandler
 
     public string toolName
     {
-        get { return string.IsNullOrEmpty(m_toolName) ? gameObject.name : m_toolName; }
+        get { return gameObject.name; }
     }
 
     protected virtual void Awake()

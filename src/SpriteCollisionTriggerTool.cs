@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The sprite-world counterpart of CollisionTriggerTool: a sprite dragged through the SpriteDrag
-/// on its object onto the Collider2Ds under collidersContainer. Each move of the drag over targets
+/// on its object onto the Collider2Ds under its colliders container. Each move of the drag over targets
 /// reports the targets under the sprite's position to OnToolHover; on release, OnToolHover is told
 /// what lies under the release point (an empty array when nothing) unless the last move already
 /// reported it. A drag only begins while drag is enabled and the level lets the tool be used.
@@ -17,12 +17,6 @@ public class SpriteCollisionTriggerTool : BaseTool
     protected SpriteDrag m_drag;
 
     private Collider2D[] m_lastHover = new Collider2D[0];
-
-    protected Transform collidersContainer
-    {
-        get { return m_collidersContainer; }
-        set { m_collidersContainer = value; }
-    }
 
     protected override void Awake()
     {

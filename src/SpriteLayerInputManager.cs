@@ -10,14 +10,11 @@ using UnityEngine;
 public class SpriteLayerInputManager : MonoBehaviour
 {
     /// <summary>
-    /// One pointer event: the object pressed (null when the press hit nothing) and where the
-    /// pointer is.
+    /// One pointer event: the object pressed (null when the press hit nothing).
     /// </summary>
     public class TouchEvent
     {
         public GameObject pressObject;
-        public Vector3 screenPosition;
-        public Vector3 worldPosition;
     }
 
     private bool m_isPressed;
@@ -58,7 +55,7 @@ public class SpriteLayerInputManager : MonoBehaviour
             m_lastScreenPos = screenPos;
             if (m_pressObject != null)
             {
-                Send("OnDown", screenPos);
+                Send("OnDown");
             }
         }
         else if (m_isPressed && held && !up)
@@ -68,7 +65,7 @@ public class SpriteLayerInputManager : MonoBehaviour
                 m_lastScreenPos = screenPos;
                 if (m_pressObject != null)
                 {
-                    Send("OnMove", screenPos);
+                    Send("OnMove");
                 }
             }
         }
@@ -78,26 +75,24 @@ public class SpriteLayerInputManager : MonoBehaviour
             m_isPressed = false;
             if (m_pressObject != null)
             {
-                Send("OnUp", screenPos);
+                Send("OnUp");
                 if (FindTopObject(screenPos) == m_pressObject)
                 {
-                    Send("OnClick", screenPos);
+                    Send("OnClick");
                 }
             }
             else
             {
-                Send("OnClickNone", screenPos);
+                Send("OnClickNone");
             }
             m_pressObject = null;
         }
     }
 
-    private void Send(string message, Vector3 screenPos)
+    private void Send(string message)
     {
         TouchEvent evt = new TouchEvent();
         evt.pressObject = m_pressObject;
-        evt.screenPosition = screenPos;
-        evt.worldPosition = ToWorld(screenPos);
         gameObject.SendMessage(message, evt);
     }
 

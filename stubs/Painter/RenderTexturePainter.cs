@@ -1,6 +1,6 @@
 // Stand-in for the RenderTexturePainter asset (global namespace): finger painting into a render
 // texture shown by the canvas material. Nothing is rasterised; the painter keeps what was painted
-// since the last ClearCanvas: the strokes (screen points, pen colour, erase flag). A ClickDraw stamp
+// since the last ClearCanvas: the strokes (screen points, pen colour). A ClickDraw stamp
 // drawn with another painter's canvas material copies that painter's strokes onto this canvas, as
 // stamping its render texture would.
 using System;
@@ -17,14 +17,12 @@ public partial class RenderTexturePainter : MonoBehaviour
     {
         public List<Vector3> points = new List<Vector3>();
         public Color color;
-        public bool erase;
 
         internal Stroke Copy()
         {
             Stroke copy = new Stroke();
             copy.points.AddRange(points);
             copy.color = color;
-            copy.erase = erase;
             return copy;
         }
     }
@@ -184,7 +182,6 @@ public partial class RenderTexturePainter : MonoBehaviour
         {
             m_Current = new Stroke();
             m_Current.color = m_PenColor;
-            m_Current.erase = m_IsErase;
             strokes.Add(m_Current);
         }
         List<Vector3> points = m_Current.points;

@@ -2,8 +2,7 @@
 // the simulated clock. SetAnimation replaces a track's entry; its skeleton component advances it
 // in its own Update, and an entry raises Complete each time its animation reaches its length (once
 // for a non-looping one, at every loop's end for a looping one). A replaced entry never completes.
-// Animation lengths come from a host-facing table (SetDuration / defaultDuration), cleared by
-// Host.Reset.
+// Every animation lasts one second.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,43 +15,9 @@ namespace Spine
         public delegate void TrackEntryDelegate(TrackEntry trackEntry);
 
         /// <summary>
-        /// Host-facing: length in seconds of an animation without an entry in the table.
+        /// Length in seconds of every animation.
         /// </summary>
-        public static float defaultDuration = 1f;
-
-        private static readonly Dictionary<string, float> s_Durations = new Dictionary<string, float>();
-
-        static AnimationState()
-        {
-            Host.OnReset += ResetDurations;
-        }
-
-        /// <summary>
-        /// Host-facing: sets the length of the animation with this name (for every skeleton).
-        /// </summary>
-        public static void SetDuration(string animationName, float seconds)
-        {
-            s_Durations[animationName] = seconds;
-        }
-
-        /// <summary>
-        /// The length of the animation with this name: its table entry, else defaultDuration.
-        /// </summary>
-        public static float GetDuration(string animationName)
-        {
-            float seconds;
-            if (animationName != null && s_Durations.TryGetValue(animationName, out seconds))
-            {
-                return seconds;
-            }
-            return defaultDuration;
-        }
-
-        private static void ResetDurations()
-        {
-            s_Durations.Clear();
-            defaultDuration = 1f;
-        }
+        private const float Duration = 1f;
 
         private List<TrackEntry> m_Tracks = new List<TrackEntry>();
 
@@ -95,7 +60,7 @@ namespace Spine
             {
                 old.replaced = true;
             }
-            TrackEntry entry = new TrackEntry(new Animation(animationName, GetDuration(animationName)), loop);
+            TrackEntry entry = new TrackEntry(new Animation(animationName, Duration), loop);
             m_Tracks[trackIndex] = entry;
             history.Add(animationName);
             return entry;

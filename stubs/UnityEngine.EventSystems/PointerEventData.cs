@@ -25,8 +25,6 @@ namespace UnityEngine.EventSystems
         /// </summary>
         public RaycastResult pointerCurrentRaycast { get; set; }
 
-        public GameObject pointerEnter { get; set; }
-
         /// <summary>
         /// Host-facing: an event at a screen position, pressed there, over the given object.
         /// </summary>
@@ -38,7 +36,6 @@ namespace UnityEngine.EventSystems
             hit.gameObject = over;
             hit.screenPosition = position;
             pointerCurrentRaycast = hit;
-            pointerEnter = over;
         }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's Application and RuntimePlatform: platform, URLs and Quit are the host's
-// (Host.platform, Host.openedUrls, Host.quitCalled, Host.streamingAssetsPath).
+// Stand-in for UnityEngine's Application and RuntimePlatform: the player is always an Android phone; URLs and
+// Quit are the host's (Host.openedUrls, Host.quitCalled, Host.streamingAssetsPath).
 namespace UnityEngine
 {
     public enum RuntimePlatform
@@ -12,7 +12,7 @@ namespace UnityEngine
 
     public static partial class Application
     {
-        public static RuntimePlatform platform => Host.platform;
+        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string streamingAssetsPath => Host.streamingAssetsPath;
         public static int targetFrameRate { get; set; } = -1;
 

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's Camera and Screen: an orthographic camera mapping the screen (Host.screenWidth x
-// Host.screenHeight pixels) onto 2 * orthographicSize world units of height, centred on the camera.
+// Stand-in for UnityEngine's Camera and Screen: an orthographic camera mapping the screen (1080 x 1920
+// pixels) onto 2 * orthographicSize world units of height, centred on the camera.
 namespace UnityEngine
 {
     public static partial class Screen

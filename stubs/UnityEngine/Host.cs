@@ -1,6 +1,6 @@
 // The host-facing door of the engine stand-in (not a Unity class): what Unity's editor and player would do for
 // the game: a fresh world, building scene objects, registering prefabs, stepping frames on the simulated
-// clock, and setting input, platform and screen. The engine's work is done in Engine, Coroutines, Cloner...
+// clock, and setting input and pausing the app. The engine's work is done in Engine, Coroutines, Cloner...
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,9 +11,7 @@ namespace UnityEngine
     public static partial class Host
     {
         /// <summary>Simulated seconds a frame lasts.</summary>
-        public static float frameTime = 0.02f;
-
-        public static RuntimePlatform platform = RuntimePlatform.Android;
+        internal const float frameTime = 0.02f;
 
         /// <summary>URLs given to Application.OpenURL.</summary>
         public static readonly List<string> openedUrls = new List<string>();
@@ -33,8 +31,8 @@ namespace UnityEngine
         /// <summary>Scenes "in the build settings": Scene.buildIndex is the index of its name here (-1 if absent).</summary>
         public static List<string> sceneNames = new List<string>();
 
-        public static int screenWidth = 1080;
-        public static int screenHeight = 1920;
+        internal const int screenWidth = 1080;
+        internal const int screenHeight = 1920;
 
         public static string streamingAssetsPath = DefaultStreamingAssetsPath;
 
@@ -43,12 +41,15 @@ namespace UnityEngine
         /// <summary>Raised once a frame after Updates, coroutines and Invokes, before LateUpdate (DOTween steps here).</summary>
         internal static event Action OnFrame;
 
+        /// <summary>Raised by ApplicationPause after the scripts got OnApplicationPause.</summary>
+        internal static event Action<bool> OnApplicationPaused;
+
         /// <summary>Raised at the end of Reset (libs clear their own state here).</summary>
         internal static event Action OnReset;
 
         /// <summary>
         /// A fresh world: every object dropped (without messages), prefabs, PlayerPrefs, time, input, log, URLs,
-        /// exceptions, frameTime, screen size, scene handlers and platform back to their defaults, Random seeded
+        /// exceptions and scene handlers back to their defaults, Random seeded
         /// with 0; then OnReset. sceneNames and streamingAssetsPath (build settings) are kept.
         /// </summary>
         public static void Reset()
@@ -61,14 +62,10 @@ namespace UnityEngine
             Application.Reset();
             SceneManager.Reset();
             Random.InitState(0);
-            frameTime = 0.02f;
-            platform = RuntimePlatform.Android;
             openedUrls.Clear();
             quitCalled = false;
             log.Clear();
             exceptions.Clear();
-            screenWidth = 1080;
-            screenHeight = 1920;
             OnReset?.Invoke();
         }
 
@@ -173,10 +170,12 @@ namespace UnityEngine
             Input.PressKey(key);
         }
 
-        /// <summary>Sends OnApplicationPause(paused) to every active, enabled script, as the player does.</summary>
+        /// <summary>Sends OnApplicationPause(paused) to every active, enabled script, as the player does; then
+        /// OnApplicationPaused (the SDK stand-in sends its resume message here).</summary>
         public static void ApplicationPause(bool paused)
         {
             Engine.SendApplicationPause(paused);
+            OnApplicationPaused?.Invoke(paused);
         }
 
         /// <summary>Loads a scene at once, outside a frame (end-of-frame rules as for LoadSceneAsync).</summary>

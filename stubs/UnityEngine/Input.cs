@@ -15,15 +15,13 @@ namespace UnityEngine
 
     public partial struct Touch
     {
-        public Touch(int fingerId, Vector2 position, TouchPhase phase, Vector2 deltaPosition = default)
+        public Touch(Vector2 position, TouchPhase phase, Vector2 deltaPosition = default)
         {
-            this.fingerId = fingerId;
             this.position = position;
             this.phase = phase;
             this.deltaPosition = deltaPosition;
         }
 
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }

@@ -3,7 +3,8 @@
 // network check answers at once, purchases and restores end without anything bought. Only a
 // test's own call to the test-facing methods below (CompletePurchase, CompleteRestore,
 // CompleteRewardAd, FillAd/CloseAd) makes a purchase, restore or reward succeed or an ad show. The instance is made on first use
-// and dropped by Host.Reset.
+// and dropped by Host.Reset. When the app comes back from a pause (Host.ApplicationPause(false)) it
+// sends OnApplicationWillEnterForeground to [GlobalManager], as the SDK does on the phone.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,10 +13,14 @@ public partial class PluginManager
 {
     private static PluginManager s_Instance;
 
-    static PluginManager()
+    // Hooked when the stand-in assembly loads: the resume message goes out even before the game
+    // first asks for the SDK.
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void HookHost()
     {
         Host.OnFrame += AnswerPendingRewardAds;
         Host.OnReset += () => s_Instance = null;
+        Host.OnApplicationPaused += SendEnterForeground;
     }
 
     public static PluginManager Instance
@@ -34,6 +39,7 @@ public partial class PluginManager
     private readonly InternalSdk m_InternalSdk = new InternalSdk();
     private readonly List<Action<bool>> m_PendingRewardCallbacks = new List<Action<bool>>();
     private readonly List<AdType> m_Fills = new List<AdType>();
+    private bool m_AdShowing;
 
     private PluginManager()
     {
@@ -114,11 +120,12 @@ public partial class PluginManager
     public int rewardAdsAsked;
 
     /// <summary>
-    /// Whether a full-screen ad is showing now: never.
+    /// Whether a full-screen ad is showing now: from a filled ad's show until it closes (CloseAd,
+    /// CompleteRewardAd).
     /// </summary>
     public bool CheckScreenAdIsShowed()
     {
-        return false;
+        return m_AdShowing;
     }
 
     /// <summary>
@@ -195,12 +202,30 @@ public partial class PluginManager
 
     internal bool TakeFill(AdType adType)
     {
-        return m_Fills.Remove(adType);
+        if (m_Fills.Remove(adType))
+        {
+            m_AdShowing = true;
+            return true;
+        }
+        return false;
     }
 
     internal void RaiseAdsFailed(AdType adType)
     {
         OnAdsFailedHandler?.Invoke(adType);
+    }
+
+    /// <summary>
+    /// The app comes back from a pause: as on the phone, the SDK sends OnApplicationWillEnterForeground
+    /// to the object named [GlobalManager], if there is one.
+    /// </summary>
+    private static void SendEnterForeground(bool paused)
+    {
+        GameObject manager = paused ? null : GameObject.Find("[GlobalManager]");
+        if (manager != null)
+        {
+            manager.SendMessage("OnApplicationWillEnterForeground");
+        }
     }
 
     /// <summary>
@@ -275,6 +300,7 @@ public partial class PluginManager
             pending[i](true);
         }
         OnAdsRewardHandler?.Invoke(itemName, amount, false);
+        m_AdShowing = false;
         OnAdsWillRemoveHandler?.Invoke(AdType.Reward);
         OnAdsRemoveHandler?.Invoke(AdType.Reward);
     }
@@ -295,6 +321,7 @@ public partial class PluginManager
     /// </summary>
     public void CloseAd(AdType adType)
     {
+        m_AdShowing = false;
         OnAdsWillRemoveHandler?.Invoke(adType);
         OnAdsRemoveHandler?.Invoke(adType);
     }

@@ -201,20 +201,20 @@ public class BehaviourTests
         Assert.Equal(new Vector2(400, 300), rt.sizeDelta);
 
         // One finger turns the model, two size it; with nothing selected the stickers stay.
-        Fingers(T(0, 500, 900, 10, 20));
+        Fingers(T(500, 900, 10, 20));
         Assert.True(Quaternion.Angle(Quaternion.Euler(20, -10, 0), m_model.transform.localRotation) < 0.01f);
-        Fingers(new Touch(0, new Vector2(500, 900), TouchPhase.Stationary), new Touch(1, new Vector2(600, 900), TouchPhase.Began));
-        Fingers(T(0, 475, 900, -25), T(1, 625, 900, 25));
+        Fingers(new Touch(new Vector2(500, 900), TouchPhase.Stationary), new Touch(new Vector2(600, 900), TouchPhase.Began));
+        Fingers(T(475, 900, -25), T(625, 900, 25));
         Assert.Equal(1.5f, m_model.transform.localScale.x, 3);
         Assert.Equal(new Vector2(400, 300), rt.sizeDelta);
 
         sticker.OnPointerDown(new PointerEventData(new Vector2(540, 960)));
         Assert.Same(sticker.transform, m_manager.cur_select);
         // Spread by 10 px: a tenth bigger.
-        Fingers(T(0, 495, 900, -5), T(1, 605, 900, 5));
+        Fingers(T(495, 900, -5), T(605, 900, 5));
         Near(new Vector2(440, 330), rt.sizeDelta);
         // A quarter turn of the fingers turns the sticker the same way, faster.
-        Fingers(T(0, 550, 850, 50, -50), T(1, 550, 950, -50, 50));
+        Fingers(T(550, 850, 50, -50), T(550, 950, -50, 50));
         Assert.Equal(90f * Mathf.PI / 2, sticker.transform.localEulerAngles.z, 2);
         Near(new Vector2(440, 330), rt.sizeDelta);
         Assert.Empty(Host.exceptions);
@@ -227,13 +227,13 @@ public class BehaviourTests
         RectTransform rt = (RectTransform)sticker.transform;
 
         // A model under 0.3, a sticker under 40 % of its own size or over the manager's width: refused.
-        Fingers(T(0, 300, 900), new Touch(1, new Vector2(700, 900), TouchPhase.Began));
-        Fingers(T(0, 300, 900), T(1, 310, 900));
+        Fingers(T(300, 900), new Touch(new Vector2(700, 900), TouchPhase.Began));
+        Fingers(T(300, 900), T(310, 900));
         Assert.Equal(Vector3.one, m_model.transform.localScale);
         m_manager.SetSelect(sticker.transform);
-        Fingers(T(0, 500, 900, 35), T(1, 530, 900, -35));
+        Fingers(T(500, 900, 35), T(530, 900, -35));
         Assert.Equal(new Vector2(400, 300), rt.sizeDelta);
-        Fingers(T(0, 400, 900, -75), T(1, 700, 900, 75));
+        Fingers(T(400, 900, -75), T(700, 900, 75));
         Assert.Equal(new Vector2(400, 300), rt.sizeDelta);
         Assert.Empty(Host.exceptions);
     }
@@ -318,9 +318,9 @@ public class BehaviourTests
         Host.SetTouches();
     }
 
-    private static Touch T(int finger, float x, float y, float dx = 0, float dy = 0)
+    private static Touch T(float x, float y, float dx = 0, float dy = 0)
     {
-        return new Touch(finger, new Vector2(x, y), TouchPhase.Moved, new Vector2(dx, dy));
+        return new Touch(new Vector2(x, y), TouchPhase.Moved, new Vector2(dx, dy));
     }
 
     private static int Sounds(string path)

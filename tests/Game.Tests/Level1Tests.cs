@@ -172,12 +172,12 @@ public class Level1Tests
         Drag(tools[1], true, null, pimple.position);
         Host.Run(1.1f);
         Vector2 at = Camera.main.WorldToScreenPoint(glass.position) + new Vector3(off, 0);
-        System.Func<float, TouchPhase, Touch> two = (x, phase) => new Touch(1, at + new Vector2(x, 0), phase);
-        Host.SetTouches(new Touch(0, at, TouchPhase.Began));
+        System.Func<float, TouchPhase, Touch> two = (x, phase) => new Touch(at + new Vector2(x, 0), phase);
+        Host.SetTouches(new Touch(at, TouchPhase.Began));
         Host.Step();
-        Host.SetTouches(new Touch(0, at, TouchPhase.Stationary), two(100, TouchPhase.Began));
+        Host.SetTouches(new Touch(at, TouchPhase.Stationary), two(100, TouchPhase.Began));
         Host.Step();
-        Host.SetTouches(new Touch(0, at, TouchPhase.Stationary), two(100 - by, TouchPhase.Moved));
+        Host.SetTouches(new Touch(at, TouchPhase.Stationary), two(100 - by, TouchPhase.Moved));
         Host.Step();
         Host.SetTouches();
         Host.Run(2f);

@@ -308,7 +308,7 @@ public class Level6Tests
 
     static void Fingers(Vector2 d1, Vector2 d2, int frames)
     {
-        Host.SetTouches(new Touch(0, new Vector2(400, 900), TouchPhase.Moved, d1), new Touch(1, new Vector2(600, 900), TouchPhase.Moved, d2));
+        Host.SetTouches(new Touch(new Vector2(400, 900), TouchPhase.Moved, d1), new Touch(new Vector2(600, 900), TouchPhase.Moved, d2));
         Host.Step(frames);
         Host.SetTouches();
         Host.Step();

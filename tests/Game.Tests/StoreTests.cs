@@ -18,7 +18,7 @@ public class StoreTests : System.IDisposable
         TestHost.Reset();
         sdk = PluginManager.Instance;
         // The build settings: the launch scene first, then the home page.
-        Host.sceneNames = new List<string> { "Launch", GameConfigs.HOME_SCENE };
+        Host.sceneNames = new List<string> { "Launch", GameConfigs.HOME_SCENE, GameConfigs.MAP_SCENE };
     }
 
     public void Dispose()
@@ -216,13 +216,13 @@ public class StoreTests : System.IDisposable
             new GameObject("MyGlobalManager").AddComponent<MyGlobalManager>().onAppResume.AddListener(() => resumed++);
             new GameObject("IapManager").AddComponent<IapManager>();
         });
-        Host.LoadScene(GameConfigs.HOME_SCENE);
+        Host.LoadScene(GameConfigs.MAP_SCENE);
         // A second manager from a reloaded scene removes itself: a purchase is handled once.
         Host.Build(() => new GameObject("IapManager").AddComponent<IapManager>());
         Host.Step();
         Assert.Single(Object.FindObjectsOfType<IapManager>());
 
-        sdk.showBannerSceneIdx = 2;
+        sdk.showBannerSceneIdx = 3;
         Resume();
         Assert.Empty(sdk.adsPlugin.adsAsked);
         sdk.showBannerSceneIdx = 1;
@@ -231,6 +231,9 @@ public class StoreTests : System.IDisposable
         Assert.Single(sdk.adsPlugin.adsAsked);
         Host.Step();
         Assert.NotNull(AdBlocker.Instance);
+        // The ad still shows: coming back again asks no second one.
+        Resume();
+        Assert.Single(sdk.adsPlugin.adsAsked);
         sdk.CloseAd(AdType.Interstitial);
         Host.Step();
         Assert.Null(AdBlocker.Instance);
@@ -239,7 +242,7 @@ public class StoreTests : System.IDisposable
         Assert.Single(Host.log.FindAll(l => l.StartsWith("Buy Successful")));
         Resume();
         Assert.Single(sdk.adsPlugin.adsAsked);
-        Assert.Equal(3, resumed);
+        Assert.Equal(4, resumed);
         Assert.Empty(Host.exceptions);
     }
 
@@ -260,7 +263,7 @@ public class StoreTests : System.IDisposable
 
     private static void Resume()
     {
-        GameObject.Find("[GlobalManager]").SendMessage("OnApplicationWillEnterForeground");
+        Host.ApplicationPause(false);
     }
 
     private static StoreManager OpenStore()
