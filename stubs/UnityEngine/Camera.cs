@@ -4,8 +4,8 @@ namespace UnityEngine
 {
     public static partial class Screen
     {
-        public static int width => Host.screenWidth;
-        public static int height => Host.screenHeight;
+        public static int width => 1080;
+        public static int height => 1920;
     }
 
     public sealed partial class Camera : Behaviour

@@ -455,7 +455,7 @@ namespace UnityEngine
             try
             {
                 frameCount++;
-                Time.BeginFrame(Host.frameTime);
+                Time.BeginFrame();
                 Input.BeginFrame();
                 RunStarts();
                 RunMessage("Update");

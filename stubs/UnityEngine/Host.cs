@@ -10,9 +10,6 @@ namespace UnityEngine
 {
     public static partial class Host
     {
-        /// <summary>Simulated seconds a frame lasts.</summary>
-        internal const float frameTime = 0.02f;
-
         /// <summary>URLs given to Application.OpenURL.</summary>
         public static readonly List<string> openedUrls = new List<string>();
 
@@ -30,9 +27,6 @@ namespace UnityEngine
 
         /// <summary>Scenes "in the build settings": Scene.buildIndex is the index of its name here (-1 if absent).</summary>
         public static List<string> sceneNames = new List<string>();
-
-        internal const int screenWidth = 1080;
-        internal const int screenHeight = 1920;
 
         public static string streamingAssetsPath = DefaultStreamingAssetsPath;
 

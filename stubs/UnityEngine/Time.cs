@@ -7,9 +7,12 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static int frameCount => Engine.frameCount;
 
-        internal static void BeginFrame(float frameTime)
+        /// <summary>Simulated seconds a frame lasts.</summary>
+        private const float FrameTime = 0.02f;
+
+        internal static void BeginFrame()
         {
-            deltaTime = frameTime;
+            deltaTime = FrameTime;
             time += deltaTime;
         }
 
