@@ -73,7 +73,7 @@ public class CollisionTriggerTool : BaseTool
     }
 
     /// <summary>
-    /// Re-reads the target colliders under collidersContainer (inactive ones too: a target counts
+    /// Re-reads the target colliders under collidersContainer, none on the tool itself (inactive ones too: a target counts
     /// only while it is active and enabled, which is checked at each hover).
     /// </summary>
     protected void updateContainer()
@@ -85,7 +85,7 @@ public class CollisionTriggerTool : BaseTool
         }
         foreach (Collider2D col in m_collidersContainer.GetComponentsInChildren<Collider2D>(true))
         {
-            if (!m_removedTargets.Contains(col) && !isOwnCollider(col))
+            if (!m_removedTargets.Contains(col) && !col.transform.IsChildOf(transform))
             {
                 m_targets.Add(col);
             }
@@ -224,21 +224,6 @@ public class CollisionTriggerTool : BaseTool
             }
         }
         return hits.ToArray();
-    }
-
-    /// <summary>
-    /// A collider on the tool itself or under it is never a target.
-    /// </summary>
-    private bool isOwnCollider(Collider2D col)
-    {
-        for (Transform t = col.transform; t != null; t = t.parent)
-        {
-            if (t == transform)
-            {
-                return true;
-            }
-        }
-        return false;
     }
 
     private static bool isHittable(Collider2D col)

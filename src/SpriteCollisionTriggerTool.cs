@@ -63,24 +63,12 @@ public class SpriteCollisionTriggerTool : BaseTool
         Vector2 point = transform.position;
         foreach (Collider2D col in m_collidersContainer.GetComponentsInChildren<Collider2D>())
         {
-            if (col.enabled && col.gameObject.activeInHierarchy && !isOwnCollider(col) && col.OverlapPoint(point))
+            if (col.enabled && col.gameObject.activeInHierarchy && !col.transform.IsChildOf(transform) && col.OverlapPoint(point))
             {
                 hits.Add(col);
             }
         }
         return hits.ToArray();
-    }
-
-    private bool isOwnCollider(Collider2D col)
-    {
-        for (Transform t = col.transform; t != null; t = t.parent)
-        {
-            if (t == transform)
-            {
-                return true;
-            }
-        }
-        return false;
     }
 
     private void HandleBeginDrag(SpriteDrag drag)
