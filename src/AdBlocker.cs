@@ -35,6 +35,7 @@ public class AdBlocker : MonoBehaviour
             if (panelImage && panelImage.sprite != null)
             {
                 panelImage.DOFade(0.0f, 0.3f).SetDelay(0.3f);
+                AdBlocker.Instance.DestroyDelay(0.6f);
             }
             else
             {

@@ -57,15 +57,14 @@ public class LoadingManager : MonoBehaviour
                 Action<AdType> callback = null;
                 callback = adType =>
                     {
-                       // The loading object is destroyed on any ad removal, but the handler only
-                       // unsubscribes for the Loading ad.
+                       // Only the Loading ad's removal unsubscribes and destroys the loading object.
                        if (adType == AdType.Loading)
                        {
                            PluginManager.Instance.OnAdsWillRemoveHandler -= callback;
-                       }
 
-                       Debug.Log("Destory Gameobj");
-                       Destroy(this.gameObject);
+                           Debug.Log("Destory Gameobj");
+                           Destroy(this.gameObject);
+                       }
                     };
                 PluginManager.Instance.OnAdsWillRemoveHandler += callback;
             }

@@ -135,6 +135,11 @@ public class MapManager : MonoBehaviour
     /// </summary>
     private void MoveArrow(int toLevel, string scenename)
     {
+        // One walk at a time: once a level is chosen, no level button takes another tap.
+        foreach (Button btn in levelBtns)
+        {
+            btn.enabled = false;
+        }
         if (toLevel == cur_level)
         {
             StartCoroutine(ChangScene(scenename, 2f));
@@ -205,8 +210,8 @@ public class MapManager : MonoBehaviour
     {
         SetBtnEnable();
 
-        // Each handler shows the pressed sprite and disables its button at once, so a second tap
-        // cannot start another walk and scene load.
+        // Each handler shows the pressed sprite, and MoveArrow disables every level button at once,
+        // so a second tap cannot start another walk and scene load.
         levelBtns[0].onClick.AddListener(delegate
         {
             AudioManager.Instance.PlaySoundEffect("BHUG4007/Sound/UI/button36");

@@ -33,7 +33,7 @@ public class PopWindow : MonoBehaviour
 
     }
     /// <summary>
-    /// Only ScaleFromCenter runs close steps; None does nothing, so the window is not destroyed.
+    /// Both types run the close steps; None runs them at once, with no animation time.
     /// </summary>
     public void Close(WindowAnimationType animType, Action onPreClose = null, Action onPostClose = null)
     {
@@ -41,17 +41,17 @@ public class PopWindow : MonoBehaviour
         {
 
             case WindowAnimationType.None:
-                break;
             case WindowAnimationType.ScaleFromCenter:
+                float duration = animType == WindowAnimationType.None ? 0 : 0.5f;
                 if(m_WhatDoenBeforeClose!=null)
                 {
                     // This is the onPostClose passed to Open; it runs when closing starts, before
                     // the animation.
                     m_WhatDoenBeforeClose();
                 }
-                m_FullScreenBg.DOFade(0, 0.5f);
+                m_FullScreenBg.DOFade(0, duration);
                 AudioManager.Instance.PlaySoundEffect("BHUG4007/Sound/UI/pop_up_close", 1, 0);
-                m_WindowContent.DOScale(Vector2.zero, 0.5f).OnComplete(() =>
+                m_WindowContent.DOScale(Vector2.zero, duration).OnComplete(() =>
                 {
                     if (onPreClose != null)
                     {

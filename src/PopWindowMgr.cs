@@ -71,9 +71,10 @@ public class PopWindowMgr : Singleton<PopWindowMgr>
 
     public void Close(string winName, WindowAnimationType animType = WindowAnimationType.None)
     {
+        // Windows already destroyed are skipped: their name can't be read.
         PopWindow win = m_OpenedWindow.Find((t) =>
         {
-            return t.name == winName;
+            return t != null && t.name == winName;
         });
         if (win == null)
         {
@@ -96,7 +97,10 @@ public class PopWindowMgr : Singleton<PopWindowMgr>
         for (int i = 0; i < m_OpenedWindow.Count; i++)
         {
             PopWindow item = m_OpenedWindow[i];
-            item.Close();
+            if (item != null)
+            {
+                item.Close();
+            }
         }
     }
 

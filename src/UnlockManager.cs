@@ -57,7 +57,7 @@ public class UnlockManager
     public void ResetMapLevel()
     {
         PlayerPrefs.SetInt("UnlockMapLevel", 1);
-        PlayerPrefs.SetInt("CurrentLv", currentLv);
+        PlayerPrefs.SetInt("CurrentLv", 1);
         PlayerPrefs.SetInt("allLevelFinished", 0);
 
         PlayerPrefs.Save();

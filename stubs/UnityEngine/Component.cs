@@ -14,7 +14,7 @@ namespace UnityEngine
 
         public override string name
         {
-            get { return m_GameObject != null ? m_GameObject.name : base.name; }
+            get { return m_GameObject != null && !m_Destroyed ? m_GameObject.name : base.name; }
             set
             {
                 if (m_GameObject != null)

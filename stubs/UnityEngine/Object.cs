@@ -17,7 +17,15 @@ namespace UnityEngine
 
         public virtual string name
         {
-            get { return m_Name; }
+            get
+            {
+                // As in Unity, a destroyed object's name can't be read.
+                if (m_Destroyed)
+                {
+                    throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+                }
+                return m_Name;
+            }
             set { m_Name = value ?? ""; }
         }
 

@@ -68,6 +68,14 @@ public class HomeAndMapTests
         Assert.Equal(1, PluginManager.Instance.rateUsCalls);
         Host.Run(0.6f);
         Assert.Null(GameObject.Find("RateUs2"));
+        // Closing by name passes over the window already gone.
+        TestHost.Click(home.rateUs);
+        Host.Run(0.5f);
+        TestHost.Click(TestHost.Window<RateUS>("RateUs").why);
+        Host.Run(0.6f);
+        Singleton<PopWindowMgr>.Instance.Close("RateUs2");
+        Host.Run(0.6f);
+        Assert.Null(GameObject.Find("RateUs2"));
 
         TestHost.Click(home.rateUs);
         Host.Run(0.5f);
@@ -82,6 +90,12 @@ public class HomeAndMapTests
         Assert.Equal(1f, store.noAds.transform.localScale.x);
         TestHost.Click(store.closeBtn);
         Assert.True(home.moreGame.gameObject.activeSelf);
+        // Opened with no animation, a window closes at once.
+        Host.Run(0.6f);
+        store = Singleton<PopWindowMgr>.Instance.Open<StoreManager>("Store");
+        Host.Step();
+        TestHost.Click(store.closeBtn);
+        Assert.Null(GameObject.Find("Store"));
         Assert.Empty(Host.exceptions);
     }
 

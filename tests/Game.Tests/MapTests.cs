@@ -53,6 +53,8 @@ public class MapTests
         map = Visit();
         Assert.Equal(s_nodes[6], map.arrow.anchoredPosition);
         TestHost.Click(map.levelBtns[2]);
+        // A second tap during the walk changes nothing.
+        TestHost.Click(map.levelBtns[4]);
         Assert.Equal(new[] { 6, 5, 4, 3, 2 }, Walk(map));
         Assert.True(Host.RunUntil(() => TestHost.At("Level3_Dance"), 1.2f + LoadingManager.delay));
         map = Visit();

@@ -61,6 +61,11 @@ public class RulesTests
         Assert.False(gm.gameFinish);
         Assert.Equal(string.Empty, gm.Level3BGMpath);
         Assert.Same(gm, GameManager.Instance);
+
+        UnlockManager.currentLv = 3;
+        UnlockManager.instance.ResetMapLevel();
+        UnlockManager.instance.Init();
+        Assert.Equal(1, UnlockManager.currentLv);
     }
 
     [Fact]

@@ -237,12 +237,17 @@ public class StoreTests : System.IDisposable
         sdk.CloseAd(AdType.Interstitial);
         Host.Step();
         Assert.Null(AdBlocker.Instance);
+        // A blocker with a picture fades out, then goes.
+        Blocker(TestHost.NewSprite());
+        Resume();
+        Host.Run(0.7f);
+        Assert.Null(AdBlocker.Instance);
 
         sdk.CompletePurchase(Id("NOADS"));
         Assert.Single(Host.log.FindAll(l => l.StartsWith("Buy Successful")));
         Resume();
-        Assert.Single(sdk.adsPlugin.adsAsked);
-        Assert.Equal(4, resumed);
+        Assert.Equal(2, sdk.adsPlugin.adsAsked.Count);
+        Assert.Equal(5, resumed);
         Assert.Empty(Host.exceptions);
     }
 
@@ -304,13 +309,13 @@ public class StoreTests : System.IDisposable
         });
     }
 
-    private static void Blocker()
+    private static void Blocker(Sprite picture = null)
     {
         Host.RegisterPrefab("BHUG4007/Prefab/AdBlocker", () =>
         {
             GameObject blocker = Host.NewUI("AdBlocker");
             blocker.AddComponent<AdBlocker>();
-            Scenes.UI<Image>("panel", blocker.transform);
+            Scenes.UI<Image>("panel", blocker.transform).sprite = picture;
             return blocker;
         });
     }

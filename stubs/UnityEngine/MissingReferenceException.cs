@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine's MissingReferenceException: thrown when a destroyed object is used.
+using System;
+
+namespace UnityEngine
+{
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
+    }
+}
