@@ -309,11 +309,11 @@ public class ActionManager : MonoBehaviour, IBeginDragHandler, IEndDragHandler, 
             {
                 // Indexes 4 and 5 are the second round's first pair, indexes 6 and 7 its second
                 // pair.
-                ChangePointPostion(action4_point, point1, point2, 4, distance1_2, lightRect1);
+                ChangePointPostion(action4_point, point1, point2, 4, ref distance1_2, lightRect1);
             }
             else if (actionIndex == 5)
             {
-                ChangePointPostion(action5_point, point1, point2, 4, distance1_2, lightRect1);
+                ChangePointPostion(action5_point, point1, point2, 4, ref distance1_2, lightRect1);
             }
         }
         // This branch needs done3, which is set only after doneAction1 is true.
@@ -321,11 +321,11 @@ public class ActionManager : MonoBehaviour, IBeginDragHandler, IEndDragHandler, 
         {
             if (actionIndex == 4)
             {
-                ChangePointPostion(action4_point, point3, point4, 6, distance3_4, lightRect2);
+                ChangePointPostion(action4_point, point3, point4, 6, ref distance3_4, lightRect2);
             }
             else if (actionIndex == 5)
             {
-                ChangePointPostion(action5_point, point3, point4, 6, distance3_4, lightRect2);
+                ChangePointPostion(action5_point, point3, point4, 6, ref distance3_4, lightRect2);
             }
         }
         
@@ -341,7 +341,7 @@ public class ActionManager : MonoBehaviour, IBeginDragHandler, IEndDragHandler, 
         {
             finger.ShowTips(point3.position, point4.position, 2, -1);
         }
-        else if(done1 && done2 && !done3)      
+        else if(!done1 && done2 || done1 && done2 && !done3)      
         {
             finger.ShowTips(point1.position, point2.position, 2, -1);
 
@@ -357,7 +357,7 @@ public class ActionManager : MonoBehaviour, IBeginDragHandler, IEndDragHandler, 
         }
     }
 
-    private void ChangePointPostion(List<Vector3> points,Transform pos1,Transform pos2,int index, float dis,RectTransform rect)
+    private void ChangePointPostion(List<Vector3> points,Transform pos1,Transform pos2,int index, ref float dis,RectTransform rect)
     {
         pos1.localPosition = points[index];
         pos1.gameObject.SetActive(true);

@@ -87,6 +87,7 @@ public class BowknotWindow : PopWindow {
             }
         }
         if (Input.GetMouseButtonUp(0) && isDown) {
+            isDown = false;
             dir = GetTouchDir(Input.mousePosition);
         }
 

@@ -69,9 +69,8 @@ public class CombRub : RubTool
     void ShowParticle() {
         GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("BHUG4007/Particle/toolshine"));
         go.transform.SetParent(hair.transform,false);
-        // The world position of the hair is written into a local position under the hair, shifted
-        // by (-0.3, 0.8).
-        go.transform.localPosition = hair.transform.position + new Vector3(-0.3f,0.8f,0);
+        // At the hair's world position, shifted by (-0.3, 0.8).
+        go.transform.position = hair.transform.position + new Vector3(-0.3f,0.8f,0);
         AudioManager.Instance.PlaySoundEffect("BHUG4007/Sound/UI/shiny");
     }
    

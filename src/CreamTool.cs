@@ -40,11 +40,14 @@ public class CreamTool : RubTool
 				}
 				removeCollider(col);
 				removeIndicator(col.name);
+				// Only the fade that follows the last spot calls Disappear and finishes the tool.
+				bool last = m_spriteCleanedCount == spriteCount;
 				render.transform.parent.gameObject.GetComponent<SpriteRenderer>().DOFade(0, 2).OnComplete(delegate() {
 					render.transform.parent.gameObject.SetActive(false);
-					// Every fade calls Disappear, but only the one that follows the last spot
-					// finishes the tool.
-					Disappear();
+					if (last)
+					{
+						Disappear();
+					}
 				});
 			}
 		}

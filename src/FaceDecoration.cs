@@ -188,7 +188,7 @@ public class FaceDecoration : UIController
         tool3.finishTool();
         if (GameManager.Instance.lipStyleIndex != 0)
         {
-            makeUpRole.SetLip(GameManager.Instance.lipStyleIndex, GameConfigs.GetStreamPath("BHUG4007/Level4/smallmouthstyle/smallmouthstyleup_", GameManager.Instance.lipStyleIndex), GameConfigs.GetStreamPath("BHUG4007/Level4/smallmouthstyle/smallmouthstyledown", GameManager.Instance.lipStyleIndex), true);
+            makeUpRole.SetLip(GameManager.Instance.lipStyleIndex, GameConfigs.GetStreamPath("BHUG4007/Level4/smallmouthstyle/smallmouthstyleup_", GameManager.Instance.lipStyleIndex), GameConfigs.GetStreamPath("BHUG4007/Level4/smallmouthstyle/smallmouthstyledown_", GameManager.Instance.lipStyleIndex), true);
         }
         else if (GameManager.Instance.lipFigureIndex != 0)
         {

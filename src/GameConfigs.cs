@@ -79,11 +79,7 @@ public class GameConfigs  {
     public const string MouthStyle_Up = "ELVOTEC4007/Level4/mouthstyle/mouthstyleup_";
     public const string MouthStyle_Down = "ELVOTEC4007/Level4/mouthstyle/mouthstyledown_";
     public const string SmallMouthStyle_Up = "ELVOTEC4007/Level4/smallmouthstyle/smallmouthstyleup_";
-    /// <summary>
-    /// Unlike its siblings this prefix has no trailing underscore, so appended indexes join
-    /// directly to the name.
-    /// </summary>
-    public const string SmallMouthStyle_Down = "ELVOTEC4007/Level4/smallmouthstyle/smallmouthstyledown";
+    public const string SmallMouthStyle_Down = "ELVOTEC4007/Level4/smallmouthstyle/smallmouthstyledown_";
 
     public const string facePaint = "ELVOTEC4007/Level4/facepaint/facepaint_";
 

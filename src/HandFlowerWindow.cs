@@ -145,10 +145,10 @@ public class HandFlowerWindow : PopWindow
                 isDown = true;
             }
         }
-        // isDown is never reset after a slide below step 6, so a later release that began off the
-        // flower is measured from the last downPos.
+        // Each release ends the press, so a later release that began off the flower counts nothing.
         if (Input.GetMouseButtonUp(0) && isDown)
         {
+            isDown = false;
             dir = GetTouchDir(Input.mousePosition);
             if (dir == TouchDir.Slide)
             {

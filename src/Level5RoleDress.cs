@@ -82,7 +82,7 @@ public class Level5RoleDress : MonoBehaviour
         // Lip sources are checked in priority order: a style wins over a figure, and plain colour
         // is used only when both are 0.
         if (Singleton<GameManager>.Instance.lipStyleIndex != 0) {//款式
-            SetLipFrame (Singleton<GameManager>.Instance.lipStyleIndex, GameConfigs.GetStreamPath ("BHUG4007/Level4/smallmouthstyle/smallmouthstyleup_", Singleton<GameManager>.Instance.lipStyleIndex), GameConfigs.GetStreamPath ("BHUG4007/Level4/smallmouthstyle/smallmouthstyledown", Singleton<GameManager>.Instance.lipStyleIndex), true);
+            SetLipFrame (Singleton<GameManager>.Instance.lipStyleIndex, GameConfigs.GetStreamPath ("BHUG4007/Level4/smallmouthstyle/smallmouthstyleup_", Singleton<GameManager>.Instance.lipStyleIndex), GameConfigs.GetStreamPath ("BHUG4007/Level4/smallmouthstyle/smallmouthstyledown_", Singleton<GameManager>.Instance.lipStyleIndex), true);
         } else if (Singleton<GameManager>.Instance.lipFigureIndex != 0) {//图案
             SetLipFrame (Singleton<GameManager>.Instance.lipFigureIndex, GameConfigs.GetStreamPath ("BHUG4007/Level4/smallmouthfigure/smallmouthfigureup_", Singleton<GameManager>.Instance.lipFigureIndex), GameConfigs.GetStreamPath ("BHUG4007/Level4/smallmouthfigure/smallmouthfiguredown_", Singleton<GameManager>.Instance.lipFigureIndex), false);
         } else {//染色

@@ -130,8 +130,8 @@ public class Line : MonoBehaviour
     }
 
     /// <summary>
-    /// A left swipe must travel more than 20 pixels, but any positive move counts as right; e.g.
-    /// deltaX -10 gives None and deltaX 1 gives Right.
+    /// A swipe must travel more than 20 pixels either way; e.g. deltaX -10 or 1 gives None and
+    /// deltaX 21 gives Right.
     /// </summary>
     private TouchDir GetTouchDir(Vector3 mouseUp)
     {
@@ -140,7 +140,7 @@ public class Line : MonoBehaviour
         {
             return TouchDir.LeftDir;
         }
-        else if (deltaX > 0)
+        else if (deltaX > 20)
         {
             return TouchDir.RightDir;
         }

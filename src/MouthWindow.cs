@@ -23,6 +23,8 @@ public class MouthWindow : PopWindow
     private bool isMouthStyle;
     private Material hsvUp;
     private Material hsvDown;
+    private Sprite figureUp;
+    private Sprite figureDown;
     public Sprite styleUp;
     public Sprite styleDown;
     private MouthToolType type;
@@ -38,6 +40,9 @@ public class MouthWindow : PopWindow
         // lips.
         hsvUp = mouthUp.material;
         hsvDown = mouthDown.material;
+        // The lips' own sprites, which Reset puts back.
+        figureUp = mouthUp.sprite;
+        figureDown = mouthDown.sprite;
 
         // Starts with the neutral colour and the colour tab open.
         SetMouthColor(0);
@@ -240,8 +245,8 @@ public class MouthWindow : PopWindow
     /// </summary>
     public void Reset()
     {
-        mouthUp.sprite = styleUp;
-        mouthDown.sprite = styleDown;
+        mouthUp.sprite = figureUp;
+        mouthDown.sprite = figureDown;
         SetMouthColor(0);
         mouthStyleUp.sprite = styleUp;
         mouthStyleDown.sprite = styleDown;

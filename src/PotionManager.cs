@@ -93,8 +93,8 @@ public class PotionManager : PopWindow
                 if (fingerTool)
                 {
                     fingerTool.gameObject.SetActive(false);
-                    selectImage[i].color = Color.gray;
                 }
+                selectImage[i].color = Color.gray;
                 return true;
             }
         }

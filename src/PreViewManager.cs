@@ -30,9 +30,10 @@ public class PreViewManager : MonoBehaviour
         {
             endPos++;
             // endPos goes one past the length so the full string shows for one tick before
-            // leaving. Update keeps running, so each later tick starts LoadScene again.
+            // leaving. Update then stops, so LoadScene starts once.
             if (endPos > word.Length)
             {
+                enabled = false;
                 StartCoroutine(LoadScene());
                 AudioManager.Instance.StopMusicByPath("BHUG4007/Sound/Common/typing");
             }

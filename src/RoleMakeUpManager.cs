@@ -80,7 +80,7 @@ public class RoleMakeUpManager : MonoBehaviour
         // was picked. Style is drawn with the default material, so lipColorIndex is ignored for
         // it.
         if (Singleton<GameManager>.Instance.lipStyleIndex != 0)
-            SetLip(Singleton<GameManager>.Instance.lipStyleIndex, GameConfigs.GetStreamPath("BHUG4007/Level4/smallmouthstyle/smallmouthstyleup_", Singleton<GameManager>.Instance.lipStyleIndex), GameConfigs.GetStreamPath("BHUG4007/Level4/smallmouthstyle/smallmouthstyledown", Singleton<GameManager>.Instance.lipStyleIndex), true);
+            SetLip(Singleton<GameManager>.Instance.lipStyleIndex, GameConfigs.GetStreamPath("BHUG4007/Level4/smallmouthstyle/smallmouthstyleup_", Singleton<GameManager>.Instance.lipStyleIndex), GameConfigs.GetStreamPath("BHUG4007/Level4/smallmouthstyle/smallmouthstyledown_", Singleton<GameManager>.Instance.lipStyleIndex), true);
         else if (Singleton<GameManager>.Instance.lipFigureIndex != 0)
             SetLip(Singleton<GameManager>.Instance.lipFigureIndex, GameConfigs.GetStreamPath("BHUG4007/Level4/smallmouthfigure/smallmouthfigureup_", Singleton<GameManager>.Instance.lipFigureIndex), GameConfigs.GetStreamPath("BHUG4007/Level4/smallmouthfigure/smallmouthfiguredown_", Singleton<GameManager>.Instance.lipFigureIndex));
         else

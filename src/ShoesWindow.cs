@@ -58,6 +58,7 @@ public class ShoesWindow : PopWindow
         }
         if (Input.GetMouseButtonUp (0)) {
             if (isDown) {
+                isDown = false;
                 dir = GetTouchDir (Input.mousePosition);
                 if (dir == TouchDir.LeftDir) {
                     if (step == 0) {

@@ -35,6 +35,8 @@ public class SoundWindow : PopWindow
             // Fires only at exactly 1, the slider's end value.
             if (value == 1)
             {
+                // The slider stops there, so the window closes once.
+                slider.enabled = false;
                 onLight.SetActive(true);
                 offLight.SetActive(false);
                 StartCoroutine(CloseWindow());

@@ -189,10 +189,10 @@ public class UIController : MonoBehaviour
 
     public virtual void levelDone()
     {
-        // m_isLevelDone is never set to true here, so this guard only holds if an override sets
-        // it.
+        // The finish sounds and particles come once a level; replay clears the flag.
         if(!m_isLevelDone)
         {
+            m_isLevelDone = true;
             AudioManager.Instance.PlaySoundEffect ("BHUG4007/Sound/UI/magicfinish", 1f, 0.5f);
             AudioManager.Instance.PlaySoundEffect ("BHUG4007/Sound/UI/heart", 1f, 0.5f);
             GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("BHUG4007/Particle/particles_finishlevel")) as GameObject;

@@ -51,8 +51,11 @@ public class Level1Tests
             Drag(tools[2], false, plate.position, plate.position);
             Host.Run(0.5f);
         }
+        int played = ui.girl.playedStates.Count;
         Drag(tools[3], true, null, creams.SelectMany(c => Enumerable.Repeat(c.position, 3)).ToArray());
         Host.Run(2.5f);
+        // Both spots fade out, and the girl is happy once.
+        Assert.Single(ui.girl.playedStates.Skip(played), s => s == "lv1_lv4_happy");
         Mask(null, -100, 0, 100, 0, 0, 100, 0, -100);
         Host.Run(3f);
         Host.SetMouse(Camera.main.WorldToScreenPoint(piece.position), true);

@@ -124,7 +124,7 @@ public class Level4Tests
         Pick(mouth.mouthStyle, 3);
         Assert.True(mouth.mouthStyleUp.gameObject.activeSelf);
         MouthOk(mouth);
-        Assert.True(Asked("smallmouthstyleup_3.png") && !Asked("smallmouthfigureup_2.png"));
+        Assert.True(Asked("smallmouthstyleup_3.png") && Asked("smallmouthstyledown_3.png") && !Asked("smallmouthfigureup_2.png"));
         Assert.Null(role.lipUp.texture);
 
         mouth = Window<MouthWindow>("tool3");
@@ -138,6 +138,7 @@ public class Level4Tests
         mouth = Window<MouthWindow>("tool3");
         TestHost.Click(Confirm(mouth.delete).yes);
         Assert.Equal(0, gm.lipColorIndex + gm.lipFigureIndex + gm.lipStyleIndex);
+        Assert.Equal("lipUp lipDown", mouth.mouthUp.sprite.name + " " + mouth.mouthDown.sprite.name);
         Pick(mouth.mouthColor, 16);
         MouthOk(mouth);
         Assert.Same(role.upTex, role.lipUp.texture);
@@ -238,6 +239,8 @@ public class Level4Tests
             w.mouthStyle = List<MouthItem>("styles", t, 4);
             Tabs<MouthTool, MouthToolType>(t, (tab, type) => tab.type = type);
             Fill(w, t);
+            w.mouthUp.sprite = Resources.Load<Sprite>("lipUp");
+            w.mouthDown.sprite = Resources.Load<Sprite>("lipDown");
         });
         Prefab<FacePaintingWindow>("FacePaintingWindow", (w, t) =>
         {

@@ -105,6 +105,17 @@ public class Level5Tests
     }
 
     [Fact]
+    public void AChosenLipStyleIsAskedForBothLipsOnTheRoleAndTheGirl()
+    {
+        TestHost.Reset();
+        Build();
+        GameManager.Instance.lipStyleIndex = 2;
+        Host.Step();
+        Assert.Equal(2, Host.log.FindAll(l => l.EndsWith("/smallmouthstyle/smallmouthstyledown_2.png")).Count);
+        Assert.Empty(Host.exceptions);
+    }
+
+    [Fact]
     public void BowIsTiedRightDownThenLeftDownOnly()
     {
         BowknotWindow bow = Tie(false);

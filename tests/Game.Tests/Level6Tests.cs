@@ -73,6 +73,9 @@ public class Level6Tests
         Assert.Equal("lv6_girls2_happy", stage.role2.currentState);
         Host.Run(5);
         Assert.Equal(5, stage.GetFinishTooCount);
+        // The level's finish shows its particles once.
+        Assert.True(Host.RunUntil(() => GameObject.Find("particles_finishlevel") != null, 5));
+        Assert.Single(GameObject.Find("/Canvas").GetComponentsInChildren<Transform>(), t => t.name == "particles_finishlevel");
 
         Assert.True(Host.RunUntil(() => At("Map"), 15));
         Assert.Equal(6, GameData.Instance.MaxAvailableId);
