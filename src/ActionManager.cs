@@ -163,9 +163,9 @@ public class ActionManager : MonoBehaviour, IBeginDragHandler, IEndDragHandler, 
         float y = trans1.localPosition.y - trans2.localPosition.y;
         // The angle is in degrees along point2→point1; the bar is rotated from identity each time
         // so old rotations do not add up.
-        float tan = Mathf.Atan2(y, x) * 180 / Mathf.PI;
+        float angle = Mathf.Atan2(y, x) * 180 / Mathf.PI;
         lightRect.transform.localRotation = Quaternion.identity;
-        lightRect.transform.Rotate(new Vector3(0, 0, tan));
+        lightRect.transform.Rotate(new Vector3(0, 0, angle));
 
         float lengend = Vector2.Distance(trans1.localPosition, trans2.localPosition);
         lightRect.sizeDelta = new Vector2(lengend, lightRect.sizeDelta.y);
@@ -274,7 +274,7 @@ public class ActionManager : MonoBehaviour, IBeginDragHandler, IEndDragHandler, 
                 // delay instead of moving the hint finger.
                 if (secondAction && done1 && done2)
                 {
-                    StartCoroutine(ShowSecondAction2());
+                    StartCoroutine(ShowSecondAction());
                 }
                 else
                 {
@@ -295,7 +295,7 @@ public class ActionManager : MonoBehaviour, IBeginDragHandler, IEndDragHandler, 
         }
     }
 
-    IEnumerator ShowSecondAction2()
+    IEnumerator ShowSecondAction()
     {
         yield return new WaitForSeconds(0.5f);
         // doneAction1 is set before the new positions, so links made from now on count toward
@@ -438,8 +438,8 @@ public class ActionManager : MonoBehaviour, IBeginDragHandler, IEndDragHandler, 
         Vector3 sub = point1 - point2;
         // Squared 2D distance, compared with the pair's length: a pair 20 units apart gives a
         // threshold of 20, so about 4.5 units away.
-        float num = sub.x * sub.x + sub.y * sub.y;
-        if (num < distance)
+        float sqrDistance = sub.x * sub.x + sub.y * sub.y;
+        if (sqrDistance < distance)
         {
             return true;
         }

@@ -27,9 +27,9 @@ public class BackWindow : PopWindow
         {
             case BackType.ExitGame:
                 ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/PopBg/LeaveTheGame.png",
-                (obj) =>
+                (sprite) =>
                 {
-                    bg.sprite = obj;
+                    bg.sprite = sprite;
                 });
                 // Close runs after Quit only where Quit does not end the app at once, as in the
                 // editor.
@@ -41,9 +41,9 @@ public class BackWindow : PopWindow
                 break;
             case BackType.Home:
                 ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/PopBg/BackToHomePpage.png",
-                (obj) =>
+                (sprite) =>
                 {
-                    bg.sprite = obj;
+                    bg.sprite = sprite;
                 });
                 yes.onClick.AddListener(() =>
                 {
@@ -63,9 +63,9 @@ public class BackWindow : PopWindow
                 // pressed, so it is false even if the user picks no.
                 Singleton<GameManager>.Instance.HomeTOMap = false;
                 ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/PopBg/ReturnToMap.png",
-                (obj) =>
+                (sprite) =>
                 {
-                    bg.sprite = obj;
+                    bg.sprite = sprite;
                 });
                 yes.onClick.AddListener(() =>
                 {
@@ -77,9 +77,9 @@ public class BackWindow : PopWindow
                 break;
             case BackType.Reset:
                 ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/PopBg/ResetTheGame.png",
-                (obj) =>
+                (sprite) =>
                 {
-                    bg.sprite = obj;
+                    bg.sprite = sprite;
                 });
                 yes.onClick.AddListener(() =>
                 {
@@ -91,9 +91,9 @@ public class BackWindow : PopWindow
             // SetMouthWindow, SetEyeWindow or SetPaintWindow before yes is pressed.
             case BackType.ClearMouth:
                 ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/PopBg/Delete.png",
-                (obj) =>
+                (sprite) =>
                 {
-                    bg.sprite = obj;
+                    bg.sprite = sprite;
                 });
                 yes.onClick.AddListener(() =>
                 {
@@ -103,9 +103,9 @@ public class BackWindow : PopWindow
                 break;
             case BackType.ClearEye:
                 ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/PopBg/Delete.png",
-                (obj) =>
+                (sprite) =>
                 {
-                    bg.sprite = obj;
+                    bg.sprite = sprite;
                 });
                 yes.onClick.AddListener(() =>
                 {
@@ -115,9 +115,9 @@ public class BackWindow : PopWindow
                 break;
             case BackType.ClearPaint:
                 ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/PopBg/Delete.png",
-                (obj) =>
+                (sprite) =>
                 {
-                    bg.sprite = obj;
+                    bg.sprite = sprite;
                 });
                 yes.onClick.AddListener(() =>
                 {

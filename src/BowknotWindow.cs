@@ -24,7 +24,7 @@ public class BowknotWindow : PopWindow {
     private FingerTool finger;
     int ribbons_index;
     bool isDown;
-    bool done1, done2;
+    bool rightSwipeDone, leftSwipeDone;
     TouchDir dir;
     /// <summary>
     /// Set in Start and read by ClothTool and ScissorsTool-side callbacks; only one window is
@@ -39,8 +39,8 @@ public class BowknotWindow : PopWindow {
         ribbons_index = -1;
         isDown = false;
         downPos = Vector3.zero;
-        done1 = false;
-        done2 = false;
+        rightSwipeDone = false;
+        leftSwipeDone = false;
 	}
 
 	public void SetRibbons( int index) {
@@ -91,17 +91,17 @@ public class BowknotWindow : PopWindow {
             dir = GetTouchDir(Input.mousePosition);
         }
 
-        // dir keeps its last value across frames, so the flags done1 and done2 make each step fire
-        // once. Order is fixed: a right swipe must come before a left one.
-        if (dir == TouchDir.RightDir && !done1) {
+        // dir keeps its last value across frames, so the flags rightSwipeDone and leftSwipeDone
+        // make each step fire once. Order is fixed: a right swipe must come before a left one.
+        if (dir == TouchDir.RightDir && !rightSwipeDone) {
             ShowFinger(bownKnot.transform.position + new Vector3(1.0f, 0, 0), bownKnot.transform.position + new Vector3(-1.0f, -1.5f));
             ChangeBowknot(0);
             ShowParticle(bownKnot.transform);
-            done1 = true;
+            rightSwipeDone = true;
         }
-        if (dir == TouchDir.LeftDir && done1 && !done2) {
+        if (dir == TouchDir.LeftDir && rightSwipeDone && !leftSwipeDone) {
             HideFinger();
-            done2 = true;
+            leftSwipeDone = true;
             ChangeBowknot(1);
             foreach (Transform child in bownKnot.transform)
                 child.gameObject.SetActive(true);
@@ -168,9 +168,9 @@ public class BowknotWindow : PopWindow {
     private void LoadBowkontSprite(Image imag, string path, int index)
     {
         string url = "BHUG4007/Level5/" + path +index+ ".png";
-        ResManager.Instance.LoadSpriteFromStreamingAsset(url, (Sprite obj) =>
+        ResManager.Instance.LoadSpriteFromStreamingAsset(url, (Sprite sprite) =>
         {
-            imag.sprite = obj;
+            imag.sprite = sprite;
         });
     }
 

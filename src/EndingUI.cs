@@ -53,8 +53,8 @@ public class EndingUI : UIController
         base.Start();
 
         bgColor.color = Singleton<GameManager>.Instance.Level6BGColor;
-        ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/Bg/border.png", (obj) => { border.sprite = obj; });
-        ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/Bg/level5_bg.png", obj => { bg.sprite = obj; });
+        ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/Bg/border.png", (sprite) => { border.sprite = sprite; });
+        ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/Bg/level5_bg.png", sprite => { bg.sprite = sprite; });
         AudioManager.Instance.PlayBgMusic(bgMusic, true);
 
         if (Singleton<GameManager>.Instance.Level6PaintObj != null)

@@ -50,9 +50,9 @@ public class EyeWindow : PopWindow
         paintCanvas.canvasAlpha = 0.8f;
         tempPaintCanvas.canvasAlpha = 0.8f;
         delete.onClick.AddListener(() => {
-            BackWindow but=Singleton<PopWindowMgr>.Instance.Open<BackWindow>("BackWindow", WindowAnimationType.ScaleFromCenter);
-            but.SetBgAndClick(BackType.ClearEye);
-            but.SetEyeWindow(this);
+            BackWindow backWindow=Singleton<PopWindowMgr>.Instance.Open<BackWindow>("BackWindow", WindowAnimationType.ScaleFromCenter);
+            backWindow.SetBgAndClick(BackType.ClearEye);
+            backWindow.SetEyeWindow(this);
         });
         ok.onClick.AddListener(() => {
             ClickCloseEvent();

@@ -22,16 +22,16 @@ public class FacePaintSelectWindow : PopWindow
         LoadSprite("BHUG4007/Level4/facepaintselect/facepaintingicon_2.png", item2.GetComponent<Image>());
         LoadSprite("BHUG4007/Level4/facepaintselect/facepaintingicon_3.png", item3.GetComponent<Image>());
         LoadSprite("BHUG4007/Level4/facepaintselect/facepaintingicon_4.png", item4.GetComponent<Image>());
-        item1.onClick.AddListener(()=> { PopWindow(0); });
-        item2.onClick.AddListener(() => { PopWindow(1); });
-        item3.onClick.AddListener(() => { PopWindow(2); });
-        item4.onClick.AddListener(() => { PopWindow(3); });
+        item1.onClick.AddListener(()=> { OpenPaintingWindow(0); });
+        item2.onClick.AddListener(() => { OpenPaintingWindow(1); });
+        item3.onClick.AddListener(() => { OpenPaintingWindow(2); });
+        item4.onClick.AddListener(() => { OpenPaintingWindow(3); });
     }
     private void LoadSprite(string url,Image image)
     {
-        ResManager.Instance.LoadSpriteFromStreamingAsset(url, (obj) =>
+        ResManager.Instance.LoadSpriteFromStreamingAsset(url, (sprite) =>
         {
-            image.sprite = obj;
+            image.sprite = sprite;
         });
     }
     private IEnumerator ShowFinger()
@@ -48,7 +48,7 @@ public class FacePaintSelectWindow : PopWindow
     /// index is 0 to 3 and is passed on unchanged; FacePaintingWindow stores it as index + 1 so 0
     /// can mean no paint.
     /// </summary>
-    private void PopWindow(int index)
+    private void OpenPaintingWindow(int index)
     {
         if (finger)
         {

@@ -34,10 +34,10 @@ public class FacialMaskDrag : SpriteCollisionTriggerTool
         base.OnToolHover(hoverObjs);
         if (hoverObjs.Length > 0)
         {
-            foreach (var a in hoverObjs)
+            foreach (var hit in hoverObjs)
             {
                 // The match is by object name, so the plate object must be named exactly "plate".
-                if (a.name == "plate")
+                if (hit.name == "plate")
                 {
                     // Turning the collider off stops later hover frames from placing the piece and
                     // calling FinishTool5 a second time.

@@ -323,13 +323,13 @@ public class Level5RoleDress : MonoBehaviour
     }
 
     /// <summary>
-    /// The parameter hides the hsv field, so only the material passed in is changed.
+    /// Only the material passed in is changed, not the hsv field.
     /// </summary>
-    void SetHairHSV (Material hsv, int index)
+    void SetHairHSV (Material hairMaterial, int index)
     {
-        hsv.SetFloat ("_Hue", hairColor [index].x);
-        hsv.SetFloat ("_Saturation", hairColor [index].y);
-        hsv.SetFloat ("_Value", hairColor [index].z);
+        hairMaterial.SetFloat ("_Hue", hairColor [index].x);
+        hairMaterial.SetFloat ("_Saturation", hairColor [index].y);
+        hairMaterial.SetFloat ("_Value", hairColor [index].z);
     }
 
     public void ShowParticle (Transform ts)

@@ -11,10 +11,10 @@ public class LevelManager : MonoBehaviour
     void Start()
     {
         AudioManager.Instance.PlayBgMusic(bgMusic, true);
-        ResManager.Instance.LoadSpriteFromStreamingAsset(path, (obj) =>
+        ResManager.Instance.LoadSpriteFromStreamingAsset(path, (sprite) =>
         {
             // Set when loading finishes, so the old sprite stays until then.
-            bg.sprite = obj;
+            bg.sprite = sprite;
         }, new Vector2(0.5f, 0.5f));
     }
 

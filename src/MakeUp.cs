@@ -39,9 +39,9 @@ public class MakeUp : UIController
         AudioManager.Instance.PlayBgMusic(bgMusic, true);
         // The background loads asynchronously, so bg keeps its old sprite until the callback
         // fires.
-        ResManager.Instance.LoadSpriteFromStreamingAsset(path, (obj) =>
+        ResManager.Instance.LoadSpriteFromStreamingAsset(path, (sprite) =>
         {
-            bg.sprite = obj;
+            bg.sprite = sprite;
         });
         Instance = this;
         eyeBrow.SetActive(false);

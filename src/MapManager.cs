@@ -59,9 +59,9 @@ public class MapManager : MonoBehaviour
     private void Start()
     {
         ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/Bg/map.png",
-        (obj) =>
+        (sprite) =>
         {
-            bg.sprite = obj;
+            bg.sprite = sprite;
         });
         EventHelper.sendScreenEvent("comb1.0_map");
         Count++;
@@ -147,16 +147,16 @@ public class MapManager : MonoBehaviour
         else
         {
             int start = Mathf.Min(cur_level, toLevel);
-            int forward = Mathf.Max(cur_level, toLevel);
+            int end = Mathf.Max(cur_level, toLevel);
 
             m_pathNodes.Clear();
             // A path crossing the 5/6 boundary must go through the extra bend point, so it reads
             // movePos and takes one more node.
             if ((cur_level <= 5 && toLevel >= 6) || (cur_level >= 6 && toLevel <= 5))
             {
-                // Example, 4 to 7: start 4, forward 7, indices 3..7 of movePos, five nodes ending
+                // Example, 4 to 7: start 4, end 7, indices 3..7 of movePos, five nodes ending
                 // on level 7's point.
-                for (int i = start - 1; i <= forward; i++)
+                for (int i = start - 1; i <= end; i++)
                 {
                     Vector2 position = movePos[i];
                     m_pathNodes.Add(position);
@@ -165,7 +165,7 @@ public class MapManager : MonoBehaviour
             else
             {
                 // Example, 2 to 4: indices 1..3 of arrowPos, i.e. the points of levels 2, 3 and 4.
-                for (int i = start - 1; i < forward; i++)
+                for (int i = start - 1; i < end; i++)
                 {
                     Vector2 position = arrowPos[i];
                     m_pathNodes.Add(position);

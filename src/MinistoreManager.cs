@@ -20,9 +20,9 @@ public class MiniStoreManager : PopWindow
     {
         base.Start();
         ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/PopBg/MiniStore_bg.png",
-        (obj) =>
+        (sprite) =>
         {
-            bg.sprite = obj;
+            bg.sprite = sprite;
         });
         m_IapPackKey = "IAPID_LEVELS";
 

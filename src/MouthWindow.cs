@@ -31,8 +31,8 @@ public class MouthWindow : PopWindow
     public static MouthWindow Instance;
     public override void Start()
     {
-        ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/face/Bigmouth.png", (obj) => {
-            face.sprite = obj;
+        ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/face/Bigmouth.png", (sprite) => {
+            face.sprite = sprite;
         });
         Instance = this;
         isMouthStyle = false;
@@ -231,14 +231,14 @@ public class MouthWindow : PopWindow
     /// <summary>
     /// Both lip halves get the same three values so upper and lower lips always match.
     /// </summary>
-    public void SetHSV(float value, float value1, float value2)
+    public void SetHSV(float hue, float saturation, float value)
     {
-        hsvUp.SetFloat("_Hue", value);
-        hsvUp.SetFloat("_Saturation", value1);
-        hsvUp.SetFloat("_Value", value2);
-        hsvDown.SetFloat("_Hue", value);
-        hsvDown.SetFloat("_Saturation", value1);
-        hsvDown.SetFloat("_Value", value2);
+        hsvUp.SetFloat("_Hue", hue);
+        hsvUp.SetFloat("_Saturation", saturation);
+        hsvUp.SetFloat("_Value", value);
+        hsvDown.SetFloat("_Hue", hue);
+        hsvDown.SetFloat("_Saturation", saturation);
+        hsvDown.SetFloat("_Value", value);
     }
     /// <summary>
     /// 重置按钮

@@ -60,18 +60,17 @@ public class MyGlobalManager : MonoBehaviour
                 {
                     // A launch cover is shown until the app-open ad is closed, or removed at once
                     // if no ad shows.
-                    GameObject go = Resources.Load<GameObject>("BHUG4007/Prefab/Launch");
-                    GameObject obj = GameObject.Instantiate<GameObject>(go);
-                    bool getAd = PluginManager.Instance.adsPlugin.ShowAd(AdType.AppOpen);
+                    GameObject launchCover = GameObject.Instantiate(Resources.Load<GameObject>("BHUG4007/Prefab/Launch"));
+                    bool adShown = PluginManager.Instance.adsPlugin.ShowAd(AdType.AppOpen);
 
-                    if (getAd)
+                    if (adShown)
                     {
                         System.Action<AdType> callback = null;
                         callback = delegate (AdType adType)
                         {
                             if (adType == AdType.AppOpen)
                             {
-                                GameObject.Destroy(obj);
+                                GameObject.Destroy(launchCover);
                                 // The handler removes itself so later ads don't run it again.
                                 PluginManager.Instance.OnAdsWillRemoveHandler -= callback;
                             }
@@ -80,7 +79,7 @@ public class MyGlobalManager : MonoBehaviour
                     }
                     else
                     {
-                        GameObject.Destroy(obj);
+                        GameObject.Destroy(launchCover);
                     }
                 }
             }

@@ -26,7 +26,7 @@ public class PaintWindow : PopWindow
     public GameObject paintObj;
     public RenderTexturePainter paint;
     private List<Color> colors = new List<Color>();
-    private List<Color> blushColors = new List<Color>();
+    private List<Color> brushColors = new List<Color>();
     private int colorIndex;
     private PaintType type;
     public static PaintWindow Instance;
@@ -161,7 +161,7 @@ public class PaintWindow : PopWindow
                 break;
             case PaintType.Pen:
                 isCanDraw = true;
-                paint.penColor = blushColors[index - 1];
+                paint.penColor = brushColors[index - 1];
                 break;
             case PaintType.Sticker:
                 SetSticker(index);
@@ -209,22 +209,22 @@ public class PaintWindow : PopWindow
     /// </summary>
     public void InitBrushColor()
     {
-        blushColors.Add(new Color(238f/255f, 38f/255f, 52f/255f, 1));
-        blushColors.Add(new Color(69f/255f, 99f/255f, 208f/255f, 1));
-        blushColors.Add(new Color(98f/255f, 199f/255f, 78f/255f, 1));
-        blushColors.Add(new Color(192f/255f, 78f/255f, 220f/255f, 1));
-        blushColors.Add(new Color(113f/255f, 35f/255f, 240f/255f, 1));
-        blushColors.Add(new Color(1f, 204f/255f, 22f/255f, 1));
-        blushColors.Add(new Color(71f/255f, 218f/255f, 134f/255f, 1));
-        blushColors.Add(new Color(1f, 43f/255f, 169f/255f, 1));
-        blushColors.Add(new Color(244f/255f, 1f, 88f/255f, 1));
-        blushColors.Add(new Color(58f/255f, 157f/255f, 253f/255f, 1));
-        blushColors.Add(new Color(240f/255f, 92f/255f, 65f/255f, 1));
-        blushColors.Add(new Color(249f/255f, 101f/255f, 248.0f/255f, 1));
-        blushColors.Add(new Color(1f ,  115f/255f, 210f/255f, 1));
-        blushColors.Add(new Color(1f, 133f/255f, 13f/255f, 1));
-        blushColors.Add(new Color(50f/255f, 214f/255f, 238f/255f, 1));
-        blushColors.Add(new Color(157f/255f, 220f/255f, 57f/255f, 1));
+        brushColors.Add(new Color(238f/255f, 38f/255f, 52f/255f, 1));
+        brushColors.Add(new Color(69f/255f, 99f/255f, 208f/255f, 1));
+        brushColors.Add(new Color(98f/255f, 199f/255f, 78f/255f, 1));
+        brushColors.Add(new Color(192f/255f, 78f/255f, 220f/255f, 1));
+        brushColors.Add(new Color(113f/255f, 35f/255f, 240f/255f, 1));
+        brushColors.Add(new Color(1f, 204f/255f, 22f/255f, 1));
+        brushColors.Add(new Color(71f/255f, 218f/255f, 134f/255f, 1));
+        brushColors.Add(new Color(1f, 43f/255f, 169f/255f, 1));
+        brushColors.Add(new Color(244f/255f, 1f, 88f/255f, 1));
+        brushColors.Add(new Color(58f/255f, 157f/255f, 253f/255f, 1));
+        brushColors.Add(new Color(240f/255f, 92f/255f, 65f/255f, 1));
+        brushColors.Add(new Color(249f/255f, 101f/255f, 248.0f/255f, 1));
+        brushColors.Add(new Color(1f ,  115f/255f, 210f/255f, 1));
+        brushColors.Add(new Color(1f, 133f/255f, 13f/255f, 1));
+        brushColors.Add(new Color(50f/255f, 214f/255f, 238f/255f, 1));
+        brushColors.Add(new Color(157f/255f, 220f/255f, 57f/255f, 1));
     }
 
     /// <summary>

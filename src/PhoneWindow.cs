@@ -91,8 +91,8 @@ public class PhoneWindow : PopWindow
     private void ChangeMusicBg(int index)
     {
         string path = "BHUG4007/Level2/music_" + index + ".png";
-        ResManager.Instance.LoadSpriteFromStreamingAsset(path, delegate (Sprite obj) {
-            this.musicbg.sprite = obj;
+        ResManager.Instance.LoadSpriteFromStreamingAsset(path, delegate (Sprite sprite) {
+            this.musicbg.sprite = sprite;
         }, new Vector2(0.5f, 0.5f));
     }
 

@@ -48,25 +48,25 @@ public class PopWindowMgr : Singleton<PopWindowMgr>
         GameObject go = GameObject.Instantiate(pfb) as GameObject;
         // The lookup matches on this name, so it must stay the winName.
         go.name = winName;
-        T win_go = go.GetComponent<T>();
+        T newWindow = go.GetComponent<T>();
 
-        if (win_go == null)
+        if (newWindow == null)
         {
             Debug.Log(string.Format("ERROR: the window typed:{0} can not get script",
                 typeof(T).Name));
         }
-        win_go.rectTransform.SetParent(m_Parent);
-        win_go.rectTransform.localScale = Vector3.one;
-        win_go.rectTransform.localPosition = Vector3.zero;
-        win_go.rectTransform.SetAsLastSibling();
-        win_go.Open(animType, onPreOpen, onPostOpen, onPostClose);
+        newWindow.rectTransform.SetParent(m_Parent);
+        newWindow.rectTransform.localScale = Vector3.one;
+        newWindow.rectTransform.localPosition = Vector3.zero;
+        newWindow.rectTransform.SetAsLastSibling();
+        newWindow.Open(animType, onPreOpen, onPostOpen, onPostClose);
         // Runs before the new window is added, so it closes only the older ones.
         if (closeOthers)
         {
             CloseAll();
         }
-        m_OpenedWindow.Add(win_go);
-        return win_go;
+        m_OpenedWindow.Add(newWindow);
+        return newWindow;
     }
 
     public void Close(string winName, WindowAnimationType animType = WindowAnimationType.None)

@@ -27,9 +27,9 @@ public class PotionManager : PopWindow
     public override void Start()
     {
         base.Start();
-        ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/Bg/bottle_bg.png", (obj) =>
+        ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/Bg/bottle_bg.png", (sprite) =>
         {
-            m_FullScreenBg.sprite = obj;
+            m_FullScreenBg.sprite = sprite;
         });
         RandomIndex();
         _instance = this;

@@ -46,9 +46,9 @@ public class RoleMakeUpManager : MonoBehaviour
         // fires, not within Start.
         if (isLevel5)
         {
-            ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/Level5/clothes2.png", (Sprite obj) =>
+            ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/Level5/clothes2.png", (Sprite sprite) =>
             {
-                dress.sprite = obj;
+                dress.sprite = sprite;
             });
         }
         // Both tables must be filled before SetHairColor below indexes into hairColor.
@@ -112,9 +112,9 @@ public class RoleMakeUpManager : MonoBehaviour
 			{
 				url = "BHUG4007/Level5/purplebowknot5.png";
 			}
-			ResManager.Instance.LoadSpriteFromStreamingAsset(url, (Sprite obj) =>
+			ResManager.Instance.LoadSpriteFromStreamingAsset(url, (Sprite sprite) =>
 			{
-                bowknot.sprite = obj;
+                bowknot.sprite = sprite;
 			});
 		}
 	}
@@ -331,14 +331,13 @@ public class RoleMakeUpManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The parameter hides the hsv field; this writes to the hair renderer's own material passed
-    /// in.
+    /// Writes to the hair renderer's own material passed in, not to the hsv field.
     /// </summary>
-    void SetHairHSV(Material hsv, int index)
+    void SetHairHSV(Material hairMaterial, int index)
     {
-        hsv.SetFloat("_Hue", hairColor[index].x);
-        hsv.SetFloat("_Saturation", hairColor[index].y);
-        hsv.SetFloat("_Value", hairColor[index].z);
+        hairMaterial.SetFloat("_Hue", hairColor[index].x);
+        hairMaterial.SetFloat("_Saturation", hairColor[index].y);
+        hairMaterial.SetFloat("_Value", hairColor[index].z);
     }
     #endregion
 }

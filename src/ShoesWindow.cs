@@ -13,7 +13,7 @@ public class ShoesWindow : PopWindow
     Vector3 downPos;
     bool isDown;
 
-    bool change;
+    bool colorToolOnLace;
 
     /// <summary>
     /// Swipe progress: 0 waits for the down-left swipe, 1 for the down-right swipe, 2 is finished.
@@ -27,7 +27,7 @@ public class ShoesWindow : PopWindow
         base.Start ();
         _instance = this;
         isDown = false;
-        change = false;
+        colorToolOnLace = false;
         downPos = Vector3.one;
         step = 0;
 
@@ -46,10 +46,10 @@ public class ShoesWindow : PopWindow
 
     void Update ()
     {
-        // A press counts only after the colour tool has reached the lace (change) and when it
-        // lands inside the lace collider.
+        // A press counts only after the colour tool has reached the lace (colorToolOnLace) and
+        // when it lands inside the lace collider.
         if (Input.GetMouseButtonDown (0)) {
-            if (change) {
+            if (colorToolOnLace) {
                 if (shoeslaceColor.OverlapPoint (Camera.main.ScreenToWorldPoint (Input.mousePosition))) {
                     downPos = Input.mousePosition;
                     isDown = true;
@@ -113,7 +113,7 @@ public class ShoesWindow : PopWindow
     public void OnHoverShoeslace ()
     {
         shoeslaceColor.GetComponent<Image> ().enabled = true;
-        change = true;
+        colorToolOnLace = true;
         tool2.SetActive (false);
         ShowParticle (shoeslaceColor.transform);
         if (finger == null) {

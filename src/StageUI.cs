@@ -41,9 +41,9 @@ public class StageUI : UIController
     protected override void Start()
     {
         base.Start();
-        ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/Bg/border.png", (obj) =>
+        ResManager.Instance.LoadSpriteFromStreamingAsset("BHUG4007/Bg/border.png", (sprite) =>
         {
-            border.sprite = obj;
+            border.sprite = sprite;
         },new Vector2(0.5f,0.5f));
         pre_clone = null;
         role.SetBowknot();

@@ -41,22 +41,22 @@ public class StickerManager : MonoBehaviour
         
         // The handlers are static, so the last StickerManager to run Start decides which selection
         // they act on.
-        OnRotate = delegate (float f)
+        OnRotate = delegate (float angleStep)
         {
             if (cur_select)
             {
-                cur_select.transform.Rotate(Vector3.back, -f, Space.Self);
+                cur_select.transform.Rotate(Vector3.back, -angleStep, Space.Self);
             }
         };
 
-        OnZoom = delegate (float f)
+        OnZoom = delegate (float sizeStep)
         {
             if (cur_select)
             {
                 Vector2 originalSize = new Vector2(cur_select.GetComponent<RectTransform>().rect.width, cur_select.GetComponent<RectTransform>().rect.height);
-                // f is a fraction, so 0.05 makes a 200x100 sticker 210x105, keeping its aspect
-                // ratio.
-                Vector2 nowSize = originalSize * (1 + f);
+                // sizeStep is a fraction, so 0.05 makes a 200x100 sticker 210x105, keeping its
+                // aspect ratio.
+                Vector2 nowSize = originalSize * (1 + sizeStep);
                 // A step that would push either side above this rect's size, or below about a
                 // sixth of a third of its width, is dropped whole. With a width of 900 the floor
                 // is (int)297 / 6 = 49.
@@ -104,7 +104,8 @@ public class StickerManager : MonoBehaviour
         pinchDistanceDelta = pinchDistance - preDistance;
         if (Mathf.Abs(pinchDistanceDelta) > 0)
         {
-            // Each pixel of pinch change becomes 1% of growth, so a 10 px spread gives f = 0.1.
+            // Each pixel of pinch change becomes 1% of growth, so a 10 px spread gives a size step
+            // of 0.1.
             pinchDistanceDelta *= pinchRatio;
             OnZoom(pinchDistanceDelta);
         }

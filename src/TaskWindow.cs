@@ -18,13 +18,13 @@ public class TaskWindow : PopWindow
         base.Start();
     }
 
-    public void SetIcon(List<string> name, List<bool> done)
+    public void SetIcon(List<string> toolNames, List<bool> done)
     {
-        tool1.sprite = SpriteManager.GetSprite(name[0]);
-        tool2.sprite = SpriteManager.GetSprite(name[1]);
-        tool3.sprite = SpriteManager.GetSprite(name[2]);
-        tool4.sprite = SpriteManager.GetSprite(name[3]);
-        tool5.sprite = SpriteManager.GetSprite(name[4]);
+        tool1.sprite = SpriteManager.GetSprite(toolNames[0]);
+        tool2.sprite = SpriteManager.GetSprite(toolNames[1]);
+        tool3.sprite = SpriteManager.GetSprite(toolNames[2]);
+        tool4.sprite = SpriteManager.GetSprite(toolNames[3]);
+        tool5.sprite = SpriteManager.GetSprite(toolNames[4]);
         this.done1.SetActive(done[0]);
         this.done2.SetActive(done[1]);
         this.done3.SetActive(done[2]);
