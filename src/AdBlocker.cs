@@ -50,7 +50,7 @@ public class AdBlocker : MonoBehaviour
         bool isSuccess = false;
         if (!PluginManager.Instance.IsAdRemovedByIAP)
         {
-            isSuccess = PluginManager.Instance.adsPlugin.ShowAd((int)AdType.Interstitial);
+            isSuccess = PluginManager.Instance.adsPlugin.ShowAd(AdType.Interstitial);
             Debug.Log("IsSuccess" + isSuccess);
             if (isSuccess)
             {

@@ -216,8 +216,7 @@ public class AudioManager : MonoBehaviour
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(transform, false);
-        AudioSource source = go.AddComponent<AudioSource>();
-        return source;
+        return go.AddComponent<AudioSource>();
     }
 
     private AudioClip LoadClip(string path)

@@ -69,7 +69,6 @@ public class CharacterConfigs{
     /// Bowknot and id 25 gives BigNecklace.
     /// </summary>
     public static string getSlotName(WearType wearType,int wearId){
-        string slotName = string.Empty;
         if (wearType == WearType.Hat)
             return Hat;
         else if (wearType == WearType.Clothes)
@@ -86,7 +85,7 @@ public class CharacterConfigs{
                 return BigNecklace;
         }
         // Only reached for WearType.None or an unlisted value, giving an empty slot name.
-        return slotName;
+        return string.Empty;
     }
 
     /// <summary>

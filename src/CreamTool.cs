@@ -26,7 +26,7 @@ public class CreamTool : RubTool
 		{
 			// Alpha is 1 - (rubCount - count) / rubCount. With rubCount 4 and 2 rubs done it is
 			// 0.5, and it reaches exactly 1 at rubCount rubs.
-			var opacity = 1 - (float)(rubCount - getCount(col.name)) / (float)rubCount;
+			var opacity = 1 - (float)(rubCount - getCount(col.name)) / rubCount;
 			render.color = new Color(render.color.r, render.color.g, render.color.b, opacity);
 
 			if (opacity == 1)

@@ -76,8 +76,7 @@ public class GameData {
             if (i < m_LevelsCompleteInfo.Length && infoArray[i] != null && !infoArray[i].Equals(string.Empty))
             {
                 // Throws on non-numeric saved text.
-                int infoValue = int.Parse(infoArray[i]);
-                m_LevelsCompleteInfo[i] = infoValue;
+                m_LevelsCompleteInfo[i] = int.Parse(infoArray[i]);
             }
         }
     }

@@ -190,8 +190,7 @@ public class GameManager : Singleton<GameManager>
     /// </summary>
     public void SetMaxLevel(int levelId)
     {
-        int max = GameData.Instance.MaxAvailableId;
-        if (levelId >= max)
+        if (levelId >= GameData.Instance.MaxAvailableId)
         {
             newLevelIndex = levelId;
             GameData.Instance.setMaxAvailableId(levelId);

@@ -158,8 +158,7 @@ public class MapManager : MonoBehaviour
                 // on level 7's point.
                 for (int i = start - 1; i <= end; i++)
                 {
-                    Vector2 position = movePos[i];
-                    m_pathNodes.Add(position);
+                    m_pathNodes.Add(movePos[i]);
                 }
             }
             else
@@ -167,8 +166,7 @@ public class MapManager : MonoBehaviour
                 // Example, 2 to 4: indices 1..3 of arrowPos, i.e. the points of levels 2, 3 and 4.
                 for (int i = start - 1; i < end; i++)
                 {
-                    Vector2 position = arrowPos[i];
-                    m_pathNodes.Add(position);
+                    m_pathNodes.Add(arrowPos[i]);
                 }
             }
 
@@ -318,8 +316,8 @@ public class MapManager : MonoBehaviour
         // values are ignored.
         if (Singleton<GameManager>.Instance.newLevelIndex > 0 && Singleton<GameManager>.Instance.newLevelIndex < 7)
         {
-            levelBtns[(int)Singleton<GameManager>.Instance.newLevelIndex].transform.GetChild(1).gameObject.SetActive(true);
-            levelBtns[(int)Singleton<GameManager>.Instance.newLevelIndex].gameObject.GetComponent<Image>().sprite = levelBtnBg[3];
+            levelBtns[Singleton<GameManager>.Instance.newLevelIndex].transform.GetChild(1).gameObject.SetActive(true);
+            levelBtns[Singleton<GameManager>.Instance.newLevelIndex].gameObject.GetComponent<Image>().sprite = levelBtnBg[3];
         }
     }
 }

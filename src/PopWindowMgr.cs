@@ -45,7 +45,7 @@ public class PopWindowMgr : Singleton<PopWindowMgr>
         {
             Debug.Log(string.Format("ERROR: the window named:{0} can not load prefab", winName));
         }
-        GameObject go = GameObject.Instantiate(pfb) as GameObject;
+        GameObject go = GameObject.Instantiate(pfb);
         // The lookup matches on this name, so it must stay the winName.
         go.name = winName;
         T newWindow = go.GetComponent<T>();

@@ -65,8 +65,7 @@ public class PotionManager : PopWindow
     {
         for (int i = 0; i < potionIndex.Count; i++)
         {
-            int index = potionIndex[i];
-            selectImage[i].sprite = potionSprite[index];
+            selectImage[i].sprite = potionSprite[potionIndex[i]];
             selectImage[i].SetNativeSize();
         }
         StartCoroutine(Lead());

@@ -226,8 +226,7 @@ public class StageUI : UIController
         string path = "BHUG4007/Sound/Level6/music/music" + index;
         cur_musicPath = path;
         AudioManager.Instance.PlayBgMusic(path);
-        string skeName = "Music"+index;
-        musicSke.AnimationState.SetAnimation(0, skeName, true);
+        musicSke.AnimationState.SetAnimation(0, "Music"+index, true);
     }
 
     private void PlaySelectedMusic()

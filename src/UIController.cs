@@ -165,7 +165,7 @@ public class UIController : MonoBehaviour
     protected void showToolParticles(Vector3 pos)
     {
         AudioManager.Instance.PlaySoundEffect ("BHUG4007/Sound/UI/shiny");
-        GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("BHUG4007/Particle/1toolstar")) as GameObject;
+        GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("BHUG4007/Particle/1toolstar"));
         // Particles are parented to the root object named "Canvas"; the call fails if no such
         // object exists.
         go.transform.SetParent(GameObject.Find("/Canvas").transform, false);
@@ -174,7 +174,7 @@ public class UIController : MonoBehaviour
 
     protected void ShowTaskBoardParticle (Vector3 pos)
     {
-        GameObject go = GameObject.Instantiate (Resources.Load<GameObject> ("BHUG4007/Particle/particles_taskboard")) as GameObject;
+        GameObject go = GameObject.Instantiate (Resources.Load<GameObject> ("BHUG4007/Particle/particles_taskboard"));
         go.transform.SetParent(GameObject.Find("/Canvas").transform, false);
         go.transform.position = pos;
     }
@@ -182,7 +182,7 @@ public class UIController : MonoBehaviour
     protected void ShowLittleToolParticle(Vector3 pos)
     {
         AudioManager.Instance.PlaySoundEffect ("BHUG4007/Sound/UI/shiny");
-        GameObject go = GameObject.Instantiate (Resources.Load<GameObject> ("BHUG4007/Particle/toolshine")) as GameObject;
+        GameObject go = GameObject.Instantiate (Resources.Load<GameObject> ("BHUG4007/Particle/toolshine"));
         go.transform.SetParent(GameObject.Find("/Canvas").transform, false);
         go.transform.position = pos;
     }
@@ -195,7 +195,7 @@ public class UIController : MonoBehaviour
             m_isLevelDone = true;
             AudioManager.Instance.PlaySoundEffect ("BHUG4007/Sound/UI/magicfinish", 1f, 0.5f);
             AudioManager.Instance.PlaySoundEffect ("BHUG4007/Sound/UI/heart", 1f, 0.5f);
-            GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("BHUG4007/Particle/particles_finishlevel")) as GameObject;
+            GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("BHUG4007/Particle/particles_finishlevel"));
             go.transform.SetParent(GameObject.Find("/Canvas").transform, false);
             go.name = "particles_finishlevel";
         }

@@ -108,31 +108,31 @@ public class UIEffect : Effect{
                 break;
             case TargetType.CENTER:
                 // Screen anchor cases replace the current position; None and CURRENT keep it.
-                targetPosistion =(Vector3) Native2dScreenUtil.GetScreenCenter();
+                targetPosistion = Native2dScreenUtil.GetScreenCenter();
                 break;
             case TargetType.TOP:
-                targetPosistion =(Vector3) Native2dScreenUtil.GetScreenTopCenter();
+                targetPosistion = Native2dScreenUtil.GetScreenTopCenter();
                 break;
             case TargetType.BOTTOM:
-                targetPosistion = (Vector3)Native2dScreenUtil.GetScreenBottomCenter();
+                targetPosistion = Native2dScreenUtil.GetScreenBottomCenter();
                 break;
             case TargetType.LEFT:
-                targetPosistion = (Vector3)Native2dScreenUtil.GetScreenMiddleLeft();
+                targetPosistion = Native2dScreenUtil.GetScreenMiddleLeft();
                 break;
             case TargetType.RIGHT:
-                targetPosistion = (Vector3)Native2dScreenUtil.GetScreenMiddleRight();
+                targetPosistion = Native2dScreenUtil.GetScreenMiddleRight();
                 break;
             case TargetType.TOP_LEFT:
-                targetPosistion = (Vector3)Native2dScreenUtil.GetScreenTopLeft();
+                targetPosistion = Native2dScreenUtil.GetScreenTopLeft();
                 break;
             case TargetType.TOP_RIGHT:
-                targetPosistion = (Vector3)Native2dScreenUtil.GetScreenTopRight();
+                targetPosistion = Native2dScreenUtil.GetScreenTopRight();
                 break;
             case TargetType.BOTTOM_LEFT:
-                targetPosistion = (Vector3)Native2dScreenUtil.GetScreenBottomLeft();
+                targetPosistion = Native2dScreenUtil.GetScreenBottomLeft();
                 break;
             case TargetType.BOTTOM_RIGHT:
-                targetPosistion = (Vector3)Native2dScreenUtil.GetScreenBottomRight();
+                targetPosistion = Native2dScreenUtil.GetScreenBottomRight();
                 break;
         }
         float scaleX = 1.0f;
@@ -156,9 +156,8 @@ public class UIEffect : Effect{
         // returns in 0.1s.
         if (showMoveBackEffect)
         {
-            Vector3 tempPos = m_targetPos;
             Vector3 dir = m_targetPos - m_appearPos;
-            tempPos = m_targetPos + new Vector3(dir.x * 0.1f, dir.y * 0.1f, 0);
+            Vector3 tempPos = m_targetPos + new Vector3(dir.x * 0.1f, dir.y * 0.1f, 0);
             Sequence showSequence = DOTween.Sequence();
             showSequence.Append(effectTarget.DOMove(m_targetPos, tweenTime).SetEase(easeShow));
             showSequence.Append(effectTarget.DOMove(tempPos, 0.2f));

@@ -18,14 +18,6 @@ public partial class AdsPlugin
     }
 
     /// <summary>
-    /// Asks for an ad of kind adType (as an int): never filled, so false.
-    /// </summary>
-    public bool ShowAd(int adType)
-    {
-        return ShowAd((AdType)adType);
-    }
-
-    /// <summary>
     /// Asks for an ad: unless a test filled one of this kind (then it shows: true), OnAdsFailedHandler
     /// is raised and the answer is false.
     /// </summary>
