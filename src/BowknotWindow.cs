@@ -133,7 +133,6 @@ public class BowknotWindow : PopWindow {
         // The bow collider is enabled here so ClothTool can detect the cloth being dropped on it.
         bownKnot.GetComponent<BoxCollider2D>().enabled = true;
         cloth.SetActive(true);
-        scissors.gameObject.SetActive(false);
         ShowFinger(cloth.transform.position, bownKnot.transform.position);
     }
     public void FinishWindow()

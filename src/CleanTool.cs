@@ -70,7 +70,7 @@ public class CleanTool : CollisionTriggerTool
         {
             // Only the first enabled collider counts, so a single hover acts on one target at
             // most.
-            if (c.enabled == true)
+            if (c.enabled)
             {
                 clean(c);
                 return;
@@ -146,7 +146,7 @@ public class CleanTool : CollisionTriggerTool
             // 如果plate已经显示好，则直接显示加载圈
             setTarget(plate.transform);
             // If the plate is still animating in, OnShowEnd adds the indicators later.
-            if (plate.isShowing == true && plate.isShowEnd == true)
+            if (plate.isShowing && plate.isShowEnd)
             {
                 showIndicators();
             }

@@ -204,7 +204,7 @@ public class EndingUI : UIController
             actionClick.gameObject.SetActive(true);
             actionClick.enabled = true;
             float x = Random.Range(min, max);
-            actionClick.GetComponent<RectTransform>().anchoredPosition = new Vector3(x, actionClick.transform.localPosition.y, 1f);
+            actionClick.GetComponent<RectTransform>().anchoredPosition = new Vector2(x, actionClick.transform.localPosition.y);
             // A button not tapped within 20 s counts as missed, and a new one is spawned.
             actionClick.transform.DOLocalMoveY(-800, 20).OnComplete(() =>
             {
@@ -217,7 +217,7 @@ public class EndingUI : UIController
 
     public void PlayAnim()
     {
-        fill.transform.parent.gameObject.transform.DOLocalMoveX(-100, 1.0f);
+        fill.transform.parent.DOLocalMoveX(-100, 1.0f);
         AudioManager.Instance.PlaySoundEffect("BHUG4007/Sound/Common/RopeSwing", 1f, 0.5f);
     }
 

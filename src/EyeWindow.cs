@@ -150,7 +150,7 @@ public class EyeWindow : PopWindow
                 scrollView1.SetActive(false);
                 scrollView2.SetActive(true);
 
-                openEye.gameObject.SetActive(true);
+                openEye.SetActive(true);
                 eyeshadowContent.SetActive(false);
                 eyelightContent.SetActive(false);
                 break;
@@ -158,7 +158,7 @@ public class EyeWindow : PopWindow
                 scrollView1.SetActive(true);
                 scrollView2.SetActive(false);
 
-                openEye.gameObject.SetActive(false);
+                openEye.SetActive(false);
                 eyeshadowContent.SetActive(false);
                 eyelightContent.SetActive(true);
                 break;
@@ -166,7 +166,7 @@ public class EyeWindow : PopWindow
                 scrollView1.SetActive(true);
 
                 scrollView2.SetActive(false);
-                openEye.gameObject.SetActive(false);
+                openEye.SetActive(false);
                 eyeshadowContent.SetActive(true);
                 eyelightContent.SetActive(false);
                 break;

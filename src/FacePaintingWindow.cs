@@ -27,7 +27,7 @@ public class FacePaintingWindow : PopWindow
     {
         numCount++;
         // With five drops the count reads 0 to 5.
-        num.text = numCount.ToString("D1");
+        num.text = numCount.ToString();
         if(numCount>= 5)
         {
             // isFinish is set before the delayed close so a manual close in that second keeps the

@@ -64,7 +64,7 @@ public class FluorescentWindow : PopWindow
         base.ShowParticle(color.transform);
         colorGroup.SetActive(false);
         golddust.transform.parent.gameObject.SetActive(true);
-        captool.gameObject.SetActive(true);
+        captool.SetActive(true);
         foreach (Transform item in captool.transform)
         {
             // The cap tool stays gray and undraggable until the glitter has been poured.
@@ -81,7 +81,7 @@ public class FluorescentWindow : PopWindow
         // Dragging stops and the bottle snaps to a fixed pour position so the pouring animation
         // lines up with the cup.
         golddust.transform.parent.GetComponent<UGUIDrag>().enabled = false;
-        golddust.transform.parent.transform.localPosition = new Vector3(-160, 331, 1);
+        golddust.transform.parent.localPosition = new Vector3(-160, 331, 1);
         golddust.transform.localRotation = Quaternion.identity;
         golddust.Play("newAnimation");
         AudioManager.Instance.PlaySoundEffect("BHUG4007/Sound/Common/pouring", 1f, 1.5f);
@@ -96,7 +96,7 @@ public class FluorescentWindow : PopWindow
         // wait has to change with it.
         yield return new WaitForSeconds(4);
         golddust.transform.Rotate(new Vector3(0, 0, 40));
-        golddust.transform.parent.transform.DOLocalMove(new Vector3(-211, -288, 1), 1);
+        golddust.transform.parent.DOLocalMove(new Vector3(-211, -288, 1), 1);
         // If index is still 0, the liquid sprite is left unchanged.
         if (index == 1)
         {

@@ -51,7 +51,7 @@ public class GameData {
 	}
 
     public void loadDatas(){
-        m_AudioOn = PlayerPrefs.GetInt(GameData.AudioSwitchKey, 1) == 1 ? true : false;
+        m_AudioOn = PlayerPrefs.GetInt(AudioSwitchKey, 1) == 1;
         // Defaults to 0 when unsaved, though the field starts at 1 before loading.
         m_maxAvailableId = PlayerPrefs.GetInt(MaxAvailableKey, 0);
         string completeInfoStr = PlayerPrefs.GetString(CompleteInfoKey, string.Empty);
@@ -84,7 +84,7 @@ public class GameData {
     public bool isFirstRun()
     {
         // Zero or a missing key means the app has not finished a first run.
-        return PlayerPrefs.GetInt(FirstRunKey, 0) == 0 ? true : false;
+        return PlayerPrefs.GetInt(FirstRunKey, 0) == 0;
     }
 
     public void setFirstRun(bool first) {
@@ -114,7 +114,7 @@ public class GameData {
         // Level ids are 1-based; ids 0 or below are not guarded by this check.
         if (levelId <= m_LevelsCompleteInfo.Length)
         {
-            return m_LevelsCompleteInfo[levelId - 1] > 0 ? true : false;
+            return m_LevelsCompleteInfo[levelId - 1] > 0;
         }
         return false;
     }

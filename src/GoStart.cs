@@ -34,7 +34,6 @@ public class GoStart : MonoBehaviour
         {
             image.sprite = sprites[i];
             image.SetNativeSize();
-            image.SetNativeSize();
             transform.localScale = Vector3.one;
             PlayAnim();
             yield return new WaitForSeconds(0.7f);

@@ -63,7 +63,7 @@ public class HandFlowerWindow : PopWindow
         tool4.SetActive(true);
         tool2.SetActive(false);
         pullFlower.GetComponent<BoxCollider2D>().enabled = true;
-        dottedLine.gameObject.SetActive(false);
+        dottedLine.SetActive(false);
 
         finger.gameObject.SetActive(true);
         finger.ShowTips(tool1.transform.position, bg.transform.position, 2);
@@ -91,10 +91,10 @@ public class HandFlowerWindow : PopWindow
         HideFinger();
 
         pullFlower.sprite = flowerSp[0];
-        tool3.gameObject.SetActive(false);
+        tool3.SetActive(false);
         colGroup.SetActive(true);
         finger.gameObject.SetActive(true);
-        finger.ShowTips(tool4.transform.position, colGroup.transform.GetChild(1).transform.position, 2);
+        finger.ShowTips(tool4.transform.position, colGroup.transform.GetChild(1).position, 2);
     }
 
     /// <summary>
@@ -109,9 +109,9 @@ public class HandFlowerWindow : PopWindow
         finger.gameObject.SetActive(true);
 
         if (index == 1)
-            finger.ShowTips(tool4.transform.position, colGroup.transform.GetChild(2).transform.position, 2);
+            finger.ShowTips(tool4.transform.position, colGroup.transform.GetChild(2).position, 2);
         else if (index == 2)
-            finger.ShowTips(tool4.transform.position, colGroup.transform.GetChild(1).transform.position, 2);
+            finger.ShowTips(tool4.transform.position, colGroup.transform.GetChild(1).position, 2);
         //摇动花实现完成拧花
         if (index == 3)
         {

@@ -183,7 +183,7 @@ public class Level5RoleDress : MonoBehaviour
     {
         top.enabled = true;
         down.enabled = true;
-        dress.gameObject.gameObject.SetActive (false);
+        dress.gameObject.SetActive (false);
     }
 
     public void ChangeShoes ()
@@ -225,7 +225,7 @@ public class Level5RoleDress : MonoBehaviour
         ResManager.Instance.LoadSpriteFromStreamingAsset (lipUpUrl, (sp) => {
             // Each callback reapplies the mouth colour, so the shared hsv material holds the saved
             // colour whichever load finishes first.
-            if (Singleton<GameManager>.Instance.lipColorIndex != 0 && isMouthStyle == false) {
+            if (Singleton<GameManager>.Instance.lipColorIndex != 0 && !isMouthStyle) {
                 SetMouthColor(Singleton<GameManager>.Instance.lipColorIndex);
                 lipUp.sprite = sp;
                 lipUp.transform.localScale = new Vector3 (0.5f, 0.5f, 1f);
@@ -236,7 +236,7 @@ public class Level5RoleDress : MonoBehaviour
         },new Vector2(0.5f,0.5f),false,null);
 
         ResManager.Instance.LoadSpriteFromStreamingAsset (lipDownUrl, (sp) => {
-            if (Singleton<GameManager>.Instance.lipColorIndex != 0 && isMouthStyle == false) {
+            if (Singleton<GameManager>.Instance.lipColorIndex != 0 && !isMouthStyle) {
                 SetMouthColor(Singleton<GameManager>.Instance.lipColorIndex);
                 lipDown.sprite = sp;
                 lipDown.transform.localScale = new Vector3 (0.5f, 0.5f, 1f);

@@ -45,10 +45,9 @@ public class LockIcon : MonoBehaviour
         }
         // The Image on this object is only shown while locked.
         GetComponent<Image>().enabled = isLock;
-        firstStartAnim = true;
-
         // firstStartAnim lets SetToolState start the controller animation once, on the first frame
         // the item is unlocked.
+        firstStartAnim = true;
         firstSelect = true;
         button = GetComponentInChildren<Button>();
         if (button != null)
@@ -150,7 +149,7 @@ public class LockIcon : MonoBehaviour
         // Parented to the sibling level so the shine sits over the icon, not inside it.
         go.transform.SetParent(transform.parent, false);
         go.transform.position = transform.position;
-        go.transform.localScale = new Vector3(0.4f, 0.4f, 0.4f); ;
+        go.transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
     }
 
 }

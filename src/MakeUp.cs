@@ -61,7 +61,7 @@ public class MakeUp : UIController
             openAnim.transform.DOLocalMoveX(-10f, 1f);
             SetDialogState(false);
             girl.gameObject.SetActive(true);
-            girl.transform.parent.transform.DOLocalMoveX(0, 1f).OnComplete
+            girl.transform.parent.DOLocalMoveX(0, 1f).OnComplete
             (
                 () =>
                 {

@@ -105,7 +105,7 @@ public class MapManager : MonoBehaviour
         {
             AudioManager.Instance.PlaySoundEffect("BHUG4007/Sound/Level3/ending map");
             map.gameObject.SetActive(true);
-            buildingGroup.gameObject.SetActive(false);
+            buildingGroup.SetActive(false);
             Singleton<GameManager>.Instance.FinishLevel3 = false;
         }
     }

@@ -73,7 +73,7 @@ public class PopWindow : MonoBehaviour
     }
     public void Close()
     {
-        Close(m_HowYouCome, null, null);
+        Close(m_HowYouCome);
     }
 
     protected void ShowParticle(Transform trans)
@@ -143,7 +143,7 @@ public class PopWindow : MonoBehaviour
     void KeepRatio()
     {
         var origin = m_WindowContent.sizeDelta;
-        var layout = transform.parent.transform as RectTransform;
+        var layout = transform.parent as RectTransform;
         float width = layout.rect.width * 0.65f;
         float height = origin.y / origin.x * width;
         m_WindowContent.sizeDelta = new Vector2(width, height);

@@ -11,13 +11,13 @@ public class PotionTool :CollisionTriggerTool
     protected override void OnDragToolBegin(UGUIDrag drag,PointerEventData eventData)
     {
         base.OnDragToolBegin(drag,eventData);
-        potionCol.gameObject.SetActive(true);
+        potionCol.SetActive(true);
         showIndicator(potionCol.GetComponent<BoxCollider2D>());
     }
     protected override void OnDragToolEnd(UGUIDrag drag, PointerEventData eventData)
     {
         base.OnDragToolEnd(drag,eventData);
-        potionCol.gameObject.SetActive(false);
+        potionCol.SetActive(false);
         removeIndicator(potionCol.name);
     }
     /// <summary>
@@ -31,7 +31,7 @@ public class PotionTool :CollisionTriggerTool
             m_drag.BackPosition();
             removeIndicators();
             Singleton<PopWindowMgr>.Instance.Open<PotionManager>("MagicPotion", WindowAnimationType.ScaleFromCenter);
-            potionCol.gameObject.SetActive(false);
+            potionCol.SetActive(false);
             removeIndicator(potionCol.name);
         }
     }

@@ -40,7 +40,7 @@ public class ShoesWindow : PopWindow
     {
         tool2.GetComponent<Image> ().color = Color.white;
         tool2.GetComponent<UGUIDrag> ().enabled = true;
-        shoeslace.gameObject.SetActive (false);
+        shoeslace.SetActive (false);
         shoeslaceColor.enabled = true;
     }
 

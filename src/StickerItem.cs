@@ -23,7 +23,6 @@ public class StickerItem : BaseTool,IPointerDownHandler
     {
         stickerImage.enabled = true;
         stickerImage.sprite = sp;
-        stickerImage.enabled = true;
         stickerImage.SetNativeSize();
         rectTrans = GetComponent<RectTransform>();
         maxWidth = rectTrans.rect.width;

@@ -55,7 +55,7 @@ public class ViewEffect : UIEffect{
         // Destroys the whole object once hidden, so the panel cannot be shown again.
         effectTarget.DOScale(Vector3.zero,0.3f).SetEase(Ease.InBack).OnComplete(()=>{
             disAppearEnd();
-            UnityEngine.Object.Destroy(gameObject);
+            Destroy(gameObject);
         });
     }
 }

@@ -45,9 +45,9 @@ namespace Bones2D
 				string input = evt.stringParameter;
 				// The string parameter is split on '$' as name$stringParam$sound; an empty string
 				// leaves eventName, stringParam and sound null.
-				if (!string.IsNullOrEmpty(input) && input.Length > 0)
+				if (!string.IsNullOrEmpty(input))
 				{
-					string[] strs = input.Split(new char[] { '$' });
+					string[] strs = input.Split('$');
 					data.eventName = strs[0];
 					// Empty segments leave the field null instead of an empty string, so
 					// "jump$$step" sets only eventName and sound.
