@@ -38,8 +38,8 @@ public class DIYUI : UIController
         // Instance is set after the base Start and the opening makeup, so nothing may reach
         // DIYUI.Instance before this Start has run.
         Instance = this;
-        this.SetButtonState(false);
-        this.SetDialogState(false);
+        SetButtonState(false);
+        SetDialogState(false);
         initTools();
     }
 
@@ -55,7 +55,7 @@ public class DIYUI : UIController
     public void StartOpenAnim()
     {
         StartCoroutine(PlayOpenSound());
-        this.SetDialogState(true);
+        SetDialogState(true);
         girl.Play("lv5_opening");
     }
 
@@ -71,8 +71,8 @@ public class DIYUI : UIController
             girl.gameObject.SetActive(false);
         });
         role.transform.DOLocalMoveX(1, 1);
-        this.SetDialogState(false);
-        this.SetButtonState(true);
+        SetDialogState(false);
+        SetButtonState(true);
         // ShowButton is subscribed before popTools so the tool buttons scale in once the plate has
         // popped out.
         toolsPlate.OnPopTools += ShowButton;

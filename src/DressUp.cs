@@ -48,18 +48,18 @@ public class DressUp : UIController
         SetDialogState(true);
         // The tools plate and the girl appear only after the opening animation completes, so tools
         // cannot be used during the intro.
-        this.openAnim.AnimationState.SetAnimation(0, "lv2_opening", false).Complete += delegate (TrackEntry x)
+        openAnim.AnimationState.SetAnimation(0, "lv2_opening", false).Complete += delegate (TrackEntry x)
         {
-            this.openAnim.transform.DOLocalMoveX(-10, 1, false);
+            openAnim.transform.DOLocalMoveX(-10, 1);
 
             // ShowButton is subscribed before popTools so the tools scale in once the plate has
             // popped.
-            this.toolsPlate.OnPopTools += ShowButton;
-            this.toolsPlate.popTools();
+            toolsPlate.OnPopTools += ShowButton;
+            toolsPlate.popTools();
             SetButtonState(true);
             SetDialogState(false);
-            this.role.gameObject.SetActive(true);
-            this.role.transform.DOLocalMoveX(0.18f, 1, false);
+            role.gameObject.SetActive(true);
+            role.transform.DOLocalMoveX(0.18f, 1);
         };
 
     }
@@ -75,11 +75,11 @@ public class DressUp : UIController
     protected override void InitToolName()
     {
         base.InitToolName();
-        this.toolNames.Add("hair_band");
-        this.toolNames.Add("clothes");
-        this.toolNames.Add("shoes");
-        this.toolNames.Add("hand_flower");
-        this.toolNames.Add("handphone");
+        toolNames.Add("hair_band");
+        toolNames.Add("clothes");
+        toolNames.Add("shoes");
+        toolNames.Add("hand_flower");
+        toolNames.Add("handphone");
     }
 
     /// <summary>
@@ -87,7 +87,7 @@ public class DressUp : UIController
     /// </summary>
     private void initTools()
     {
-        tool1 = this.getTool("tool1");
+        tool1 = getTool("tool1");
         // Each handler fills its own done slot (tool1 to index 0 and so on) and passes its name to
         // onToolDone, so the slot order must match the tool names.
         tool1.OnFinished += delegate (BaseTool tool)
@@ -97,7 +97,7 @@ public class DressUp : UIController
              CheckFinish("tool1");
          };
 
-        tool2 = this.getTool("tool2");
+        tool2 = getTool("tool2");
         tool2.OnFinished += delegate (BaseTool tool)
         {
             BoardEffect();
@@ -105,7 +105,7 @@ public class DressUp : UIController
             CheckFinish("tool2");
         };
 
-        tool3 = this.getTool("tool3");
+        tool3 = getTool("tool3");
         tool3.OnFinished += delegate (BaseTool tool)
         {
             BoardEffect();
@@ -113,7 +113,7 @@ public class DressUp : UIController
             CheckFinish("tool3");
         };
 
-        tool4 = this.getTool("tool4");
+        tool4 = getTool("tool4");
         tool4.OnFinished += delegate (BaseTool tool)
         {
             BoardEffect();
@@ -121,7 +121,7 @@ public class DressUp : UIController
             CheckFinish("tool4");
         };
 
-        tool5 = this.getTool("tool5");
+        tool5 = getTool("tool5");
         tool5.OnFinished += delegate (BaseTool tool)
         {
             BoardEffect();
@@ -135,11 +135,11 @@ public class DressUp : UIController
     {
         // The staggered delays of 0, 0.3, 0.5, 0.8 and 1.1 seconds make the five tools pop in one
         // after another.
-        this.tool1.gameObject.transform.DOScale(1,0.5f);
-        this.tool2.gameObject.transform.DOScale(1, 0.5f).SetDelay(0.3f);
-        this.tool3.gameObject.transform.DOScale(1, 0.5f).SetDelay(0.5f);
-        this.tool4.gameObject.transform.DOScale(1, 0.5f).SetDelay(0.8f);
-        this.tool5.gameObject.transform.DOScale(1, 0.5f).SetDelay(1.1f);
+        tool1.gameObject.transform.DOScale(1,0.5f);
+        tool2.gameObject.transform.DOScale(1, 0.5f).SetDelay(0.3f);
+        tool3.gameObject.transform.DOScale(1, 0.5f).SetDelay(0.5f);
+        tool4.gameObject.transform.DOScale(1, 0.5f).SetDelay(0.8f);
+        tool5.gameObject.transform.DOScale(1, 0.5f).SetDelay(1.1f);
     }
     
     private void BoardEffect()
@@ -151,23 +151,23 @@ public class DressUp : UIController
 
     public void FinishTool1()
     {
-        this.tool1.finishTool();
-        this.role.ChangeHair();
+        tool1.finishTool();
+        role.ChangeHair();
     }
 
     public void FinihsTool2()
     {
-        this.tool2.finishTool();
+        tool2.finishTool();
     }
 
     public void FinihsTool3()
     {
-        this.tool3.finishTool();
+        tool3.finishTool();
     }
 
     public void FinihsTool4()
     {
-        this.tool4.finishTool();
+        tool4.finishTool();
     }
 
     /// <summary>
@@ -176,11 +176,11 @@ public class DressUp : UIController
     /// </summary>
     public void FinihsTool5(string path)
     {
-        this.tool5.finishTool();
+        tool5.finishTool();
         Singleton<GameManager>.Instance.Level3BGMpath = path;
         AudioManager.Instance.StopBgMusic();
-        this.phoneCol.SetActive(false);
-        this.phoneAnim.gameObject.SetActive(true);
+        phoneCol.SetActive(false);
+        phoneAnim.gameObject.SetActive(true);
         // Called after the phone window has stopped its preview, so the chosen song restarts
         // looping as background music.
         AudioManager.Instance.PlayBgMusic(path, true);
@@ -189,7 +189,7 @@ public class DressUp : UIController
 
     public void CheckFinish(string name)
     {
-        this.onToolDone(name);
+        onToolDone(name);
     }
 
     protected override void ToolFinishEvent(string name)
@@ -208,15 +208,15 @@ public class DressUp : UIController
     {
         if (name == "tool3")
         {
-            this.ShowLittleToolParticle(this.role.shoes.transform.position - new Vector3(0.5f, 0, 0));
+            ShowLittleToolParticle(role.shoes.transform.position - new Vector3(0.5f, 0, 0));
         }
         else if (name == "tool1")
         {
-            this.ShowLittleToolParticle(this.role.hair.transform.position);
+            ShowLittleToolParticle(role.hair.transform.position);
         }
         else
         {
-            this.showToolParticles(this.UIEffect.transform.position);
+            showToolParticles(UIEffect.transform.position);
         }
     }
     /// <summary>
@@ -227,8 +227,8 @@ public class DressUp : UIController
         Singleton<GameManager>.Instance.SetMaxLevel(2);
         LoadingManager.SCENE_NAME = "Map";
 
-        this.toolsPlate.hideTools(0f);
-        this.levelDone();
+        toolsPlate.hideTools(0f);
+        levelDone();
 
         StartCoroutine(LoadScene());
     }

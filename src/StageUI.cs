@@ -78,19 +78,19 @@ public class StageUI : UIController
 
     private void ShowOpenAnim()
     {
-        this.SetDialogState(true);
+        SetDialogState(true);
         StartCoroutine(PlayOpenSound());
-        this.open.Play("lv6_opening");
+        open.Play("lv6_opening");
     }
 
     public void OpenEnd()
     {
-        this.open.enabled = false;
+        open.enabled = false;
         toolsPlate.popTools();
-        this.SetDialogState(false);
-        this.SetButtonState(true);
+        SetDialogState(false);
+        SetButtonState(true);
         ShowButton();
-        this.open.transform.DOLocalMoveX(12, 1);
+        open.transform.DOLocalMoveX(12, 1);
         Debug.Log("MoveOver");
     }
 

@@ -25,10 +25,10 @@ public class TaskWindow : PopWindow
         tool3.sprite = SpriteManager.GetSprite(toolNames[2]);
         tool4.sprite = SpriteManager.GetSprite(toolNames[3]);
         tool5.sprite = SpriteManager.GetSprite(toolNames[4]);
-        this.done1.SetActive(done[0]);
-        this.done2.SetActive(done[1]);
-        this.done3.SetActive(done[2]);
-        this.done4.SetActive(done[3]);
-        this.done5.SetActive(done[4]);
+        done1.SetActive(done[0]);
+        done2.SetActive(done[1]);
+        done3.SetActive(done[2]);
+        done4.SetActive(done[3]);
+        done5.SetActive(done[4]);
     }
 }
