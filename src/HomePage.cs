@@ -23,7 +23,7 @@ public class HomePage : MonoBehaviour
     public MoreGameButton moreGame;
     void Start()
     {
-        EventHelper.sendScreenEvent("comb1.0_home", false);
+        EventHelper.sendScreenEvent(EventHelper.ScreenName_Home, false);
 
         // The logo button only replays the logo sound; the other buttons get their listeners
         // later, in InitBtn, once the intro has shown them.

@@ -63,7 +63,7 @@ public class MapManager : MonoBehaviour
         {
             bg.sprite = sprite;
         });
-        EventHelper.sendScreenEvent("comb1.0_map");
+        EventHelper.sendScreenEvent(EventHelper.ScreenName_Map);
         Count++;
         if (Count >= 3)
         {
